@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[CreateAssetMenu(fileName = ("GameSparksSettings"), menuName= "GameSparks/Create settings")]
+public sealed class CustomGameSparksSettings : GameSparksSettings 
+{
+
+}

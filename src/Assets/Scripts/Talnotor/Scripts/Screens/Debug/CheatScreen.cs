@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class CheatScreen : IngameScreen
+{
+	public GameObject cheatMapScreen;
+
+	public void OnShowMapBtnClick()
+	{
+		this.cheatMapScreen.SetActive(!this.cheatMapScreen.activeSelf);
+		if (this.cheatMapScreen.activeSelf)
+		{
+			CheatMap componentInChildren = this.cheatMapScreen.GetComponentInChildren<CheatMap>();
+			componentInChildren.ShowMapByPos(GPSManager.Instance.CurrentLocation);
+		}
+	}
+
+	public void OnBackBtnClick()
+	{
+		this.cheatMapScreen.SetActive(false);
+		this.GoBack();
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class TutorialScreen : IngameScreen
+{
+	void Start ()
+	{
+		
+	}
+	
+	void Update ()
+	{
+		
+	}
+}

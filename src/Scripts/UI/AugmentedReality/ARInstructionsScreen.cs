@@ -1,0 +1,28 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ARInstructionsScreen : IngameScreen
+{
+    [SerializeField]
+    private Toggle showAgainToggle;
+
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+
+    }
+
+    public override void Init()
+    {
+        showAgainToggle.isOn = GameData.Instance.IsDontShowAgainARInstructions;
+    }
+
+    public void OnShowAgainStateChange()
+    {
+        bool isOn = showAgainToggle.isOn;
+        GameData.Instance.IsDontShowAgainARInstructions = isOn;
+    }
+}

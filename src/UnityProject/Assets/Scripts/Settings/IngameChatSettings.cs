@@ -1,0 +1,18 @@
+using UnityEngine;
+
+[System.Serializable]
+public class IngameChatSettings
+{
+	[SerializeField]
+	protected float antispamDelay = 2f;
+	public float AntispamDelay { get { return antispamDelay; } }
+
+	[SerializeField]
+	protected int minMessageLength = 1;
+	public int MinMessageLength { get { return minMessageLength; } }
+
+	[SerializeField]
+	protected int maxMessageLength = 1024;
+	public int MaxMessageLength { get { return maxMessageLength; } }
+
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class PortalTravelConfirmScreen : IngameScreen
+{
+    private void Start()
+    {
+    }
+
+    private void Update()
+    {
+
+    }
+
+    public void OnRemainBtnClick() {
+        GoBackAll();
+    }
+
+    public void OnConfirmTravelBtnClick() {
+        GoBackAll();
+    }
+}
