@@ -1,0 +1,12 @@
+using System;
+
+namespace Talnotor.Play
+{
+    public static class Program
+    {
+        public static void Main(string[] args)
+        {
+            Console.WriteLine("Talnotor");
+        }
+    }
+}
