@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using UnityHost;
 
 namespace Talnotor.Play
 {
@@ -6,7 +8,21 @@ namespace Talnotor.Play
     {
         public static void Main(string[] args)
         {
-            Console.WriteLine("Talnotor");
+            string prefs = Environment.GetEnvironmentVariable("TALNOTOR_PREFS");
+            Engine.PrefsFile = string.IsNullOrEmpty(prefs) ? Path.Combine(Path.GetTempPath(), "talnotor", "playerprefs.json") : prefs;
+            Game.Begin();
+            Console.WriteLine(Ui.Screen());
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                if (line.Trim().Equals("quit", StringComparison.OrdinalIgnoreCase))
+                    break;
+                if (line.Trim().Length == 0)
+                    continue;
+                Console.WriteLine(Game.Execute(line));
+                if (Engine.QuitRequested)
+                    break;
+            }
         }
     }
 }

@@ -1,0 +1,165 @@
+// Host side of the UI stand-in: clicks and typing as a user would do them, and a text view of the active UI.
+using System.Collections.Generic;
+using System.Globalization;
+using System.Text;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace UnityHost
+{
+    public static class Ui
+    {
+        // Down, up and click go, as in Unity, to the nearest object from the target up that takes a click.
+        public static bool Click(string path)
+        {
+            GameObject go = Engine.Find(path);
+            for (Transform t = go != null ? go.transform : null; t != null; t = t.parent)
+            {
+                List<IPointerClickHandler> clicks = Live<IPointerClickHandler>(t.gameObject);
+                if (clicks.Count == 0)
+                {
+                    continue;
+                }
+                Selectable s = t.GetComponent<Selectable>();
+                if (s != null && !s.IsInteractable())
+                {
+                    return false;
+                }
+                var data = new PointerEventData { position = t.position, pressPosition = t.position };
+                Live<IPointerDownHandler>(t.gameObject).ForEach(h => h.OnPointerDown(data));
+                Live<IPointerUpHandler>(t.gameObject).ForEach(h => h.OnPointerUp(data));
+                clicks.ForEach(h => h.OnPointerClick(data));
+                return true;
+            }
+            return false;
+        }
+
+        // What Unity's inspector wires: a call of target's method, which Instantiate copies pointing into the copy.
+        public static void Wire(UnityEventBase ev, Object target, string method)
+        {
+            ev.AddPersistent(target, method);
+        }
+
+        public static bool Type(string path, string text)
+        {
+            GameObject go = Engine.Find(path);
+            InputField field = go != null ? go.GetComponent<InputField>() : null;
+            if (field == null || !field.isActiveAndEnabled || !field.IsInteractable())
+            {
+                return false;
+            }
+            field.text = text;
+            field.onEndEdit.Invoke(field.text);
+            return true;
+        }
+
+        public static string Screen()
+        {
+            var sb = new StringBuilder();
+            var labels = new HashSet<Text>();
+            foreach (GameObject root in Engine.Roots)
+            {
+                Walk(root.transform, 0, sb, labels);
+            }
+            return sb.ToString();
+        }
+
+        private static List<T> Live<T>(GameObject go)
+        {
+            var list = new List<T>();
+            foreach (T h in go.GetComponents<T>())
+            {
+                if (!(h is Behaviour b) || b.isActiveAndEnabled)
+                {
+                    list.Add(h);
+                }
+            }
+            return list;
+        }
+
+        private static void Walk(Transform t, int depth, StringBuilder sb, HashSet<Text> labels)
+        {
+            if (!t.gameObject.activeInHierarchy)
+            {
+                return;
+            }
+            string line = Describe(t.gameObject, labels);
+            if (line != null)
+            {
+                sb.Append(' ', depth * 2).Append(line.Replace("\r", "").Replace("\n", " / ")).Append('\n');
+                depth++;
+            }
+            for (int i = 0; i < t.childCount; i++)
+            {
+                Walk(t.GetChild(i), depth, sb, labels);
+            }
+        }
+
+        private static T Shown<T>(GameObject go) where T : Behaviour
+        {
+            T c = go.GetComponent<T>();
+            return c != null && c.isActiveAndEnabled ? c : null;
+        }
+
+        // The control's label: its first active Text below it, which is then not printed again.
+        private static string Label(GameObject go, HashSet<Text> labels)
+        {
+            foreach (Text t in go.GetComponentsInChildren<Text>())
+            {
+                if (t.gameObject != go && t.isActiveAndEnabled && !labels.Contains(t))
+                {
+                    labels.Add(t);
+                    return t.text.Length > 0 ? " " + t.text : "";
+                }
+            }
+            return "";
+        }
+
+        private static string Describe(GameObject go, HashSet<Text> labels)
+        {
+            Button button = Shown<Button>(go);
+            if (button != null)
+            {
+                return "[" + go.name + "]" + Label(go, labels) + (button.IsInteractable() ? "" : " (disabled)");
+            }
+            Toggle toggle = Shown<Toggle>(go);
+            if (toggle != null)
+            {
+                return (toggle.isOn ? "[x] " : "[ ] ") + go.name + Label(go, labels) + (toggle.IsInteractable() ? "" : " (disabled)");
+            }
+            InputField input = Shown<InputField>(go);
+            if (input != null)
+            {
+                Text ph = input.placeholder as Text;
+                if (ph != null)
+                {
+                    labels.Add(ph);
+                }
+                string shown = input.text.Length == 0 && ph != null && ph.text.Length > 0 ? "[" + ph.text + "]" : "\"" + input.text + "\"";
+                return go.name + ": " + shown + (input.IsInteractable() ? "" : " (disabled)");
+            }
+            Slider slider = Shown<Slider>(go);
+            if (slider != null)
+            {
+                return go.name + ": " + slider.value.ToString(CultureInfo.InvariantCulture);
+            }
+            Dropdown dropdown = Shown<Dropdown>(go);
+            if (dropdown != null)
+            {
+                if (dropdown.captionText != null)
+                {
+                    labels.Add(dropdown.captionText);
+                }
+                return go.name + ": " + (dropdown.value < dropdown.options.Count ? dropdown.options[dropdown.value].text : "");
+            }
+            Text text = Shown<Text>(go);
+            if (text != null && text.text.Length > 0 && !labels.Contains(text))
+            {
+                return text.text;
+            }
+            return null;
+        }
+    }
+}
