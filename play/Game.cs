@@ -53,7 +53,7 @@ namespace Talnotor.Play
 
         public static void Compose()
         {
-            // The scene composers come with the next issue: Engine.RegisterScene("InitScene", ...) etc.
+            Scenes.Register();
         }
 
         public static void Begin()

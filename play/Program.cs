@@ -11,7 +11,7 @@ namespace Talnotor.Play
             string prefs = Environment.GetEnvironmentVariable("TALNOTOR_PREFS");
             Engine.PrefsFile = string.IsNullOrEmpty(prefs) ? Path.Combine(Path.GetTempPath(), "talnotor", "playerprefs.json") : prefs;
             Game.Begin();
-            Console.WriteLine(Ui.Screen());
+            Console.WriteLine(Game.Execute("screen"));
             string line;
             while ((line = Console.ReadLine()) != null)
             {

@@ -444,7 +444,7 @@ public class GameSparksManager : MonoBehaviour
     private IEnumerator DelayedLogin()
     {
         yield return new WaitForEndOfFrame();
-        ScreensManager.ShowScreen(EScreenType.LoginScreen, hideCurrentScreen: true);
+        ScreensManager.ShowScreen(EScreenType.LoginScreen, needInit: true);
     }
 
     private void LogoutRequest(Action<bool> callback)
@@ -503,7 +503,7 @@ public class GameSparksManager : MonoBehaviour
     {
         GS.GameSparksAuthenticated = null;
 
-        ScreensManager.ShowScreen(EScreenType.LoginScreen, hideCurrentScreen: true);
+        ScreensManager.ShowScreen(EScreenType.LoginScreen, needInit: true);
 
         if (WaitingScreenManager.IsShowGlobal())
             WaitingScreenManager.HideGlobal();
@@ -979,7 +979,7 @@ public class GameSparksManager : MonoBehaviour
         request.SendRequest();
 	}
 
-    public void CreateSparringBattle(List<string> robots, Action<SimpleResponse> callback)
+    public void CreateSparringBattle(List<string> robots, Action<SimpleResponse> callback = null)
 	{
         CreateSparringRequest request = new CreateSparringRequest(robots, callback);
 
@@ -1037,7 +1037,7 @@ public class GameSparksManager : MonoBehaviour
 		return RTManager.SendPacket(opCode, data);
     }
 
-    public void InitBattle(IBattle iBattle)
+    public void InitBattle(IBattle iBattle = null)
     {
         IBattle before = battle;
         battle = iBattle == null ? defaultBattle : iBattle;

@@ -462,7 +462,7 @@ public class SROptions
     [Category(playerManagement)]
     public void RemoveAvatar()
     {
-        GameSparksManager.Instance.ChangePlayerCreds(PlayerPrefs.GetString("StoredPwd"), null, null, null, new BasePlayerProfile.ProfileIcon(ProfileIcon.EIconType.server), (a, b) =>
+        GameSparksManager.Instance.ChangePlayerCreds(PlayerPrefs.GetString("StoredPwd"), null, null, null, new BasePlayerProfile.ProfileIcon(Talnotor.DataTemplates.ProfileIcon.EIconType.server), (a, b) =>
             {
                 GameData.MyProfile.Update(null);
             });

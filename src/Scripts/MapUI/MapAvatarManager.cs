@@ -139,5 +139,11 @@ public partial class MapAvatarManager : MonoBehaviour
     }
     #endregion
 
+    protected virtual T SpawnAvatar<T>(Transform parent) where T : MapAvatar
+    {
+        MapAvatar prefab = prefabs.Find(bdm<T>);
+        return prefab != null ? Instantiate(prefab, parent) as T : null;
+    }
+
 	private static bool bdm<T> (MapAvatar x) where T: MapAvatar {return x.GetType().Equals(typeof(T));}
 }

@@ -75,3 +75,24 @@ public class PrivateDialogueElementUI : ChatMessageUI {
 		});
 	}
 }
+
+public class ChatMessageUI : MonoBehaviour
+{
+    public ChatMessage Message { get; protected set; }
+    public string MessageId { get { return Message != null ? Message.Id : null; } }
+    public string SenderId { get { return Message != null && Message.Sender != null ? Message.Sender.Id : null; } }
+
+    protected virtual void Awake()
+    {
+    }
+
+    public virtual void Set(ChatMessage m)
+    {
+        Message = m;
+    }
+
+    public virtual bool IsMyMessage()
+    {
+        return SenderId != null && SenderId == GameSparksManager.UserId;
+    }
+}

@@ -59,11 +59,27 @@ namespace UnityHost
         {
             var sb = new StringBuilder();
             var labels = new HashSet<Text>();
+            names.Clear();
+            foreach (GameObject root in Engine.Roots)
+            {
+                foreach (Selectable s in root.GetComponentsInChildren<Selectable>())
+                {
+                    names[s.name] = names.TryGetValue(s.name, out int n) ? n + 1 : 1;
+                }
+            }
             foreach (GameObject root in Engine.Roots)
             {
                 Walk(root.transform, 0, sb, labels);
             }
             return sb.ToString();
+        }
+
+        private static readonly Dictionary<string, int> names = new Dictionary<string, int>();
+
+        // A control's name as `click` and `type` take it: with its parent's name where the name alone is not unique.
+        private static string Name(GameObject go)
+        {
+            return names.TryGetValue(go.name, out int n) && n > 1 && go.transform.parent != null ? go.transform.parent.name + "/" + go.name : go.name;
         }
 
         private static List<T> Live<T>(GameObject go)
@@ -122,12 +138,12 @@ namespace UnityHost
             Button button = Shown<Button>(go);
             if (button != null)
             {
-                return "[" + go.name + "]" + Label(go, labels) + (button.IsInteractable() ? "" : " (disabled)");
+                return "[" + Name(go) + "]" + Label(go, labels) + (button.IsInteractable() ? "" : " (disabled)");
             }
             Toggle toggle = Shown<Toggle>(go);
             if (toggle != null)
             {
-                return (toggle.isOn ? "[x] " : "[ ] ") + go.name + Label(go, labels) + (toggle.IsInteractable() ? "" : " (disabled)");
+                return (toggle.isOn ? "[x] " : "[ ] ") + Name(go) + Label(go, labels) + (toggle.IsInteractable() ? "" : " (disabled)");
             }
             InputField input = Shown<InputField>(go);
             if (input != null)
@@ -138,12 +154,12 @@ namespace UnityHost
                     labels.Add(ph);
                 }
                 string shown = input.text.Length == 0 && ph != null && ph.text.Length > 0 ? "[" + ph.text + "]" : "\"" + input.text + "\"";
-                return go.name + ": " + shown + (input.IsInteractable() ? "" : " (disabled)");
+                return Name(go) + ": " + shown + (input.IsInteractable() ? "" : " (disabled)");
             }
             Slider slider = Shown<Slider>(go);
             if (slider != null)
             {
-                return go.name + ": " + slider.value.ToString(CultureInfo.InvariantCulture);
+                return Name(go) + ": " + slider.value.ToString(CultureInfo.InvariantCulture);
             }
             Dropdown dropdown = Shown<Dropdown>(go);
             if (dropdown != null)
@@ -152,7 +168,7 @@ namespace UnityHost
                 {
                     labels.Add(dropdown.captionText);
                 }
-                return go.name + ": " + (dropdown.value < dropdown.options.Count ? dropdown.options[dropdown.value].text : "");
+                return Name(go) + ": " + (dropdown.value < dropdown.options.Count ? dropdown.options[dropdown.value].text : "");
             }
             Text text = Shown<Text>(go);
             if (text != null && text.text.Length > 0 && !labels.Contains(text))

@@ -56,7 +56,7 @@ namespace Talnotor.DataTemplates
             return this;
         }
 
-        public PrecombatInvitationData AddPlayer(string id, ETeamId teamId, IEnumerable<string> robotIds)
+        public PrecombatInvitationData AddPlayer(string id, ETeamId teamId, IEnumerable<string> robotIds = null)
         {
             if (players.Exists(x => { return x.playerId == id; }) == false)
             {

@@ -281,12 +281,12 @@ public class ScreensManager : MonoBehaviour {
 	}
 
 	public static IngamePopup ShowOneButtonPopup(string titleStr, string contentStr, PopupCloseAction popupCloseCallBack = null, 
-		EPopupLayer popupLayer = EPopupLayer.UI, string btnTitle = "screen.all.button.ok")
+		EPopupLayer layer = EPopupLayer.UI, string btnTitle = "screen.all.button.ok")
 	{
 		IngamePopup popup = null;
 		if( ScreensManager.Instance != null )
 		{
-			popup = ScreensManager.Instance.CreatePopup( EPopupType.OneButtonPopup, popupLayer, true);
+			popup = ScreensManager.Instance.CreatePopup( EPopupType.OneButtonPopup, layer, true);
 			OneButtonPopup oneButtonPopup = popup as OneButtonPopup;
             
             if (popup != null) {
@@ -621,7 +621,7 @@ public class ScreensManager : MonoBehaviour {
         }
     }
 
-	public static void RemoveScreen( EScreenType screen, bool destroyScreen)
+	public static void RemoveScreen( EScreenType screen, bool destroyScreen = false)
 	{
 		if (ScreensManager.Instance == null) {
 			return;

@@ -223,14 +223,14 @@ public class Login : IngameScreen
 	{
 		if (result)
 		{
-			BasePlayerProfile.ProfileIcon icon = new BasePlayerProfile.ProfileIcon(ProfileIcon.EIconType.custom, url);
+			BasePlayerProfile.ProfileIcon icon = new BasePlayerProfile.ProfileIcon(Talnotor.DataTemplates.ProfileIcon.EIconType.custom, url);
 
 			GameSparksManager.Instance.ChangePlayerCreds(
-				playerDisplayName: string.Empty,
-				playerEmail: null,
-				playerAlias: null,
-				playerAvatarUrl: null,
-				additionalData: icon,
+				pwd: string.Empty,
+				userName: null,
+				displayName: null,
+				newPassword: null,
+				avatar: icon,
 				callback: OnFacebookUpdatedAvatarCallback
 			);
 		}
@@ -538,11 +538,11 @@ public class Login : IngameScreen
 			usernameFastLoginField.ShowCorrectIco();
 
 			GameSparksManager.Instance.ChangePlayerCreds(
-				playerDisplayName: string.Empty,
-				playerEmail: null,
-				playerAlias: usernameFastLoginField.Text,
-				playerAvatarUrl: null,
-				additionalData: null,
+				pwd: string.Empty,
+				userName: null,
+				displayName: usernameFastLoginField.Text,
+				newPassword: null,
+				avatar: null,
 				callback: ChangePlayerCredsCallback
 			);
 		}

@@ -16,6 +16,11 @@ namespace Talnotor.Extensions.RTHelpers
                           string.Format(fullFmtString, (ERTCodes)packet.OpCode, packet.Sender, packet.PacketSize, packet.Data.ToString());
         }
 
+        public static int GetInt(this RTData data, ERTPacketIndex index, int dValue)
+        {
+            return GetObject(data, x => data.GetInt(x), index, dValue);
+        }
+
         static T GetObject<T>(RTData data, Func<uint, T?> method, ERTPacketIndex index, T dValue = default(T))
             where T : struct
         {

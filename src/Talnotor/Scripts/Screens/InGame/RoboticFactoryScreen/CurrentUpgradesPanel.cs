@@ -28,7 +28,7 @@ public class CurrentUpgradesPanel : RoboticFactoryPanel
         this.roboticFactoryScreen = roboticFactoryScreen;
     }
 
-    public void UpdateByData(List<Robot> upgradeRobots, List<ItemInfo> upgradeItems, PlayerProfile playerProfile)
+    public void UpdateByData(List<Robot> upgradeRobots, List<ItemInfo> upgradeItems, PlayerProfile playerProfile = null)
     {
         int i = 0;
         if (upgradeRobots != null)

@@ -218,7 +218,7 @@ public class BattleFieldManager : MonoBehaviour
 		return battleRobot.RobotData;
 	}
 
-	public void UpdateRobots(bool isMatchEnd = false)
+	public void UpdateRobots(bool endBattle = false)
 	{
 		if (this.ourRobots.Count == 0)
 		{

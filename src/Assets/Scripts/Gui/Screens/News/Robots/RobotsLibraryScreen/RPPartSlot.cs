@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 
 using Talnotor.DataTemplates;
-using Talnotor.DataTemplates.Robot;
+using static Talnotor.DataTemplates.Robot;
 
 
 public class RPPartSlot : MonoBehaviour

@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using GameSparks.Api.Responses;
 using Talnotor.DataTemplates;
-using Talnotor.DataTemplates.BasePlayerProfile;
+using static Talnotor.DataTemplates.BasePlayerProfile;
 using Talnotor.Helpers;
 using Talnotor.Exceptions;
 using Talnotor.Scripts.Services.Auth;

@@ -1,0 +1,156 @@
+using System.Collections.Generic;
+using Talnotor.UI;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityHost;
+
+namespace Talnotor.Play
+{
+    // The contents of the scenes that the game loads, as Unity's scenes and prefabs held them.
+    public static class Scenes
+    {
+        static Settings settings;
+        static ScreensData screens;
+
+        public static void Register()
+        {
+            settings = null;
+            screens = null;
+            Engine.RegisterScene("FirstInitScene", () => Engine.Build<FirstInitScene>("FirstInitScene"));
+            Engine.RegisterScene("InitScene", InitScene);
+            Engine.RegisterScene("MainMenu", MainMenu);
+        }
+
+        static void InitScene()
+        {
+            Engine.Build<Camera>("Main Camera", null, c => c.tag = "MainCamera");
+            Engine.Build<TalnotorManager>("TalnotorManager", null, t => Inspector.Set(t, "ingameSettings", Settings()));
+            Engine.Build<LocalizationManager>("LocalizationManager");
+            Engine.Build<GameSparksManager>("GameSparksManager", null,
+                g => Inspector.Set(g, "prodSettings", ScriptableObject.CreateInstance<GameSparksSettings>()));
+            Engine.Build<Cheat>("Cheat");
+            Engine.Build<ConnectionServicesManager>("ConnectionServicesManager");
+            Engine.Build<GPSManager>("GPSManager");
+            Engine.Build<FacebookManager>("FacebookManager");
+            Engine.Build<ScreensManager>("ScreensManager", null, s =>
+            {
+                Inspector.Set(s, "Screens", Screens());
+                Inspector.Set(s, "PopupsCanvases", new List<ScreensManager.PopupCanvases>
+                {
+                    PopupCanvas(s, ScreensManager.EPopupLayer.Map, "mapPopupsCanvas"),
+                    PopupCanvas(s, ScreensManager.EPopupLayer.UI, "uiPopupsCanvas"),
+                });
+            });
+            Engine.Build<Initialization>("Initialization");
+        }
+
+        static void MainMenu()
+        {
+        }
+
+        static ScreensManager.PopupCanvases PopupCanvas(ScreensManager manager, ScreensManager.EPopupLayer layer, string name)
+        {
+            var canvas = new GameObject(name).AddComponent<Canvas>();
+            canvas.transform.SetParent(manager.transform, false);
+            return new ScreensManager.PopupCanvases { layer = layer, popupsCanvas = canvas };
+        }
+
+        static Settings Settings()
+        {
+            if (settings != null)
+                return settings;
+            settings = ScriptableObject.CreateInstance<Settings>();
+            Inspector.Set(settings, "waitingScreens", new List<BasicWaitingScreen> { Engine.BuildPrefab<BasicWaitingScreen>("WaitingScreen",
+                w => ((UnityEngine.UI.Text)Inspector.Get(w, "messageText")).text = "Please wait...") });
+            return settings;
+        }
+
+        static ScreensData Screens()
+        {
+            if (screens != null)
+                return screens;
+            screens = ScriptableObject.CreateInstance<ScreensData>();
+            Screen<Login>(EScreenType.LoginScreen, l =>
+            {
+                Under(l, "rootLogin", "usrField", "pwdField", "loginButton", "registerButton", "anonymousRegisterButton", "fbButton", "forgotPwdButton");
+                Under(l, "rootFastLogin", "usernameFastLoginField", "fastLoginButton");
+                Label(l, "loginButton", "loginBtnText", "Log in");
+                Label(l, "registerButton", "registerBtnText", "Register");
+                Label(l, "anonymousRegisterButton", "anonymousBtnText", "Play as guest");
+                Label(l, "fbButton", "fbBtnText", "Facebook");
+                Label(l, "fastLoginButton", "fastLoginBtnText", "OK");
+                Wire(l, "loginButton", "OnLoginBtnClick");
+                Wire(l, "anonymousRegisterButton", "OnQuickRegistrationBtnClick");
+                Wire(l, "forgotPwdButton", "OnForgotPasswordBtnClick");
+                Wire(l, "fastLoginButton", "OnOkFastLoginBtnClick");
+                Wire(l, Child<Button>(l, "rootFastLogin", "backButton"), "OnBackFastLoginBtnClick");
+            });
+            Screen<UIRegistration>(EScreenType.RegistrationScreen);
+            Screen<MainMenuScreen>(EScreenType.MainMenuScreen);
+            Screen<AccountScreen>(EScreenType.AccountScreen);
+            Screen<ComingSoonScreen>(EScreenType.ComingSoonScreen);
+            Popup<OneButtonPopup>(EPopupType.OneButtonPopup);
+            Popup<TwoButtonsPopup>(EPopupType.TwoButtonsPopup);
+            Popup<ThreeButtonsPopup>(EPopupType.ThreeButtonsPopup);
+            Popup<ToastPopup>(EPopupType.ToastPopup);
+            Popup<ChangePasswordPopup>(EPopupType.ChangePasswordPopup);
+            Popup<ForgotPasswordPopup>(EPopupType.ForgotPasswordPopup);
+            return screens;
+        }
+
+        static T Screen<T>(EScreenType type, System.Action<T> setup = null) where T : Component
+        {
+            T prefab = Engine.BuildPrefab<T>(type.ToString(), setup);
+            screens.ScreenPrefabs.Add(new ScreenData { ScreenType = type, PrefabObject = prefab.gameObject });
+            return prefab;
+        }
+
+        static T Popup<T>(EPopupType type, System.Action<T> setup = null) where T : Component
+        {
+            T prefab = Engine.BuildPrefab<T>(type.ToString(), setup);
+            screens.PopupPrefabs.Add(new PopupData { PopupType = type, PrefabObject = prefab.gameObject });
+            return prefab;
+        }
+    
+        // Prefab layout: the children named after serialized fields, moved under the panel that holds them.
+        static void Under(Component root, string panel, params string[] children)
+        {
+            Transform parent = root.transform.Find(panel);
+            foreach (string child in children)
+                root.transform.Find(child).SetParent(parent, false);
+        }
+
+        // A button's label text, moved under the button.
+        static void Label(Component root, string button, string text, string value)
+        {
+            Transform label = root.transform.Find(text);
+            label.SetParent(Find(root, button), false);
+            label.GetComponent<Text>().text = value;
+        }
+
+        static void Wire(Component root, string button, string method)
+        {
+            Wire(root, Find(root, button).GetComponent<Button>(), method);
+        }
+
+        static void Wire(Component root, Button button, string method)
+        {
+            Ui.Wire(button.onClick, root, method);
+        }
+
+        static T Child<T>(Component root, string parent, string name) where T : Component
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(Find(root, parent), false);
+            return go.AddComponent<T>();
+        }
+
+        static Transform Find(Component root, string name)
+        {
+            foreach (Transform t in root.GetComponentsInChildren<Transform>(true))
+                if (t.name == name)
+                    return t;
+            throw new System.ArgumentException(root.name + " has no child " + name);
+        }
+    }
+}

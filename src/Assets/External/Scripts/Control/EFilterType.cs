@@ -1,0 +1,7 @@
+public enum EFilterType
+{
+    Unknown,
+    All
+}
+
+public delegate void FilterClickAction(EFilterType filterType);

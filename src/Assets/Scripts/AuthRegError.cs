@@ -1,0 +1,5 @@
+public enum AuthRegError
+{
+    None,
+    GSUsernameTaken
+}

@@ -1,0 +1,10 @@
+// Ids of instant power-ups ("INPWR_*") and weapons ("WP_*"), parsed by name from the battle's skill ids.
+public enum EInstantPowerupId
+{
+    None = 0
+}
+
+public enum EWeaponId
+{
+    None = 0
+}

@@ -1,0 +1,6 @@
+public interface IUIPanel
+{
+    void Init();
+    void Show();
+    void Hide();
+}

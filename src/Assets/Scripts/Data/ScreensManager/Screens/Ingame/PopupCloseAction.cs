@@ -1,0 +1,3 @@
+public delegate void PopupCloseAction(bool result);
+
+public delegate void MutliBtnPopupCloseAction(IngamePopup.BtnClicked btn);

@@ -1,0 +1,8 @@
+using Talnotor.DataTemplates;
+
+public class ChatUI : IngameScreen
+{
+    public void ShowPrivateChat(BasePlayerProfile player, bool switchTo)
+    {
+    }
+}

@@ -1,0 +1,6 @@
+public enum EProfileScreenMode
+{
+    Traveling,
+    HomeBase,
+    Stationary
+}

@@ -1,0 +1,4 @@
+// InstantPowerUpsBattleData imports this namespace; nothing in it is used.
+namespace Talnotor.Assistants
+{
+}

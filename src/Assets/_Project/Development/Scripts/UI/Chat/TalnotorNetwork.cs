@@ -1,0 +1,4 @@
+// ChatTabUI and CombatChatInputUI import this namespace; nothing in it is used.
+namespace Talnotor.Network
+{
+}

@@ -1,0 +1,8 @@
+// UIRegistration imports these namespaces; nothing in them is used.
+namespace Talnotor.Exceptions
+{
+}
+
+namespace Talnotor.Scripts.Services.Auth
+{
+}

@@ -1,0 +1,5 @@
+public enum ForgotPasswordStates
+{
+    EmailValidation,
+    PasswordRecoveryConfirmation
+}

@@ -1,0 +1,4 @@
+public enum EAchievementsId
+{
+    WRONG_ID
+}

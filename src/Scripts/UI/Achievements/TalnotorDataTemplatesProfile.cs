@@ -1,0 +1,4 @@
+// AchievementsScreen imports this namespace; nothing in it is used.
+namespace Talnotor.DataTemplates.Profile
+{
+}

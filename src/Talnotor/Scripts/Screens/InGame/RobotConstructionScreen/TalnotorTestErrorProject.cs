@@ -1,0 +1,4 @@
+// RobotConstructionScreen imports this namespace; nothing in it is used.
+namespace TalnotorTestErrorProject
+{
+}

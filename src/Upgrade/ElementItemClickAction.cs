@@ -1,0 +1,3 @@
+using Talnotor.DataTemplates;
+
+public delegate void ElementItemClickAction(EElementType elementType);
