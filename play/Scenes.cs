@@ -7,7 +7,7 @@ using UnityHost;
 namespace Talnotor.Play
 {
     // The contents of the scenes that the game loads, as Unity's scenes and prefabs held them.
-    public static class Scenes
+    public static partial class Scenes
     {
         static Settings settings;
         static ScreensData screens;
@@ -19,7 +19,24 @@ namespace Talnotor.Play
             Engine.RegisterScene("FirstInitScene", () => Engine.Build<FirstInitScene>("FirstInitScene"));
             Engine.RegisterScene("InitScene", InitScene);
             Engine.RegisterScene("MainMenu", MainMenu);
+            Engine.RegisterScene("WorldScene", () => WorldScene());
+            Engine.RegisterScene("BattleSceneNew", () => BattleScene());
+            Game.Open = name => !System.Enum.TryParse(name, out EScreenType type) ? "no screen type " + name
+                : ScreensManager.ShowScreen(type) == null ? "no screen for " + name : null;
         }
+
+        // Each area composes its own scenes, screens and prefabs in a file of its own.
+        static partial void WorldScene();
+        static partial void BattleScene();
+        static partial void SignInScreens();
+        static partial void MapScreens();
+        static partial void RobotScreens();
+        static partial void MarketScreens();
+        static partial void PlayerScreens();
+        static partial void ChatScreens();
+        static partial void DuelScreens();
+        static partial void BattleScreens();
+        static partial void DebugScreens();
 
         static void InitScene()
         {
@@ -95,6 +112,15 @@ namespace Talnotor.Play
             Popup<ToastPopup>(EPopupType.ToastPopup);
             Popup<ChangePasswordPopup>(EPopupType.ChangePasswordPopup);
             Popup<ForgotPasswordPopup>(EPopupType.ForgotPasswordPopup);
+            SignInScreens();
+            MapScreens();
+            RobotScreens();
+            MarketScreens();
+            PlayerScreens();
+            ChatScreens();
+            DuelScreens();
+            BattleScreens();
+            DebugScreens();
             return screens;
         }
 

@@ -1,5 +1,3 @@
-using Talnotor.Play;
-using UnityHost;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -11,14 +9,11 @@ namespace Talnotor.Tests
         [Fact]
         public void WithoutSessionShowsWaitingThenLogin()
         {
-            Engine.PrefsFile = null;
-            Game.Begin();
-
-            string waiting = Game.Execute("screen");
+            string waiting = Run.Begin();
             Assert.Contains("Please wait...", waiting);
             Assert.DoesNotContain("loginButton", waiting);
 
-            string login = Game.Execute("wait 5");
+            string login = Run.Do("wait 5");
             Assert.Contains("[loginButton] Log in", login);
             Assert.Contains("usrField/inputField", login);
             Assert.DoesNotContain("Please wait...", login);
