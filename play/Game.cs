@@ -73,8 +73,10 @@ namespace Talnotor.Play
             {
                 case "screen":
                     break;
-                case "click" when words.Length == 2:
-                    note = Ui.Click(words[1]) ? null : "nothing to click at " + words[1];
+                case "click" when words.Length >= 2:
+                    // A path may hold spaces, as the names that the game gives ("Cell 0") do.
+                    string path = line.Trim().Substring(5).Trim();
+                    note = Ui.Click(path) ? null : "nothing to click at " + path;
                     break;
                 case "type" when words.Length >= 2:
                     note = Ui.Type(words[1], words.Length == 3 ? words[2] : "") ? null : "no input field at " + words[1];

@@ -49,6 +49,8 @@ namespace Talnotor.Play
             Engine.Build<ConnectionServicesManager>("ConnectionServicesManager");
             Engine.Build<GPSManager>("GPSManager");
             Engine.Build<FacebookManager>("FacebookManager");
+            Engine.Build<ChatManager>("ChatManager");
+            Engine.Build<IAPManager>("IAPManager");
             Engine.Build<ScreensManager>("ScreensManager", null, s =>
             {
                 Inspector.Set(s, "Screens", Screens());
@@ -87,31 +89,7 @@ namespace Talnotor.Play
             if (screens != null)
                 return screens;
             screens = ScriptableObject.CreateInstance<ScreensData>();
-            Screen<Login>(EScreenType.LoginScreen, l =>
-            {
-                Under(l, "rootLogin", "usrField", "pwdField", "loginButton", "registerButton", "anonymousRegisterButton", "fbButton", "forgotPwdButton");
-                Under(l, "rootFastLogin", "usernameFastLoginField", "fastLoginButton");
-                Label(l, "loginButton", "loginBtnText", "Log in");
-                Label(l, "registerButton", "registerBtnText", "Register");
-                Label(l, "anonymousRegisterButton", "anonymousBtnText", "Play as guest");
-                Label(l, "fbButton", "fbBtnText", "Facebook");
-                Label(l, "fastLoginButton", "fastLoginBtnText", "OK");
-                Wire(l, "loginButton", "OnLoginBtnClick");
-                Wire(l, "anonymousRegisterButton", "OnQuickRegistrationBtnClick");
-                Wire(l, "forgotPwdButton", "OnForgotPasswordBtnClick");
-                Wire(l, "fastLoginButton", "OnOkFastLoginBtnClick");
-                Wire(l, Child<Button>(l, "rootFastLogin", "backButton"), "OnBackFastLoginBtnClick");
-            });
-            Screen<UIRegistration>(EScreenType.RegistrationScreen);
-            Screen<MainMenuScreen>(EScreenType.MainMenuScreen);
-            Screen<AccountScreen>(EScreenType.AccountScreen);
             Screen<ComingSoonScreen>(EScreenType.ComingSoonScreen);
-            Popup<OneButtonPopup>(EPopupType.OneButtonPopup);
-            Popup<TwoButtonsPopup>(EPopupType.TwoButtonsPopup);
-            Popup<ThreeButtonsPopup>(EPopupType.ThreeButtonsPopup);
-            Popup<ToastPopup>(EPopupType.ToastPopup);
-            Popup<ChangePasswordPopup>(EPopupType.ChangePasswordPopup);
-            Popup<ForgotPasswordPopup>(EPopupType.ForgotPasswordPopup);
             SignInScreens();
             MapScreens();
             RobotScreens();

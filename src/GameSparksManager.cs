@@ -119,6 +119,7 @@ public class GameSparksManager : MonoBehaviour
 			ChallengeTurnTakenMessage.Listener += OnChallengeTurnTakenMessage;
 			MatchFoundMessage.Listener += OnMatchFoundMessage;
 			MatchNotFoundMessage.Listener += OnMatchNotFoundMessage;
+			MatchUpdatedMessage.Listener += OnMatchUpdatedMessage;
             ScriptMessage.Listener += OnScriptMessage;
 
             CheckRTManager();
@@ -1044,7 +1045,7 @@ public class GameSparksManager : MonoBehaviour
 
         if (iBattle == null)
         {
-            if (RTManager != null && before != defaultBattle)
+            if (RTManager != null && (before != defaultBattle || RTManager.Connecting))
             {
                 RTManager.CloseRTSession();
             }

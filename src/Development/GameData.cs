@@ -44,6 +44,7 @@ public class GameData
         Load();
         InitPortalData();
         MyProfile = new MyProfile();
+        GameSparksManager.OnLogin += UpdatePlayersProfiles;
     }
 
     public static GameData Instance
@@ -83,6 +84,7 @@ public class GameData
             Squad.OnMemberJoined += (x) =>
             {
                 Debug.Log(string.Format("<color=green>[Party]</color> {0} has joined to the squad", string.Join(" and ", x.Select(m => m.Id).ToArray())));
+                GameMapManager.Instance.CheckPartyMode();
             };
  
             Squad.OnMemberLeft += (x) =>
@@ -99,6 +101,7 @@ public class GameData
             {
                 Debug.Log($"<color=green>[Party]</color> Squad was disbanded.");
                 HomeBasePlugin.Instance.RemoveBaseObject(EBaseType.Raid);
+                GameMapManager.Instance.CheckPartyMode();
             };
             
             GameSparksManager.OnLogin += UpdateSquadData;
@@ -220,7 +223,7 @@ public class GameData
     {
         if(portalData == null)
         {
-            portalData = new PortalData();
+            PortalData = portalData = new PortalData();
         }
     }
     #endregion // portal data

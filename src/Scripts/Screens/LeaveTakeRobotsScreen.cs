@@ -36,6 +36,7 @@ public class LeaveTakeRobotsScreen : IngameScreen
     public override void Init()
     {
         curRobotsList = null;
+        robotsListPanel.onItemSelected -= OnRobotListItemSelected;
         robotsListPanel.onItemSelected += OnRobotListItemSelected;
         UpdateSlotsNumber();
 
@@ -181,6 +182,7 @@ public class LeaveTakeRobotsScreen : IngameScreen
             {
                 AddRobotToSlot(curRobotsList[i]);
                 robotsListPanel.EnableItem(curRobotsList[i].Id, false);
+                robotsListPanel.GetItem(curRobotsList[i]).SetInteractible(false);
             }
         }
     }

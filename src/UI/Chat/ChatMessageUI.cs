@@ -78,6 +78,11 @@ public class PrivateDialogueElementUI : ChatMessageUI {
 
 public class ChatMessageUI : MonoBehaviour
 {
+    [SerializeField]
+    protected Text displayNameText;
+    [SerializeField]
+    protected Text messageText;
+
     public ChatMessage Message { get; protected set; }
     public string MessageId { get { return Message != null ? Message.Id : null; } }
     public string SenderId { get { return Message != null && Message.Sender != null ? Message.Sender.Id : null; } }
@@ -89,6 +94,8 @@ public class ChatMessageUI : MonoBehaviour
     public virtual void Set(ChatMessage m)
     {
         Message = m;
+        displayNameText.text = m.Sender != null ? m.Sender.VisibleName : string.Empty;
+        messageText.text = m.Text;
     }
 
     public virtual bool IsMyMessage()

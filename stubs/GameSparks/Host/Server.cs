@@ -38,6 +38,7 @@ namespace GameSparksHost
         static readonly Dictionary<string, string> answers = new Dictionary<string, string>();
         static readonly List<Received> received = new List<Received>();
         static readonly List<Action> pending = new List<Action>();
+        static List<Action> ready = new List<Action>();
         static readonly List<RTPacket> pushedPackets = new List<RTPacket>();
         static string directory;
         static int requestCount;
@@ -64,6 +65,7 @@ namespace GameSparksHost
             answers.Clear();
             received.Clear();
             pending.Clear();
+            ready.Clear();
             pushedPackets.Clear();
             matchPeers = new List<GSData>();
             directory = null;
@@ -110,7 +112,15 @@ namespace GameSparksHost
 
         public static string Push(string json)
         {
-            var data = new GSData(GSJson.From(json) as IDictionary<string, object>);
+            object root = GSJson.From(json);
+            if (root is List<object> || (root as IDictionary<string, object>)?.ContainsKey("opCode") == true)
+            {
+                // Real-time packets, {opCode, sender, data} or a list of them: delivered once the session is ready.
+                pushedPackets.AddRange(Packets(root));
+                Enqueue(FlushPushedPackets);
+                return "pushed RT packets";
+            }
+            var data = new GSData(root as IDictionary<string, object>);
             GSMessage message = GSMessage.Create(data);
             if (message == null)
             {
@@ -248,7 +258,11 @@ namespace GameSparksHost
 
         static List<RTPacket> Packets(string key, IDictionary<string, object> body)
         {
-            object answer = Select(key, body);
+            return Packets(Select(key, body));
+        }
+
+        static List<RTPacket> Packets(object answer)
+        {
             var items = answer is IDictionary<string, object> ? new List<object> { answer } : (answer as List<object> ?? new List<object>());
             return items.Select(x => new GSData(x as IDictionary<string, object>))
                 .Select(x => new RTPacket(x.GetInt("opCode") ?? 0, x.GetInt("sender") ?? 0, RTData.FromDictionary(x.GetGSData("data")?.BaseData)))
@@ -262,9 +276,12 @@ namespace GameSparksHost
             pending.Add(action);
         }
 
+        // As in Unity, where the answers that arrived are handled in an Update, objects made before an answer arrives
+        // have started: what is sent before or during a frame is delivered at the start of the frame after the next.
         static void Tick()
         {
-            var batch = pending.ToList();
+            var batch = ready;
+            ready = pending.ToList();
             pending.Clear();
             foreach (Action action in batch)
             {
@@ -331,6 +348,14 @@ namespace GameSparksHost
             if (GSData.IsNumber(a) && GSData.IsNumber(b))
             {
                 return Convert.ToDouble(a, CultureInfo.InvariantCulture) == Convert.ToDouble(b, CultureInfo.InvariantCulture);
+            }
+            // A range {"min": m, "max": n} (either may be left out) matches a number inside it, e.g. a map region's corner.
+            var range = b as IDictionary<string, object>;
+            if (GSData.IsNumber(a) && range != null && (range.ContainsKey("min") || range.ContainsKey("max")))
+            {
+                double v = Convert.ToDouble(a, CultureInfo.InvariantCulture);
+                return (!range.ContainsKey("min") || v >= Convert.ToDouble(range["min"], CultureInfo.InvariantCulture))
+                    && (!range.ContainsKey("max") || v <= Convert.ToDouble(range["max"], CultureInfo.InvariantCulture));
             }
             return GSJson.To(a) == GSJson.To(b);
         }

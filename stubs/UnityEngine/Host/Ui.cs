@@ -15,6 +15,16 @@ namespace UnityHost
         public static bool Click(string path)
         {
             GameObject go = Engine.Find(path);
+            // The game's sliders are on/off switches: a click moves the handle to the other end.
+            Slider slider = go != null ? Shown<Slider>(go) : null;
+            if (slider != null)
+            {
+                if (slider.IsInteractable())
+                {
+                    slider.value = slider.value < 0.5f ? 1f : 0f;
+                }
+                return slider.IsInteractable();
+            }
             for (Transform t = go != null ? go.transform : null; t != null; t = t.parent)
             {
                 List<IPointerClickHandler> clicks = Live<IPointerClickHandler>(t.gameObject);
@@ -42,9 +52,16 @@ namespace UnityHost
             ev.AddPersistent(target, method);
         }
 
+        // Typing into a slider moves it to the typed value.
         public static bool Type(string path, string text)
         {
             GameObject go = Engine.Find(path);
+            Slider slider = go != null ? go.GetComponent<Slider>() : null;
+            if (slider != null && slider.isActiveAndEnabled && slider.IsInteractable() && float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out float value))
+            {
+                slider.value = value;
+                return true;
+            }
             InputField field = go != null ? go.GetComponent<InputField>() : null;
             if (field == null || !field.isActiveAndEnabled || !field.IsInteractable())
             {

@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using GameSparks.Api.Messages;
 using Talnotor.DataTemplates;
 using Talnotor.Extensions;
 using Talnotor.Responses;
 
+// The friends and pending friendship requests (FRIEND_GET_LIST), refreshed after each change and on the server's friend messages.
 public static class FriendsManager
 {
     public static List<BasePlayerProfile> FriendList { get; private set; } = new List<BasePlayerProfile>();
@@ -68,19 +70,46 @@ public static class FriendsManager
         return response != null && !response.HasErrors && response.Suceeded;
     }
 
+    public static void Refresh(Action onRefreshed = null)
+    {
+        GameSparksManager.Instance.GetFriendList(x =>
+        {
+            if (x != null && !x.HasErrors)
+            {
+                FriendList = x.Friends;
+                PendingRequests = x.Pending;
+                onFriendsUpdated.SafeInvoke(FriendList);
+                onRefreshed.SafeInvoke();
+            }
+        });
+    }
+
+    public static void OnScriptMessage(ScriptMessage message)
+    {
+        if (message == null)
+        {
+            return;
+        }
+        var player = new BasePlayerProfile(message.Data);
+        switch (message.ExtCode)
+        {
+            case Constants.GS_FRIEND_REQUEST_MESSAGE:
+                Refresh(() => onFriendshipRequest.SafeInvoke(PendingRequests.Find(x => x.Id == player.Id) ?? player));
+                break;
+            case Constants.GS_FRIEND_ACCEPTED_MESSAGE:
+                Refresh(() => onNewFriend.SafeInvoke(FriendList.Find(x => x.Id == player.Id) ?? player));
+                break;
+            case Constants.GS_FRIEND_REMOVED_MESSAGE:
+                Refresh();
+                break;
+        }
+    }
+
     private static void OnFriendsChanged(bool result, Action<bool> callback)
     {
         if (result)
         {
-            GameSparksManager.Instance.GetFriendList(x =>
-            {
-                if (x != null && !x.HasErrors)
-                {
-                    FriendList = x.Friends;
-                    PendingRequests = x.Pending;
-                    onFriendsUpdated.SafeInvoke(FriendList);
-                }
-            });
+            Refresh();
         }
         callback.SafeInvoke(result);
     }

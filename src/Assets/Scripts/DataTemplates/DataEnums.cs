@@ -93,9 +93,13 @@ namespace Talnotor.DataTemplates
         Space = EElementType.Space
     }
 
+    // The server's auxiliary specialization numbers.
     public enum EPlayerSpecializationType
     {
-        Unknown = 0
+        Unknown = 0,
+        Auxiliary1 = 1,
+        Auxiliary2 = 2,
+        Auxiliary3 = 3
     }
 
     // Numbers are the server's "vgType"; Novas is a market tab only.

@@ -29,7 +29,7 @@ namespace Talnotor.DataTemplates
 
             public PlayerData(string id, ETeamId team, IEnumerable<string> robotIds)
             {
-                this = new PlayerData();
+                this = new PlayerData(true);
                 this.playerId = id;
                 this.teamId = team;
 

@@ -261,6 +261,7 @@ public class MapObjectManager : MonoBehaviour
 
     private void OnGetTiles(TilesForRegionResponse tilesObjects)
     {
+        if (tilesObjects == null || tilesObjects.Tiles == null) { isInitialized = true; return; }
         dataTilesObjects = tilesObjects.Tiles;
 
         UpdateObjects();
@@ -410,7 +411,7 @@ public class MapObjectManager : MonoBehaviour
 
                 case EMapObjectType.Enemy:
                     MapRobotView robot = CreateRobot(tileId, dataMapObjects[i], root);
-                    tileMapObjects.Add(robot);
+                    if (robot != null) tileMapObjects.Add(robot);
                 break;
 
                 case EMapObjectType.Structure:
@@ -608,7 +609,7 @@ public class MapObjectManager : MonoBehaviour
 
     private void OnResourceCollect(CollectResourceResponse response)
     {
-        if (response.Collected == true && response.Collected.HasValue)
+        if (response != null && response.Collected == true && response.Collected.HasValue)
         {
             Debug.Log("[MapObjectManager::OnResourceCollect] Resource collected id: " + response.ResId);
 
@@ -630,7 +631,7 @@ public class MapObjectManager : MonoBehaviour
         }
         else
         {
-            Debug.LogWarning("[MapAvatar::OnResourceCollect] Resource not collected id: " + response.ResId);
+            Debug.LogWarning("[MapAvatar::OnResourceCollect] Resource not collected id: " + response?.ResId);
         }
     }
 
@@ -647,7 +648,7 @@ public class MapObjectManager : MonoBehaviour
 
     private void OnItemCollect(CollectItemResponse response)
     {
-        if (response.RealItemId != null)
+        if (response != null && !string.IsNullOrEmpty(response.RealItemId))
         {
             Debug.Log("[MapAvatar::OnItemCollect] Item collected id: " + response.ItemId);
 
@@ -696,7 +697,7 @@ public class MapObjectManager : MonoBehaviour
         }
         else
         {
-            Debug.LogWarning("[MapAvatar::OnItemCollect] Item not collected id: " + response.ItemId);
+            Debug.LogWarning("[MapAvatar::OnItemCollect] Item not collected id: " + response?.ItemId);
         }
     }
 }

@@ -659,7 +659,7 @@ public class ScreensManager : MonoBehaviour {
 		{
 			if( ScreensManager.Instance.TopScreen != null ) {
 				ScreensManager.Instance.TopScreen.Hide();
-				ScreensManager.Instance.ScreenStack.Remove(ScreensManager.Instance.TopScreen);
+				ScreensManager.Instance.ScreenStack.RemoveAt(ScreensManager.Instance.ScreenStack.Count - 1);
 				}
 			if( ScreensManager.Instance.TopScreen != null ) {
 				ScreensManager.Instance.TopScreen.Show();

@@ -55,6 +55,7 @@ public class OptionsScreen : IngameScreen
         Debug.Log("Notifications: " + value);
 
         bool state = Mathf.CeilToInt(value) == 1;
+        GameData.Instance.PushEnabled = state;
 
         GameSparksManager.Instance.PushToggle(state, null);
         if (state)

@@ -1,4 +1,5 @@
 using Talnotor.DataTemplates;
+using Talnotor.DataTemplates.ProfileIcon;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -19,10 +20,13 @@ public class PlayerPlateUI : MonoBehaviour
     {
         playerObject = player;
         displayNameText.text = player.VisibleName;
-        if (player.Icon != null)
+        ProfileIconsManager.Instance.GetIcon(player, (b, s) =>
         {
-            profilePic.sprite = player.Icon;
-        }
+            if (b)
+            {
+                profilePic.sprite = s;
+            }
+        });
     }
 
     public virtual void SetEnabled(bool enabled)

@@ -81,6 +81,13 @@ namespace Talnotor.DataTemplates.Battle
 			IsDisable = false;
 
 			var jsonData = lastBattleData = (IDictionary<string, object>)GSJson.From(data);
+			if (MyTeamId == ETeamId.Unknown && jsonData.ContainsKey("robots"))
+				MyTeamId = ((IList<object>)jsonData["robots"]).Cast<IDictionary<string, object>>().Where(o => o.ContainsKey("peerId") && Convert.ToInt32(o["peerId"]) == MyPeerId)
+					.Select(o => (ETeamId)Convert.ToInt32(o["teamId"])).DefaultIfEmpty(ETeamId.Unknown).First();
+			var limits = (IDictionary<string, object>)jsonData["limits"];
+			SkillsRobotsLimit = ((IDictionary<string, object>)limits["skillsRobotsLimit"]).ToDictionary(o => o.Key, o => (IDictionary<string, int>)((IDictionary<string, object>)o.Value).ToDictionary(o1=>o1.Key, o1=>Convert.ToInt32(o1.Value)));
+			var skillsTeamLimit = (IDictionary<string, object>)limits["skillsTeamLimit"];
+			SkillsTeamLimit = skillsTeamLimit.ContainsKey(((int)MyTeamId).ToString()) ? ((IDictionary<string, object>)skillsTeamLimit[((int)MyTeamId).ToString()]).ToDictionary(o => o.Key, o => Convert.ToInt32(o.Value)) : emptySkillsTeamLimit;
 			UpdateRobots(jsonData.ContainsKey("robots") ? (IList<object>)jsonData["robots"] : null);
 
 			if (MyTeamId == ETeamId.Unknown)
@@ -119,11 +126,6 @@ namespace Talnotor.DataTemplates.Battle
 
 			AttackedRobots = jsonData.ContainsKey("attackedRobots") ?
 				((IList<object>)jsonData["attackedRobots"]).Select(Convert.ToString).ToArray() : null;
-
-			var limits = (IDictionary<string, object>)jsonData["limits"];
-			SkillsRobotsLimit = ((IDictionary<string, object>)limits["skillsRobotsLimit"]).ToDictionary(o => o.Key, o => (IDictionary<string, int>)((IDictionary<string, object>)o.Value).ToDictionary(o1=>o1.Key, o1=>Convert.ToInt32(o1.Value)));
-			var skillsTeamLimit = (IDictionary<string, object>)limits["skillsTeamLimit"];
-			SkillsTeamLimit = skillsTeamLimit.ContainsKey(((int)MyTeamId).ToString()) ? ((IDictionary<string, object>)skillsTeamLimit[((int)MyTeamId).ToString()]).ToDictionary(o => o.Key, o => Convert.ToInt32(o.Value)) : emptySkillsTeamLimit;
 
 			UpdateInstants(jsonData.ContainsKey("instants") ? (IList<object>)jsonData["instants"] : null);
 
@@ -191,6 +193,7 @@ namespace Talnotor.DataTemplates.Battle
 					cRobot.Charge = Convert.ToInt32(robot["charge"]);
 					cRobot.IsFlee = robot.ContainsKey("isFlee") && Convert.ToBoolean(robot["isFlee"]);
 					cRobot.DmgRobot = robot.ContainsKey("dmgRobot") ? ((IList<object>)robot["dmgRobot"]).Select(Convert.ToSingle).ToArray() : null;
+					cRobot.CountAssistSkills = 0;
 					cRobot.Skills = ((IList<object>) robot["skills"]).Select(o1 => SkillBattleData.Parse(o1, this, cRobot)).ToDictionary(o => o.Id);
 					cRobot.DefenceValue = !robot.ContainsKey("defenceValue") ? 0 : Convert.ToSingle(robot["defenceValue"]);
 				}				

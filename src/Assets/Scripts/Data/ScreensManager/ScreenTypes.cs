@@ -38,7 +38,9 @@ public enum EScreenType
     RobotConstructionScreen,
     RobotProfileScreen,
     RoboticFactoryScreen,
-    RobotsLibraryScreen
+    RobotsLibraryScreen,
+    BattleChoosingAssistSkillScreen,
+    TutorialScreen
 }
 
 public enum EPopupType

@@ -11,7 +11,7 @@ namespace Talnotor.DataTemplates
         Raid = 1
     }
 
-    // A base as the server sends it: {type, basePosition{x: lat, y: lon}, movesLeft, moveCost}; without a position it is not set yet.
+    // A base as the server sends it: {type, basePosition{x: lat, y: lon}, baseRadius, movesLeft, moveCost}; without a position it is not set yet.
     public class HomeBaseData
     {
         public EBaseType Type { get; private set; }
@@ -19,6 +19,7 @@ namespace Talnotor.DataTemplates
         public bool IsValid { get; private set; }
         public int MovesLeft { get; private set; }
         public int MoveCost { get; private set; }
+        public float Radius { get; private set; }
 
         public HomeBaseData()
         {
@@ -39,6 +40,7 @@ namespace Talnotor.DataTemplates
             Type = (EBaseType)GSHelper.GetInt(data, "type", (int)Type);
             MovesLeft = GSHelper.GetInt(data, "movesLeft", MovesLeft);
             MoveCost = GSHelper.GetInt(data, "moveCost", MoveCost);
+            Radius = GSHelper.GetFloat(data, "baseRadius", Radius);
 
             GSData position = data.GetGSData("basePosition");
             if (position != null && position.ContainsKey("x") && position.ContainsKey("y"))

@@ -38,6 +38,7 @@ public class ChargeStationScreen : IngameScreen
 		currencyDropdownForRobot.Clear();
 		currencyDropdownForAll.Clear();
 
+		robotsListPanel.onItemSelected -= OnRobotListItemSelected;
 		robotsListPanel.onItemSelected += OnRobotListItemSelected;
 		UpdateRobotsList();
 	}

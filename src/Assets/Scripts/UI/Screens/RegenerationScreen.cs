@@ -24,6 +24,7 @@ public class RegenerationScreen : IngameScreen
 	{
 		bigRobotView.Clear();
 
+		dynamicRobotsListPanel.onItemSelected -= OnRobotListItemSelected;
 		dynamicRobotsListPanel.onItemSelected += OnRobotListItemSelected;
 		UpdateRobotsList();
 	}

@@ -32,9 +32,12 @@ public class PlayerStatisticsPopup : IngamePopup
         if (playerData != null)
         {
             SetTitle(playerData.VisibleName);
-            statusValue.text = (playerData.Online == true) ? "Unavaliable" : "Avaliable";
+            statusValue.text = (playerData.Online == true) ? "Avaliable" : "Unavaliable";
             levelValue.text = playerData.Level.ToString();
             ownedRobotsValue.text = "1";
+            gameStageValue.text = playerData.GameLevel.ToString();
+            wonBattlesValue.text = playerData.Won.ToString();
+            lostBattlesValue.text = playerData.Lost.ToString();
         }        
     }
 

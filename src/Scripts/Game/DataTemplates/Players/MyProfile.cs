@@ -102,6 +102,7 @@ namespace Talnotor.DataTemplates.Players
         protected virtual void OnLogin()
         {
             Id = GameSparksManager.UserId;
+            Talnotor.DataTemplates.ProfileIcon.ProfileIconsManager.Instance.UpdateServerIcons();
             Update(null);
 
             GameSparksManager.OnLogin -= OnLogin;

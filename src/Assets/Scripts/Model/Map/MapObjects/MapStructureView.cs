@@ -139,5 +139,8 @@ public class MapStructureView : MapObjectView, IInteractiveObject
     /// <summary>
     /// Method OnDeactivate.
     /// </summary>
-    public override void OnDeactivate() { }
+    public override void OnDeactivate()
+    {
+        for (int i = modelRoot.transform.childCount - 1; i >= 0; i--) Destroy(modelRoot.transform.GetChild(i).gameObject);
+    }
 }

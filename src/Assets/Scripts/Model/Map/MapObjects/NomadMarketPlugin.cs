@@ -1,12 +1,17 @@
+using MapzenGo.Helpers;
 using Talnotor.DataTemplates;
 using UnityEngine;
 
 namespace MapzenGo.Models.Plugins
 {
-    // Places the nomad market on the map; a later job builds the market view.
+    // Shows the nomad market on the map at its place, while its time (server time, ms) lasts.
     public class NomadMarketPlugin : MonoBehaviour
     {
+        [SerializeField]
+        private MapNomadMarketView marketPrefab;
+
         private static NomadMarketPlugin instance;
+        private MapNomadMarketView view;
 
         public static NomadMarketPlugin Instance
         {
@@ -30,7 +35,26 @@ namespace MapzenGo.Models.Plugins
 
         public void UpdateNomadMarket(NomadMarketInfo info)
         {
-            Debug.Log("[NomadMarketPlugin::UpdateNomadMarket] radius: " + (info == null ? 0 : info.Radius));
+            long now = (long)(GameSparksManager.ServerTime - new System.DateTime(1970, 1, 1)).TotalMilliseconds;
+            bool open = info != null && info.Location != null && info.Location.Length >= 2
+                && info.DateBegin <= now && now < info.DateEnd;
+
+            if (!open || marketPrefab == null || TileManager.Instance == null)
+            {
+                if (view != null)
+                {
+                    Destroy(view.gameObject);
+                }
+                return;
+            }
+
+            if (view == null)
+            {
+                view = Instantiate(marketPrefab, transform);
+            }
+
+            view.transform.position = GM.LocationToWorldPosition(new Vector2d(info.Location[0], info.Location[1]));
+            view.SetInteractiveRadius(info.Radius);
         }
     }
 }

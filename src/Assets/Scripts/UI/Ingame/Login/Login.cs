@@ -163,7 +163,7 @@ public class Login : IngameScreen
 			WaitingScreenManager.HideGlobal();
 
 			string err = response.Errors.GetString("DETAILS");
-			string content = err.Equals("UNRECOGNISED")
+			string content = "UNRECOGNISED".Equals(err)
 				? LocalizationManager.GetLocalizedString("screen.login.nouserwithcreds.popup.message")
 				: LocalizationManager.GetLocalizedString("screen.login.servererror.popup.message");
 			ScreensManager.ShowOneButtonPopup(string.Empty, content,

@@ -26,10 +26,10 @@ public class FriendListPanelUI : SearchPlayersPanelUI
     protected override void InitChat()
     {
         base.InitChat();
+        input.SetInputPlaceholder(LocalizationManager.GetLocalizedString("screen.chat.input.friends.placeholder.text"));
         
         if (!initialized)
         {
-            input.SetInputPlaceholder(LocalizationManager.GetLocalizedString("screen.chat.input.friends.placeholder.text"));
             FriendsManager.onFriendsUpdated += OnSearchResponse;
             FriendsManager.onNewFriend += OnNewFriend;
             FriendsManager.onFriendshipRequest += OnFriendRequestReceived;

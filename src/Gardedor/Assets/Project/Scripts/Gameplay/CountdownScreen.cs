@@ -1,11 +1,29 @@
+using System.Collections;
+using UnityEngine;
+using UnityEngine.UI;
+
 namespace Talnotor.UI
 {
-    // Shell: the countdown before the first turn; for now it only removes itself when the time is up.
+    // The countdown before the first turn: the seconds left and who moves first; it removes itself when the time is up.
     public class CountdownScreen : BasicWaitingScreen
     {
+        [SerializeField]
+        private Text countdownText;
+
         public void RunCountdown(int seconds, bool isMyTurn)
         {
-            StartTimeout(seconds, ManualHide);
+            SetMessage(isMyTurn ? "You move first" : "Opponent moves first");
+            StartCoroutine(Countdown(seconds));
+        }
+
+        private IEnumerator Countdown(int seconds)
+        {
+            for (int i = seconds; i > 0; i--)
+            {
+                countdownText.text = i.ToString();
+                yield return new WaitForSeconds(1f);
+            }
+            ManualHide();
         }
     }
 }

@@ -16,6 +16,7 @@ public class PortalTravelConfirmScreen : IngameScreen
     }
 
     public void OnConfirmTravelBtnClick() {
+        GameData.Instance.PortalData.Activate(null);
         GoBackAll();
     }
 }

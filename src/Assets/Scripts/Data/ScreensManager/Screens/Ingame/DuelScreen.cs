@@ -38,6 +38,7 @@ public class DuelScreen : IngameScreen
 
 	private void OnARSelectionChanged(float state)
 	{
+		GameData.Instance.AREnabled = state == 1;
 		if (state == 1)
 		{
 			if (!GameData.Instance.IsDontShowAgainARInstructions)

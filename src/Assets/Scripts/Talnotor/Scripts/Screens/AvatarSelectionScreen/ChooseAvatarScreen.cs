@@ -152,7 +152,7 @@ public class ChooseAvatarScreen : IngameScreen, IEnhancedScrollerDelegate
     public void MoveToSelectedAvatar(string iconId)
     {
         int index;
-        bool found = this.iconsIdsIndexes.TryGetValue(iconId, out index);
+        bool found = (this.iconsIdsIndexes ?? new Dictionary<string, int>()).TryGetValue(iconId, out index);
         if (!found)
         {
             this.MoveToFirstAvatar();

@@ -96,7 +96,7 @@ public class ProfileScreen : IngameScreen
 			"gamestage.six.name"
 		};
 
-		string stageTitle = LocalizationManager.GetLocalizedString(gameStageTitles[GameData.MyProfile.GameLevel]);
+		string stageTitle = LocalizationManager.GetLocalizedString(gameStageTitles[GameData.MyProfile.GameLevel - 1]);
 		string playerStage = string.Format("{0} {1}: {2}", LocalizationManager.GetLocalizedString("screen.playerprofile.stage"), GameData.MyProfile.GameLevel, stageTitle);
 
 		playerStageText.text = playerStage;

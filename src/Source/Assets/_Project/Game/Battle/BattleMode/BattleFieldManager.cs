@@ -378,15 +378,15 @@ public class BattleFieldManager : MonoBehaviour
 				}
 			}
 			this.targetsLeft = Enumerable.Count<EEffectTarget?>(from x in arrAbility
-			where x != null && (x == EEffectTarget.trgSuperNova || x == EEffectTarget.any || x == EEffectTarget.deadAlly || x == EEffectTarget.deadEnemy || x == EEffectTarget.self || x == EEffectTarget.ally)
+			where x != null && (x == EEffectTarget.enemy || x == EEffectTarget.trgSuperNova || x == EEffectTarget.any || x == EEffectTarget.deadAlly || x == EEffectTarget.deadEnemy || x == EEffectTarget.self || x == EEffectTarget.ally)
 			select x);
+			if (this.targetsLeft > num)
+			{
+				this.targetsLeft = num;
+			}
 			if (this.targetsLeft == 0)
 			{
 				BattleController.Instance.ApplySelectedSkill(BattleController.Instance.CurrentRobot, new RobotBattleData[0]);
-			}
-			else if (this.targetsLeft > num)
-			{
-				this.targetsLeft = num;
 			}
 		}
 	}

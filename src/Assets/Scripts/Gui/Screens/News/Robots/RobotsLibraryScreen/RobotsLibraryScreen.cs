@@ -46,6 +46,7 @@ public class RobotsLibraryScreen : IngameScreen
     public override void Init()
     {
         bigRobotView.Clear();
+        robotsListPanel.onItemSelected -= OnRobotListItemSelected;
         robotsListPanel.onItemSelected += OnRobotListItemSelected;
         UpdateRobotsList();
         if (robotsDataList != null && robotsDataList.Count > 0)
@@ -106,8 +107,9 @@ public class RobotsLibraryScreen : IngameScreen
 
     private void OnChangeNameCallback(bool value)
     {
-        robotsListPanel.SelectedItemData.Refresh();
-        bigRobotView.UpdateByData(robotsListPanel.SelectedItemData.RobotData);
+        var itemData = robotsListPanel.GetItemData(bigRobotView.GetRobotData().Id);
+        itemData.Refresh();
+        bigRobotView.UpdateByData(itemData.RobotData);
     }
 
     public void OnProfileBtnClick()

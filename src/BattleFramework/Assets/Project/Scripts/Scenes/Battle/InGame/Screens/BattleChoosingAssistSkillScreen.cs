@@ -58,7 +58,7 @@ public class BattleChoosingAssistSkillScreen : IngameScreen
                 && dataList[j].SkillType != ESkillType.spell)
                 continue;
 
-            if (dataList[j].SkillType != ESkillType.spell)
+            if (dataList[j].SkillType == ESkillType.spell)
             {
                 if (countSpell == 0)
                     continue;

@@ -1,0 +1,185 @@
+using System.Collections.Generic;
+using MapzenGo.Models;
+using MapzenGo.Models.Plugins;
+using PathologicalGames;
+using Talnotor.DataTemplates;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityHost;
+
+namespace Talnotor.Play
+{
+    // The world map: the "WorldScene" and its HUD, as the scene and the map prefabs held them.
+    public static partial class Scenes
+    {
+        static partial void WorldScene()
+        {
+            Engine.Build<StylesManager>("StylesManager", null, s => Inspector.Set(s, "styles", new List<MapStyleData> { new MapStyleData() }));
+            Engine.Build<TileManager>("Map", null, t =>
+            {
+                Engine.Build<MapTerrainPlugin>("MapTerrainPlugin", t.transform);
+                Engine.Build<HomeBasePlugin>("HomeBasePlugin", t.transform, h => Inspector.Set(h, "basePrefab", View<MapHomeBaseView>("base", "Home base")));
+                Engine.Build<NomadMarketPlugin>("NomadMarketPlugin", t.transform, n => Inspector.Set(n, "marketPrefab", View<MapNomadMarketView>("market", "Nomad market")));
+            });
+            Engine.Build<SpawnPool>("MapObjectsPool");
+            Engine.Build<SpawnPool>("ResourcesPool");
+            PlayerAvatar avatar = Engine.Build<PlayerAvatar>("PlayerAvatar", null, p =>
+            {
+                p.gameObject.AddComponent<SphereCollider>().radius = 1f;
+                p.gameObject.AddComponent<Interactor>();
+            });
+            Engine.Build<Camera>("Main Camera", null, c =>
+            {
+                c.tag = "MainCamera";
+                c.gameObject.AddComponent<CameraController>();
+                CameraController cc = c.GetComponent<CameraController>();
+                cc.character = avatar.gameObject;
+                cc.characterModelRoot = avatar.Root.transform;
+                cc.distanceCurve = new AnimationCurve(new Keyframe(0, 60), new Keyframe(1, 300));
+                cc.heightCurve = new AnimationCurve(new Keyframe(0, 40), new Keyframe(1, 250));
+                cc.playerModelZoomCurve = new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 3));
+            });
+            Engine.Build<MapObjectManager>("MapObjectManager", null, m =>
+            {
+                m.itemPrefab = View<MapItemView>("item", null, v => Models(v, "partsModelPrefab", "Robot part", "powerUpModelPrefab", "Power-up",
+                    "instantPowerUpModelPrefab", "Instant power-up", "questItemModelPrefab", "Artifact", "weaponModelPrefab", "Weapon")).gameObject;
+                m.portalPrefab = View<MapPortalView>("portal", "Portal").gameObject;
+                m.resourcePrefab = View<MapResourceView>("resource", null, v => Models(v, "novasModelPrefab", "Nova", "utrianModelPrefab", "Utrian",
+                    "ameliniumModelPrefab", "Amelinium", "onryxModelPrefab", "Onryx", "dreciumModelPrefab", "Drecium")).gameObject;
+                m.structurePrefab = View<MapStructureView>("structure", null, v => Models(v, "robotFactorModelPrefab", "Robotic factory",
+                    "chargeStationModelPrefab", "Charge station")).gameObject;
+                m.robotPrefab = View<MapRobotView>("robot", "Wild robot").gameObject;
+                m.neutralRobotPrefab = View<MapNeutralRobotView>("neutralRobot", "Neutral robot").gameObject;
+                m.nomadMarketPrefab = View<MapNomadMarketView>("market", "Nomad market").gameObject;
+            });
+            Engine.Build<GameMapManager>("GameMapManager");
+            Engine.Build<NavigationHUD>("NavigationHUD", null, n => Inspector.Set(n, "settings", Navigation()));
+            Engine.Build<InputManager>("InputManager");
+            Engine.Build<QuestManager>("QuestManager");
+        }
+
+        static partial void MapScreens()
+        {
+            screens.prefabHUD = Engine.BuildPrefab<MapUI>("MapUI", m =>
+            {
+                Find(m, "resourcePanelContainer").gameObject.AddComponent<Canvas>();
+                CurrencyPanel currency = (CurrencyPanel)Inspector.Get(m, "resourcePanelPrefab");
+                var currencies = ScriptableObject.CreateInstance<CurrenciesSettings>();
+                var list = new List<CurrenciesSettings.CurrencySettings>();
+                foreach (ECurrencyType type in System.Enum.GetValues(typeof(ECurrencyType)))
+                    list.Add(new CurrenciesSettings.CurrencySettings { currency = type, icon = Blank() });
+                Inspector.Set(currencies, "currencies", list);
+                Inspector.Set(currency, "currenciesSettings", currencies);
+                Inspector.Set(currency, "digitsNumber", 6);
+                Inspector.Set(currency, "buttons", new List<MapPanel.PanelButton> { Tagged(currency, EScreenType.MarketShopScreen, "shopButton", "Shop") });
+                MapPanel bottom = (MapPanel)Inspector.Get(m, "bottomPanelPrefab");
+                Inspector.Set(bottom, "buttons", new List<MapPanel.PanelButton>
+                {
+                    Tagged(bottom, EScreenType.ProfileScreen, "mapProfileButton", "Profile"),
+                    Tagged(bottom, EScreenType.HomeBaseScreen, "baseButton", "Base", false),
+                    Tagged(bottom, EScreenType.ChatScreen, "chatButton", "Chat"),
+                    Tagged(bottom, EScreenType.QuestsScreen, "questsButton", "Quests"),
+                    Tagged(bottom, EScreenType.ActionLogScreen, "actionLogButton", "Log"),
+                    Tagged(bottom, EScreenType.ArtifactGalleryScreen, "artifactsButton", "Artifacts"),
+                    Tagged(bottom, EScreenType.MainMenuScreen, "mainMenuButton", "Menu"),
+                });
+                MapPanel party = Engine.Build<MapPanel>("partyPanel", m.transform);
+                Inspector.Set(party, "buttons", new List<MapPanel.PanelButton>
+                {
+                    Tagged(party, EScreenType.FriendProfileScreen, "friendProfileButton", "Friend", false),
+                    Tagged(party, EScreenType.LeaveSquadScren, "exitPartyButton", "Leave squad", false),
+                });
+                Inspector.Set(m, "persistentPanels", new List<MapPanel> { party });
+            }).gameObject;
+            Screen<QuestsScreen>(EScreenType.QuestsScreen, q =>
+            {
+                QuestsElementUI quest = (QuestsElementUI)Inspector.Get(q, "questPrefab");
+                Text(Find(quest, "expanderButton"), "label", "Rules");
+                Text(Find(quest, "doneToggle"), "label", "Done");
+                Text(Find((QuestRuleUI)Inspector.Get(quest, "rulePrefab"), "doneToggle"), "label", "Done");
+                Text(Child<Button>(q, q.name, "backButton").transform, "label", "Back");
+                Wire(q, "backButton", "GoBack");
+            });
+            Screen<PortalTravelConfirmScreen>(EScreenType.PortalTravelConfirmScreen, p =>
+            {
+                Text(p.transform, "message", "Travel through the portal?");
+                Text(Child<Button>(p, p.name, "confirmTravelButton").transform, "label", "Travel");
+                Text(Child<Button>(p, p.name, "remainButton").transform, "label", "Stay");
+                Wire(p, "confirmTravelButton", "OnConfirmTravelBtnClick");
+                Wire(p, "remainButton", "OnRemainBtnClick");
+            });
+        }
+
+        // A map object's view: a sphere trigger, its model (a labelled blank) under the click catcher.
+        static T View<T>(string name, string label, System.Action<T> setup = null) where T : Component
+        {
+            return Engine.BuildPrefab<T>(name, v =>
+            {
+                v.gameObject.AddComponent<SphereCollider>();
+                Transform catcher = v.transform.Find("clickCatcher");
+                if (catcher != null)
+                {
+                    Transform model = v.transform.Find("modelRoot");
+                    if (model != null)
+                        model.SetParent(catcher, false);
+                    if (label != null)
+                        Text(catcher, Named(label), label);
+                }
+                else if (label != null)
+                    Text(v.transform, Named(label), label);
+                setup?.Invoke(v);
+            });
+        }
+
+        // The model prefabs that a view spawns by kind, each showing its kind.
+        static void Models(Component view, params string[] fieldsAndLabels)
+        {
+            for (int i = 0; i < fieldsAndLabels.Length; i += 2)
+                Text(((GameObject)Inspector.Get(view, fieldsAndLabels[i])).transform, Named(fieldsAndLabels[i + 1]), fieldsAndLabels[i + 1]);
+        }
+
+        // A label's object name, as `click` takes it: "Robot part" -> "RobotPart".
+        static string Named(string label)
+        {
+            return string.Concat(System.Array.ConvertAll(label.Split(' '), w => char.ToUpper(w[0]) + w.Substring(1)));
+        }
+
+        static Text Text(Transform parent, string name, string value)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent, false);
+            Text text = go.AddComponent<Text>();
+            text.text = value;
+            return text;
+        }
+
+        static MapPanel.PanelButton Tagged(MapPanel panel, EScreenType tag, string name, string label, bool shown = true)
+        {
+            Button button = Child<Button>(panel, panel.name, name);
+            Text(button.transform, "label", label);
+            button.gameObject.SetActive(shown);
+            return new MapPanel.PanelButton { tag = tag, button = button };
+        }
+
+        static Sprite Blank()
+        {
+            return Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero);
+        }
+
+        static NavigationSettings Navigation()
+        {
+            var settings = ScriptableObject.CreateInstance<NavigationSettings>();
+            settings.TrackingSettings.Add(Mark(EMapObjectType.Base, (int)EBaseType.Personal, "Base"));
+            settings.TrackingSettings.Add(Mark(EMapObjectType.Portal, -1, "Portal"));
+            settings.TrackingSettings.Add(Mark(EMapObjectType.Structure, (int)EStructureType.RobotFactory, "Factory"));
+            settings.TrackingSettings.Add(Mark(EMapObjectType.Structure, (int)EStructureType.ChargeStation, "Station"));
+            return settings;
+        }
+
+        static NavigationSettings.NavigationData Mark(EMapObjectType type, int subType, string label)
+        {
+            NavigationMark mark = Engine.BuildPrefab<NavigationMark>("mark", n => Text(n.transform, "label", label).transform.SetAsFirstSibling());
+            return new NavigationSettings.NavigationData { ObjectType = type, SubType = subType, Icon = Blank(), Prefab = mark, MarkElevation = 5 };
+        }
+    }
+}

@@ -1,0 +1,118 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityHost;
+
+namespace Talnotor.Play
+{
+    // Start and sign-in: the Login and registration screens, the main menu and account screens, the message and password popups.
+    public static partial class Scenes
+    {
+        static partial void SignInScreens()
+        {
+            Screen<Login>(EScreenType.LoginScreen, l =>
+            {
+                Under(l, "rootLogin", "usrField", "pwdField", "loginButton", "registerButton", "anonymousRegisterButton", "fbButton", "forgotPwdButton");
+                Under(l, "rootFastLogin", "usernameFastLoginField", "fastLoginButton");
+                Label(l, "loginButton", "loginBtnText", "Log in");
+                Label(l, "registerButton", "registerBtnText", "Register");
+                Label(l, "anonymousRegisterButton", "anonymousBtnText", "Play as guest");
+                Label(l, "fbButton", "fbBtnText", "Facebook");
+                Label(l, "fastLoginButton", "fastLoginBtnText", "OK");
+                SetText(Child<Text>(l, "forgotPwdButton", "label"), "Forgot password?");
+                Wire(l, "anonymousRegisterButton", "OnQuickRegistrationBtnClick");
+                Wire(l, "forgotPwdButton", "OnForgotPasswordBtnClick");
+                Wire(l, "fastLoginButton", "OnOkFastLoginBtnClick");
+                SignInButton(l, "rootFastLogin", "backButton", "Back", "OnBackFastLoginBtnClick");
+            });
+            Screen<UIRegistration>(EScreenType.RegistrationScreen, r =>
+            {
+                Under(r, "emailProvidePanel", "EMail");
+                Under(r, "codeConfirmationPanel", "emailFilledCodeConfirmation", "codeConfirmation");
+                Under(r, "credentialsSetPanel", "emailFilledCredentialsSet", "UserName", "Password", "PasswordConfirm");
+                Find(r, "codeConfirmationPanel").gameObject.SetActive(false);
+                Find(r, "credentialsSetPanel").gameObject.SetActive(false);
+                Label(r, "RegistrationBtn", "RegistrationBtnText", "Next");
+                Wire(r, "RegistrationBtn", "Registration");
+                SetText(Child<Text>(r, "fbButton", "label"), "Facebook");
+                SignInButton(r, null, "backButton", "Back", "GoBack");
+            });
+            Screen<MainMenuScreen>(EScreenType.MainMenuScreen, m =>
+            {
+                SignInButton(m, null, "playButton", "Play", "OnPlayBtnClick");
+                SignInButton(m, null, "profileButton", "Profile", "OnProfilePanelBtnClick");
+                SignInButton(m, null, "trainingButton", "Training", "OnTrainingBtnClick");
+                SignInButton(m, null, "optionsButton", "Options", "OnOptionsBtnClick");
+                SignInButton(m, null, "tutorialButton", "Tutorial", "OnTutorialBtnClick");
+                SignInButton(m, "registerBtnRoot", "registerButton", "Register", "OnRegisterBtnClick");
+                SignInButton(m, "accoountBtnRoot", "accountButton", "Account", "OnAccountBtnClick");
+                SignInButton(m, "logoutBtnRoot", "logoutButton", "Log out", "OnLogoutBtnClick");
+            });
+            Screen<AccountScreen>(EScreenType.AccountScreen, a =>
+            {
+                SetText(a.gameObject.AddComponent<Text>(), "Account");
+                SignInButton(a, "changePasswordBtn", "changePasswordButton", "Change password", "OnChangePasswordBtnClick");
+                SignInButton(a, null, "logoutButton", "Log out", "OnLogOutBtnClick");
+                SignInButton(a, null, "backButton", "Back", "GoBack");
+            });
+            Popup<OneButtonPopup>(EPopupType.OneButtonPopup, p =>
+            {
+                Child<Text>(p, "button", "label");
+                Find(p, "button").SetAsLastSibling();
+                Wire(p, "button", "OnBtnClick");
+            });
+            Popup<TwoButtonsPopup>(EPopupType.TwoButtonsPopup, p =>
+            {
+                Child<Text>(p, "firstBtn", "label");
+                Child<Text>(p, "secondBtn", "label");
+                Find(p, "firstBtn").SetAsLastSibling();
+                Find(p, "secondBtn").SetAsLastSibling();
+                Wire(p, "firstBtn", "OnFirstBtnClick");
+                Wire(p, "secondBtn", "OnSecondBtnClick");
+            });
+            Popup<ThreeButtonsPopup>(EPopupType.ThreeButtonsPopup, p =>
+            {
+                foreach (string n in new[] { "first", "second", "third" })
+                {
+                    Find(p, n + "BtnImageToDisable").SetParent(Find(p, n + "Btn"), false);
+                    Label(p, n + "Btn", n + "BtnTextToDisable", "");
+                    Find(p, n + "Btn").SetAsLastSibling();
+                }
+                Wire(p, "firstBtn", "OnFirstBtnClick");
+                Wire(p, "secondBtn", "OnSecondBtnClick");
+                Wire(p, "thirdBtn", "OnThirdBtnClick");
+            });
+            Popup<ToastPopup>(EPopupType.ToastPopup);
+            Inspector.Set(Settings(), "maintenanceAlertPrefab", Engine.BuildPrefab<MaintenanceAlert>("MaintenanceAlert"));
+            Inspector.Set(Settings(), "maintenanceAlertSeconds", 600);
+            Animator.StateEndEvents["FadeOutToastAnim"] = "OnFadeOutAnimEnd";
+            Popup<ChangePasswordPopup>(EPopupType.ChangePasswordPopup, p =>
+            {
+                Label(p, "okBtn", "okBtnText", "OK");
+                Label(p, "cancelBtn", "cancelBtnText", "Cancel");
+                Wire(p, "okBtn", "OnOkBtnClick");
+                Wire(p, "cancelBtn", "OnCancelBtnClick");
+            });
+            Popup<ForgotPasswordPopup>(EPopupType.ForgotPasswordPopup, p =>
+            {
+                Under(p, "newPasswordPanel", "codeConfirmation", "newPassword", "passwordConfirmation");
+                Label(p, "okBtn", "okBtnText", "OK");
+                Label(p, "cancelBtn", "cancelBtnText", "Cancel");
+                Wire(p, "okBtn", "OnOkBtnClick");
+                Wire(p, "cancelBtn", "OnCancelBtnClick");
+            });
+        }
+
+        // A button that only the inspector held, with its label and its wired handler, under parent (or the root).
+        static void SignInButton(Component root, string parent, string name, string label, string method)
+        {
+            var button = parent == null ? Engine.Build<Button>(name, root.transform) : Child<Button>(root, parent, name);
+            SetText(Child<Text>(root, name, "label"), label);
+            Wire(root, button, method);
+        }
+
+        static void SetText(Text text, string value)
+        {
+            text.text = value;
+        }
+    }
+}

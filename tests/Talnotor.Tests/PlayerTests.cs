@@ -1,0 +1,118 @@
+using System.Linq;
+using GameSparks.Core;
+using GameSparksHost;
+using Talnotor.DataTemplates;
+using Talnotor.Play;
+using UnityEngine;
+using Xunit;
+
+namespace Talnotor.Tests
+{
+    public class PlayerTests
+    {
+        const string NewPlayer = "{\"scriptData\":{\"response\":{\"data\":[{\"id\":\"player-1\",\"displayName\":\"Pilot\",\"level\":1,\"gameLevel\":6}]}}}";
+
+        static string Sent(string key, string attribute)
+        {
+            return Server.Received.Last(r => r.Key == key).Data.GetString(attribute);
+        }
+
+        // A returning player resumed into the world, with the server answering key from json and the icons kept from the last start.
+        static string World(string key, string json, string keptIcons = "")
+        {
+            var setup = Game.BeforeStart;
+            Game.BeforeStart = () =>
+            {
+                setup();
+                Server.Answer(key, json);
+                PlayerPrefs.SetString(Constants.PPF_SERVER_PROFILE_ICONS, keptIcons);
+            };
+            try
+            {
+                Run.Begin("player-1");
+            }
+            finally
+            {
+                Game.BeforeStart = setup;
+            }
+            return Run.Do("wait 8");
+        }
+
+        [Fact]
+        public void MenuOptionsSwitchPushAndLanguageAndShowCredits()
+        {
+            Run.World();
+            Run.Do("click mainMenuButton");
+            Run.Do("click optionsButton");
+            Run.Do("click notification");
+            Run.Do("click ru");
+            Assert.Equal("true", Sent("PUSH_TOGGLE", "value"));
+            Assert.Equal("ru", LocalizationManager.Instance.SelectedLanguage);
+            Run.Do("click backButton");
+            Assert.Contains("notification: 1", Run.Do("click optionsButton"));
+            Assert.Contains("Talnotor / Credits", Run.Do("click creditsButton"));
+        }
+
+        [Fact]
+        public void TutorialAndARInstructionsOpenAndTheChoiceIsKept()
+        {
+            Run.World();
+            Assert.Contains("Tutorial", Run.Do("open TutorialScreen"));
+            Run.Do("open ARInstructionsScreen");
+            Assert.Contains("[x] showAgainToggle", Run.Do("click showAgainToggle"));
+            Assert.Equal(1, PlayerPrefs.GetInt("isDontShowARInstructions"));
+        }
+
+        [Fact]
+        public void NewPlayerChoosesAServerAvatar()
+        {
+            string avatars = World("GET_PLAYERS_INFO", NewPlayer);
+            Assert.Equal(3, avatars.Split('\n').Count(l => l.Contains("toggle Avatar")));
+            Assert.DoesNotContain("[backButton]", avatars);
+            Assert.Contains("screen.chooseavatar.popup.message", Run.Do("click okButton"));
+            GSData avatar = Server.Received.Last(r => r.Key == "PLAYER_CHANGE_CREDS").Data.GetGSData("data").GetGSData("avatar");
+            Assert.Equal("server", avatar.GetString("type"));
+            Assert.Equal("1", avatar.GetString("id"));
+        }
+
+        [Fact]
+        public void AvatarIconsKeptFromTheLastStartAndErrors()
+        {
+            const string failed = "{\"error\":{\"code\":\"FAIL\"}}";
+            World("PLAYER_GET_ICONS", failed, "7,8");
+            Assert.Equal(2, Run.Do("open ChooseAvatarScreen").Split('\n').Count(l => l.Contains("toggle Avatar")));
+            Server.Answer("PLAYER_CHANGE_CREDS", "{\"scriptData\":{\"response\":{\"data\":\"undefined\"}}}");
+            Assert.Contains("server.errorcodes.undefined", Run.Do("click okButton"));
+
+            World("PLAYER_GET_ICONS", failed);
+            Assert.Contains("[backButton] Back", Run.Do("open ChooseAvatarScreen"));
+            Assert.Contains("screen.chooseavatar.popup.warning.message", Run.Do("click okButton"));
+        }
+
+        [Fact]
+        public void ProfileShowsStageAchievementsAndStatistics()
+        {
+            Run.World();
+            Run.Do("click mainMenuButton");
+            string profile = Run.Do("click profileButton");
+            Assert.Contains("screen.playerprofile.level 3", profile);
+            Assert.Contains("screen.playerprofile.stage 1: gamestage.one.name", profile);
+            Assert.Contains("Won\n  2\nLost\n  1", profile);
+            string achievements = Run.Do("click achievementsButton");
+            Assert.Contains("achiev.first_win.name\nachiev.first_win.earned_description", achievements);
+            Assert.Contains("achiev.ten_wins.name\nachiev.ten_wins.pre_earned_description", achievements);
+
+            ScreensManager.ShowPlayerStatisticsPopup(GameData.MyProfile);
+            string popup = Run.Do("screen");
+            Assert.Contains("Status\n  Avaliable\nLevel\n  3\nRobots\n  1\nStage\n  1\nWon\n  2\nLost\n  1", popup);
+            Assert.Contains("Friend", Run.Do("open FriendProfileScreen"));
+        }
+
+        [Fact]
+        public void ProfileOfTheLastStage()
+        {
+            World("GET_PLAYERS_INFO", NewPlayer);
+            Assert.Contains("stage 6: gamestage.six.name", Run.Do("open ProfileScreen"));
+        }
+    }
+}
