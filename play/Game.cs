@@ -8,7 +8,7 @@ namespace Talnotor.Play
 {
     public class Game
     {
-        public const string Usage = "commands: screen | click PATH | type PATH TEXT | wait SECONDS | gps LAT LON | push FILE | open SCREEN | quit";
+        public const string Usage = "commands: screen | click PATH | type PATH TEXT | wait SECONDS | gps LAT LON | gps on|off | push FILE | open SCREEN | quit";
 
         // Set by the GameSparks server stand-in's setup: runs after Compose, before the first scene loads.
         public static Action BeforeStart;
@@ -83,6 +83,9 @@ namespace Talnotor.Play
                     break;
                 case "wait" when words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds):
                     Engine.Run(seconds);
+                    break;
+                case "gps" when words.Length == 2 && (words[1] == "on" || words[1] == "off"):
+                    Engine.LocationEnabled = words[1] == "on";
                     break;
                 case "gps" when words.Length == 3 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float lat)
                         && float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out float lon):

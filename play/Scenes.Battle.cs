@@ -12,8 +12,6 @@ namespace Talnotor.Play
     // the assist-skill picker, the countdown, the info and statistics popups and the after-battle statistics.
     public static partial class Scenes
     {
-        static BattleRobotData battleModels;
-
         static partial void BattleScene()
         {
             Camera camera = Engine.Build<Camera>("Main Camera", null, c => c.tag = "MainCamera");
@@ -54,8 +52,8 @@ namespace Talnotor.Play
                 var categories = (List<BattleSelectedSkillPanel.BattleSkillsCcategorySettings>)Inspector.Get(selected, "skillsCcategoriesSettings");
                 foreach (BattleFieldUI.EBattleSkillsCcategory c in System.Enum.GetValues(typeof(BattleFieldUI.EBattleSkillsCcategory)))
                     categories.Add(new BattleSelectedSkillPanel.BattleSkillsCcategorySettings { skillsCcategory = c, color = Color.white, icon = BattleSprite() });
-                Inspector.Set(selected, "skillsSettings", BattleSkills());
-                Inspector.Set(selected, "itemsSettings", BattleItems());
+                Inspector.Set(selected, "skillsSettings", SkillsSettings());
+                Inspector.Set(selected, "itemsSettings", ItemsSettings());
                 selected.gameObject.SetActive(false);
                 panel.gameObject.SetActive(false);
                 ((BattleTimer)Inspector.Get(h, "battleTimer")).gameObject.SetActive(false);
@@ -76,25 +74,25 @@ namespace Talnotor.Play
             {
                 BattleIcon((CSSkillIconView)Inspector.Get(p, "skillIconView"));
                 BattleIcon((CSSkillIconView)Inspector.Get(p, "weaponIconView"));
-                Inspector.Set(Inspector.Get(p, "instantPowerupIconView"), "skillsSettings", BattleSkills());
+                Inspector.Set(Inspector.Get(p, "instantPowerupIconView"), "skillsSettings", SkillsSettings());
                 BattleButton(p, p, Engine.Build<Button>("okButton", p.transform), "OK", "OnOkBtnClick");
             });
             Popup<RobotBattleStatisticsPopup>(EPopupType.RobotBattleStatisticsPopup, p =>
             {
-                Inspector.Set(p, "elementsSettings", ScriptableObject.CreateInstance<ElementsSettings>());
+                Inspector.Set(p, "elementsSettings", ElementsSettings());
                 BattleButton(p, p, Engine.Build<Button>("okButton", p.transform), "OK", "OnOkBtnClick");
             });
             Screen<AfterBattleStatisticsScreen>(EScreenType.AfterBattleStatisticsScreen, a =>
             {
                 Inspector.Set(a, "statItemPrefab", Engine.BuildPrefab<ABSStatItem>("statItem").gameObject);
                 Inspector.Set(a, "resourceItemPrefab", Engine.BuildPrefab<ABSStatItem>("resourceItem").gameObject);
-                Inspector.Set(a, "ABSettings", ScriptableObject.CreateInstance<AfterBattleStatisticSettings>());
-                Inspector.Set(a, "elementsSettings", ScriptableObject.CreateInstance<ElementsSettings>());
+                Inspector.Set(a, "ABSettings", AfterBattleSettings());
+                Inspector.Set(a, "elementsSettings", ElementsSettings());
                 Inspector.Set(a, "currenciesSettings", ScriptableObject.CreateInstance<CurrenciesSettings>());
                 Under(a, "sbCaughtRobot", "caughtRobot", "joinedRobotText");
                 ABRobotItem caught = (ABRobotItem)Inspector.Get(a, "caughtRobot");
-                Inspector.Set(caught, "elementsSettings", ScriptableObject.CreateInstance<ElementsSettings>());
-                Inspector.Set(caught, "robotsSettings", BattleModels());
+                Inspector.Set(caught, "elementsSettings", ElementsSettings());
+                Inspector.Set(caught, "robotsSettings", BattleRobotData());
                 BattleButton(a, a, Engine.Build<Button>("okButton", a.transform), "OK", "OnOkBtnClick");
             });
         }
@@ -104,7 +102,7 @@ namespace Talnotor.Play
         {
             return Engine.BuildPrefab<BattleRobot>("Robot", r =>
             {
-                Inspector.Set(r, "robotSettings", BattleModels());
+                Inspector.Set(r, "robotSettings", BattleRobotData());
                 SelectionMarker marker = (SelectionMarker)Inspector.Get(r, "prefab");
                 Engine.Build<Text>("label", marker.transform, t => t.text = "marked");
                 GameObject acting = (GameObject)Inspector.Get(marker, "activeIcon");
@@ -126,24 +124,6 @@ namespace Talnotor.Play
             });
         }
 
-        static BattleRobotData BattleModels()
-        {
-            if (battleModels != null)
-                return battleModels;
-            battleModels = ScriptableObject.CreateInstance<BattleRobotData>();
-            GameObject model = Engine.BuildPrefab<Animator>("robotModel").gameObject;
-            var robots = new List<RobotType>();
-            foreach (EElementType element in System.Enum.GetValues(typeof(EElementType)))
-            {
-                var types = new List<RobotModelInfo>();
-                for (int i = 0; i <= (int)ERobotType.Uni; i++)
-                    types.Add(new RobotModelInfo { element = element, type = (ERobotType)i, model = model });
-                robots.Add(new RobotType { element = element, robotTypes = types });
-            }
-            Inspector.Set(battleModels, "robots", robots);
-            return battleModels;
-        }
-
         // Effect prefabs of the skills, weapons and boosters that the fight plays.
         static EffectsSettings Effects()
         {
@@ -156,19 +136,14 @@ namespace Talnotor.Play
             return effects;
         }
 
-        static SkillsSettings BattleSkills()
+        static AfterBattleStatisticSettings AfterBattleSettings()
         {
-            var skills = ScriptableObject.CreateInstance<SkillsSettings>();
-            skills.skills.Add(new Talnotor.Configs.IconConfig { id = "SK_Might", icon = BattleSprite() });
-            skills.instantPowerups.Add(new Talnotor.Configs.IconConfig { id = "INPWR_Repair", icon = BattleSprite() });
-            return skills;
-        }
-
-        static ItemsSettings BattleItems()
-        {
-            var items = ScriptableObject.CreateInstance<ItemsSettings>();
-            items.weapons.Add(new Talnotor.Configs.IconConfig { id = "WP_Blaster", icon = BattleSprite() });
-            return items;
+            var settings = ScriptableObject.CreateInstance<AfterBattleStatisticSettings>();
+            var results = (List<AfterBattleStatisticSettings.BattleResult>)Inspector.Get(settings, "battleResults");
+            foreach (AfterBattleStatisticSettings.EBattleResultType type in System.Enum.GetValues(typeof(AfterBattleStatisticSettings.EBattleResultType)))
+                results.Add(new AfterBattleStatisticSettings.BattleResult { resultType = type, background = BattleSprite() });
+            Inspector.Set(settings, "profileIcon", BattleSprite());
+            return settings;
         }
 
         static Sprite BattleSprite()
@@ -178,8 +153,8 @@ namespace Talnotor.Play
 
         static void BattleIcon(CSSkillIconView icon)
         {
-            Inspector.Set(icon, "skillsSettings", BattleSkills());
-            Inspector.Set(icon, "itemsSettings", BattleItems());
+            Inspector.Set(icon, "skillsSettings", SkillsSettings());
+            Inspector.Set(icon, "itemsSettings", ItemsSettings());
         }
 
         static void BattleButton(Component root, Component owner, string button, string label, string method)

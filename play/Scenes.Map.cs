@@ -18,8 +18,8 @@ namespace Talnotor.Play
             Engine.Build<TileManager>("Map", null, t =>
             {
                 Engine.Build<MapTerrainPlugin>("MapTerrainPlugin", t.transform);
-                Engine.Build<HomeBasePlugin>("HomeBasePlugin", t.transform, h => Inspector.Set(h, "basePrefab", View<MapHomeBaseView>("base", "Home base")));
-                Engine.Build<NomadMarketPlugin>("NomadMarketPlugin", t.transform, n => Inspector.Set(n, "marketPrefab", View<MapNomadMarketView>("market", "Nomad market")));
+                Engine.Build<HomeBasePlugin>("HomeBasePlugin", t.transform, h => Inspector.Set(h, "basePrefab", MapView<MapHomeBaseView>("base", "Home base")));
+                Engine.Build<NomadMarketPlugin>("NomadMarketPlugin", t.transform, n => Inspector.Set(n, "marketPrefab", MapView<MapNomadMarketView>("market", "Nomad market")));
             });
             Engine.Build<SpawnPool>("MapObjectsPool");
             Engine.Build<SpawnPool>("ResourcesPool");
@@ -41,19 +41,19 @@ namespace Talnotor.Play
             });
             Engine.Build<MapObjectManager>("MapObjectManager", null, m =>
             {
-                m.itemPrefab = View<MapItemView>("item", null, v => Models(v, "partsModelPrefab", "Robot part", "powerUpModelPrefab", "Power-up",
+                m.itemPrefab = MapView<MapItemView>("item", null, v => MapModels(v, "partsModelPrefab", "Robot part", "powerUpModelPrefab", "Power-up",
                     "instantPowerUpModelPrefab", "Instant power-up", "questItemModelPrefab", "Artifact", "weaponModelPrefab", "Weapon")).gameObject;
-                m.portalPrefab = View<MapPortalView>("portal", "Portal").gameObject;
-                m.resourcePrefab = View<MapResourceView>("resource", null, v => Models(v, "novasModelPrefab", "Nova", "utrianModelPrefab", "Utrian",
+                m.portalPrefab = MapView<MapPortalView>("portal", "Portal").gameObject;
+                m.resourcePrefab = MapView<MapResourceView>("resource", null, v => MapModels(v, "novasModelPrefab", "Nova", "utrianModelPrefab", "Utrian",
                     "ameliniumModelPrefab", "Amelinium", "onryxModelPrefab", "Onryx", "dreciumModelPrefab", "Drecium")).gameObject;
-                m.structurePrefab = View<MapStructureView>("structure", null, v => Models(v, "robotFactorModelPrefab", "Robotic factory",
+                m.structurePrefab = MapView<MapStructureView>("structure", null, v => MapModels(v, "robotFactorModelPrefab", "Robotic factory",
                     "chargeStationModelPrefab", "Charge station")).gameObject;
-                m.robotPrefab = View<MapRobotView>("robot", "Wild robot").gameObject;
-                m.neutralRobotPrefab = View<MapNeutralRobotView>("neutralRobot", "Neutral robot").gameObject;
-                m.nomadMarketPrefab = View<MapNomadMarketView>("market", "Nomad market").gameObject;
+                m.robotPrefab = MapView<MapRobotView>("robot", "Wild robot").gameObject;
+                m.neutralRobotPrefab = MapView<MapNeutralRobotView>("neutralRobot", "Neutral robot", n => n.GetComponent<SphereCollider>().radius = 15f).gameObject;
+                m.nomadMarketPrefab = MapView<MapNomadMarketView>("market", "Nomad market").gameObject;
             });
             Engine.Build<GameMapManager>("GameMapManager");
-            Engine.Build<NavigationHUD>("NavigationHUD", null, n => Inspector.Set(n, "settings", Navigation()));
+            Engine.Build<NavigationHUD>("NavigationHUD", null, n => Inspector.Set(n, "settings", NavSettings()));
             Engine.Build<InputManager>("InputManager");
             Engine.Build<QuestManager>("QuestManager");
         }
@@ -71,23 +71,23 @@ namespace Talnotor.Play
                 Inspector.Set(currencies, "currencies", list);
                 Inspector.Set(currency, "currenciesSettings", currencies);
                 Inspector.Set(currency, "digitsNumber", 6);
-                Inspector.Set(currency, "buttons", new List<MapPanel.PanelButton> { Tagged(currency, EScreenType.MarketShopScreen, "shopButton", "Shop") });
+                Inspector.Set(currency, "buttons", new List<MapPanel.PanelButton> { HudButton(currency, EScreenType.MarketShopScreen, "shopButton", "Shop") });
                 MapPanel bottom = (MapPanel)Inspector.Get(m, "bottomPanelPrefab");
                 Inspector.Set(bottom, "buttons", new List<MapPanel.PanelButton>
                 {
-                    Tagged(bottom, EScreenType.ProfileScreen, "mapProfileButton", "Profile"),
-                    Tagged(bottom, EScreenType.HomeBaseScreen, "baseButton", "Base", false),
-                    Tagged(bottom, EScreenType.ChatScreen, "chatButton", "Chat"),
-                    Tagged(bottom, EScreenType.QuestsScreen, "questsButton", "Quests"),
-                    Tagged(bottom, EScreenType.ActionLogScreen, "actionLogButton", "Log"),
-                    Tagged(bottom, EScreenType.ArtifactGalleryScreen, "artifactsButton", "Artifacts"),
-                    Tagged(bottom, EScreenType.MainMenuScreen, "mainMenuButton", "Menu"),
+                    HudButton(bottom, EScreenType.ProfileScreen, "mapProfileButton", "Profile"),
+                    HudButton(bottom, EScreenType.HomeBaseScreen, "baseButton", "Base", false),
+                    HudButton(bottom, EScreenType.ChatScreen, "chatButton", "Chat"),
+                    HudButton(bottom, EScreenType.QuestsScreen, "questsButton", "Quests"),
+                    HudButton(bottom, EScreenType.ActionLogScreen, "actionLogButton", "Log"),
+                    HudButton(bottom, EScreenType.ArtifactGalleryScreen, "artifactsButton", "Artifacts"),
+                    HudButton(bottom, EScreenType.MainMenuScreen, "mainMenuButton", "Menu"),
                 });
                 MapPanel party = Engine.Build<MapPanel>("partyPanel", m.transform);
                 Inspector.Set(party, "buttons", new List<MapPanel.PanelButton>
                 {
-                    Tagged(party, EScreenType.FriendProfileScreen, "friendProfileButton", "Friend", false),
-                    Tagged(party, EScreenType.LeaveSquadScren, "exitPartyButton", "Leave squad", false),
+                    HudButton(party, EScreenType.FriendProfileScreen, "friendProfileButton", "Friend", false),
+                    HudButton(party, EScreenType.LeaveSquadScren, "exitPartyButton", "Leave squad", false),
                 });
                 Inspector.Set(m, "persistentPanels", new List<MapPanel> { party });
             }).gameObject;
@@ -100,6 +100,13 @@ namespace Talnotor.Play
                 Text(Child<Button>(q, q.name, "backButton").transform, "label", "Back");
                 Wire(q, "backButton", "GoBack");
             });
+            Screen<ElementAssigningScreen>(EScreenType.ElementAssigningScreen, e =>
+            {
+                Text(e.transform, "message", "Choose the robot's element").transform.SetAsFirstSibling();
+                ElementFilter((ElementsPanel)Inspector.Get(e, "elementsPanel"));
+                Text(Child<Button>(e, e.name, "okButton").transform, "label", "OK");
+                Wire(e, "okButton", "OnOkBtnClick");
+            });
             Screen<PortalTravelConfirmScreen>(EScreenType.PortalTravelConfirmScreen, p =>
             {
                 Text(p.transform, "message", "Travel through the portal?");
@@ -111,7 +118,7 @@ namespace Talnotor.Play
         }
 
         // A map object's view: a sphere trigger, its model (a labelled blank) under the click catcher.
-        static T View<T>(string name, string label, System.Action<T> setup = null) where T : Component
+        static T MapView<T>(string name, string label, System.Action<T> setup = null) where T : Component
         {
             return Engine.BuildPrefab<T>(name, v =>
             {
@@ -123,23 +130,23 @@ namespace Talnotor.Play
                     if (model != null)
                         model.SetParent(catcher, false);
                     if (label != null)
-                        Text(catcher, Named(label), label);
+                        Text(catcher, ClickName(label), label);
                 }
                 else if (label != null)
-                    Text(v.transform, Named(label), label);
+                    Text(v.transform, ClickName(label), label);
                 setup?.Invoke(v);
             });
         }
 
         // The model prefabs that a view spawns by kind, each showing its kind.
-        static void Models(Component view, params string[] fieldsAndLabels)
+        static void MapModels(Component view, params string[] fieldsAndLabels)
         {
             for (int i = 0; i < fieldsAndLabels.Length; i += 2)
-                Text(((GameObject)Inspector.Get(view, fieldsAndLabels[i])).transform, Named(fieldsAndLabels[i + 1]), fieldsAndLabels[i + 1]);
+                Text(((GameObject)Inspector.Get(view, fieldsAndLabels[i])).transform, ClickName(fieldsAndLabels[i + 1]), fieldsAndLabels[i + 1]);
         }
 
         // A label's object name, as `click` takes it: "Robot part" -> "RobotPart".
-        static string Named(string label)
+        static string ClickName(string label)
         {
             return string.Concat(System.Array.ConvertAll(label.Split(' '), w => char.ToUpper(w[0]) + w.Substring(1)));
         }
@@ -153,7 +160,7 @@ namespace Talnotor.Play
             return text;
         }
 
-        static MapPanel.PanelButton Tagged(MapPanel panel, EScreenType tag, string name, string label, bool shown = true)
+        static MapPanel.PanelButton HudButton(MapPanel panel, EScreenType tag, string name, string label, bool shown = true)
         {
             Button button = Child<Button>(panel, panel.name, name);
             Text(button.transform, "label", label);
@@ -166,17 +173,17 @@ namespace Talnotor.Play
             return Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero);
         }
 
-        static NavigationSettings Navigation()
+        static NavigationSettings NavSettings()
         {
             var settings = ScriptableObject.CreateInstance<NavigationSettings>();
-            settings.TrackingSettings.Add(Mark(EMapObjectType.Base, (int)EBaseType.Personal, "Base"));
-            settings.TrackingSettings.Add(Mark(EMapObjectType.Portal, -1, "Portal"));
-            settings.TrackingSettings.Add(Mark(EMapObjectType.Structure, (int)EStructureType.RobotFactory, "Factory"));
-            settings.TrackingSettings.Add(Mark(EMapObjectType.Structure, (int)EStructureType.ChargeStation, "Station"));
+            settings.TrackingSettings.Add(NavMark(EMapObjectType.Base, (int)EBaseType.Personal, "Base"));
+            settings.TrackingSettings.Add(NavMark(EMapObjectType.Portal, -1, "Portal"));
+            settings.TrackingSettings.Add(NavMark(EMapObjectType.Structure, (int)EStructureType.RobotFactory, "Factory"));
+            settings.TrackingSettings.Add(NavMark(EMapObjectType.Structure, (int)EStructureType.ChargeStation, "Station"));
             return settings;
         }
 
-        static NavigationSettings.NavigationData Mark(EMapObjectType type, int subType, string label)
+        static NavigationSettings.NavigationData NavMark(EMapObjectType type, int subType, string label)
         {
             NavigationMark mark = Engine.BuildPrefab<NavigationMark>("mark", n => Text(n.transform, "label", label).transform.SetAsFirstSibling());
             return new NavigationSettings.NavigationData { ObjectType = type, SubType = subType, Icon = Blank(), Prefab = mark, MarkElevation = 5 };

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using EnhancedUI.EnhancedScroller;
-using Talnotor.Configs;
 using Talnotor.DataTemplates;
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,12 +7,10 @@ using UnityHost;
 
 namespace Talnotor.Play
 {
-    // Market and inventory: the market shop (tabs, lists, item info), the inventory, the artifacts gallery and the price popup;
-    // the currency settings, currency panel and currency picker that other screens hold too.
+    // Market and inventory: the market shop (tabs, lists, item info), the inventory, the artifacts gallery, the price popup,
+    // and the currency and in-app settings.
     public static partial class Scenes
     {
-        static readonly ECurrencyType[] Wallet = { ECurrencyType.Nova, ECurrencyType.Utri, ECurrencyType.Amel, ECurrencyType.Onry, ECurrencyType.Drec };
-
         static partial void MarketScreens()
         {
             Screen<MarketShopScreen>(EScreenType.MarketShopScreen, s =>
@@ -28,15 +25,15 @@ namespace Talnotor.Play
                 MarketTab(tabs, EVGType.Resources, "Resources");
 
                 var bottom = (MSBottomListPanel)Inspector.Get(s, "bottomListPanel");
-                Inspector.Set(Inspector.Get(bottom, "selectedMarketItem"), "itemsSettings", MarketItems());
+                Inspector.Set(Inspector.Get(bottom, "selectedMarketItem"), "itemsSettings", ItemsSettings());
                 var horizontal = (MSDynamicHorizListPanel)Inspector.Get(bottom, "dynamicHorizListPanel");
                 var part = (MSDynamicHorizListItem)Inspector.Get(horizontal, "itemPrefab");
-                Inspector.Set(part, "itemsSettings", MarketItems());
+                Inspector.Set(part, "itemsSettings", ItemsSettings());
                 Under(part, "modelRoot", "modelImage", "modelSelectedRing");
                 Text(((GameObject)Inspector.Get(part, "modelSelectedRing")).transform, "label", "(selected)");
                 ((EnhancedScroller)Inspector.Get(horizontal, "scroller")).scrollDirection = EnhancedScroller.ScrollDirectionEnum.Horizontal;
                 ((Text)Inspector.Get(horizontal, "noItemsLabel")).text = "No items";
-                MarketElements((ElementsPanel)Inspector.Get(horizontal, "elementsPanel"));
+                ElementFilter((ElementsPanel)Inspector.Get(horizontal, "elementsPanel"));
                 MarketBuyButton((CustomColorButton)Inspector.Get(bottom, "buyBtn"));
                 bottom.gameObject.SetActive(false);
 
@@ -61,25 +58,25 @@ namespace Talnotor.Play
                     InventoryCategory(s, EItemType.Weapons, EPowerUpType.Unknown, "Weapons"),
                     InventoryCategory(s, EItemType.PowerUp, EPowerUpType.Powerup, "Power-ups"),
                     InventoryCategory(s, EItemType.PowerUp, EPowerUpType.Instant, "Instants"),
-                    InventoryCategory(s, EItemType.QuestItem, EPowerUpType.Unknown, "Quest items"),
+                    InventoryCategory(s, EItemType.QuestItem, EPowerUpType.Unknown, "Quest items", "QuestItems"),
                 };
                 Inspector.Set(s, "inventoryCategoryItems", categories);
 
                 var list = (DynamicInventoryListPanel)Inspector.Get(s, "inventoryListPanel");
                 var cell = (DynamicInventoryListItem)Inspector.Get(list, "itemPrefab");
-                Inspector.Set(cell, "itemsSettings", MarketItems());
-                Inspector.Set(cell, "skillsSettings", MarketSkills());
+                Inspector.Set(cell, "itemsSettings", ItemsSettings());
+                Inspector.Set(cell, "skillsSettings", SkillsSettings());
                 Under(cell, "modelRoot", "modelImage", "modelSelectedRing", "modelItemsNumberText");
                 Under(cell, "iconRoot", "iconImage", "iconMask", "iconFrame", "iconSelectedFrame", "iconItemsNumberText");
                 Text(((GameObject)Inspector.Get(cell, "modelSelectedRing")).transform, "label", "(selected)");
                 Text(((Image)Inspector.Get(cell, "iconSelectedFrame")).transform, "label", "(selected)");
                 ((EnhancedScroller)Inspector.Get(list, "scroller")).scrollDirection = EnhancedScroller.ScrollDirectionEnum.Horizontal;
                 ((Text)Inspector.Get(list, "noItemsLabel")).text = "No items";
-                MarketElements((ElementsPanel)Inspector.Get(list, "elementsPanel"));
+                ElementFilter((ElementsPanel)Inspector.Get(list, "elementsPanel"));
 
                 var view = (InventoryItemView)Inspector.Get(s, "inventoryItemView");
-                Inspector.Set(view, "itemsSettings", MarketItems());
-                Inspector.Set(view, "skillsSettings", MarketSkills());
+                Inspector.Set(view, "itemsSettings", ItemsSettings());
+                Inspector.Set(view, "skillsSettings", SkillsSettings());
                 Under(view, "iconRoot", "iconImage");
                 Under(view, "modelRoot", "modelImage");
                 ((Text)Inspector.Get(view, "noItemLabel")).text = "No item selected";
@@ -105,7 +102,8 @@ namespace Talnotor.Play
 
             Popup<PricePopup>(EPopupType.PricePopup, p =>
             {
-                CurrencyPanelSetup((CurrencyPanel)Inspector.Get(p, "currency"));
+                Inspector.Set(Inspector.Get(p, "currency"), "currenciesSettings", CurrenciesSettings());
+                Inspector.Set(Inspector.Get(p, "currency"), "digitsNumber", 6);
                 Text(((Button)Inspector.Get(p, "firstBtn")).transform, "label", "");
                 Text(((Button)Inspector.Get(p, "secondBtn")).transform, "label", "");
                 Wire(p, (Button)Inspector.Get(p, "firstBtn"), "OnFirstBtnClick");
@@ -128,34 +126,6 @@ namespace Talnotor.Play
             return ScriptableObject.CreateInstance<InAppsSettings>();
         }
 
-        // A CurrencyPanel prefab as the HUD and the price popup hold it: one resource item per currency, made when shown.
-        public static void CurrencyPanelSetup(CurrencyPanel panel)
-        {
-            Inspector.Set(panel, "currenciesSettings", CurrenciesSettings());
-            Inspector.Set(panel, "digitsNumber", 6);
-        }
-
-        // A currency picker (CurrenciesDropdown): the caption shows the chosen currency's price; a click opens the list of
-        // the five currencies, each named after its currency.
-        public static void CurrencyPicker(CurrenciesDropdown dropdown)
-        {
-            CurrenciesSettings currencies = CurrenciesSettings();
-            Inspector.Set(dropdown, "currenciesSettings", currencies);
-            var items = (RectTransform)Inspector.Get(dropdown, "contentItemsRoot");
-            items.SetParent((RectTransform)Inspector.Get(dropdown, "contentRoot"), false);
-            foreach (ECurrencyType type in Wallet)
-            {
-                Engine.Build<CurrenciesDropdownItem>(type.ToString(), items, i =>
-                {
-                    Inspector.Set(i, "currencyType", type);
-                    Inspector.Set(i, "currenciesSettings", currencies);
-                    Text(i.transform, "name", type.ToString()).transform.SetAsFirstSibling();
-                    Text(((Image)Inspector.Get(i, "selectedImage")).transform, "label", "(selected)");
-                });
-            }
-            ((RectTransform)Inspector.Get(dropdown, "contentRoot")).gameObject.SetActive(false);
-        }
-
         static void MarketTab(MSCategoryTabPanel panel, EVGType type, string label)
         {
             Engine.Build<MSCategoryTab>(label, panel.transform, t =>
@@ -168,8 +138,8 @@ namespace Talnotor.Play
 
         static void MarketCell(MSDynamicVertListItem cell)
         {
-            Inspector.Set(cell, "itemsSettings", MarketItems());
-            Inspector.Set(cell, "skillsSettings", MarketSkills());
+            Inspector.Set(cell, "itemsSettings", ItemsSettings());
+            Inspector.Set(cell, "skillsSettings", SkillsSettings());
             cell.cellIdentifier = cell.GetType().Name;
             Under(cell, "iconRoot", "iconImage");
             Under(cell, "modelRoot", "modelImage");
@@ -182,25 +152,9 @@ namespace Talnotor.Play
             Label(buy, "btn", "label", "Buy");
         }
 
-        static void MarketElements(ElementsPanel panel)
+        static InventoryCategoryItem InventoryCategory(InventoryScreen screen, EItemType type, EPowerUpType powerUp, string label, string name = null)
         {
-            var root = (GameObject)Inspector.Get(panel, "itemsRoot");
-            ElementsSettings elements = MarketElementsSettings();
-            foreach (EElementType type in new[] { EElementType.Fire, EElementType.Air, EElementType.Nature, EElementType.Water, EElementType.Underground, EElementType.Space })
-            {
-                Engine.Build<ElementPanelItem>(type.ToString(), root.transform, e =>
-                {
-                    Inspector.Set(e, "elementType", type);
-                    Inspector.Set(e, "elementsSettings", elements);
-                    Text(e.transform, "label", type.ToString()).transform.SetAsFirstSibling();
-                    Text(((GameObject)Inspector.Get(e, "selectorRoot")).transform, "label", "(selected)");
-                });
-            }
-        }
-
-        static InventoryCategoryItem InventoryCategory(InventoryScreen screen, EItemType type, EPowerUpType powerUp, string label)
-        {
-            return Engine.Build<InventoryCategoryItem>(label.Replace(" ", "").Replace("-", ""), screen.transform, c =>
+            return Engine.Build<InventoryCategoryItem>(name ?? label.Replace("-", ""), screen.transform, c =>
             {
                 Inspector.Set(c, "categoryType", type);
                 Inspector.Set(c, "powerUpType", powerUp);
@@ -210,11 +164,6 @@ namespace Talnotor.Play
                 Wire(c, button, "OnBtnClick");
             });
         }
-
-        // Until the robots area composes the item, skill and element settings.
-        static ItemsSettings MarketItems() { return ScriptableObject.CreateInstance<ItemsSettings>(); }
-        static SkillsSettings MarketSkills() { return ScriptableObject.CreateInstance<SkillsSettings>(); }
-        static ElementsSettings MarketElementsSettings() { return ScriptableObject.CreateInstance<ElementsSettings>(); }
 
         // A button that only the inspector held: its label and its wired handler.
         static void MarketButton(Transform parent, string name, string label, Component target, string method)

@@ -445,7 +445,6 @@ namespace Talnotor.Play
                 Toggle toggle = item.gameObject.AddComponent<Toggle>();
                 toggle.isOn = false;
                 toggle.group = group;
-                Caption(item.transform, "label", name);
                 Ui.Wire(toggle.onValueChanged, item, "OnItemSelected");
                 Ui.Wire((UnityEventBase)Inspector.Get(item, "OnSelected"), screen, handler);
                 setup(item);

@@ -19,7 +19,11 @@ namespace Talnotor.Play
             Engine.RegisterScene("FirstInitScene", () => Engine.Build<FirstInitScene>("FirstInitScene"));
             Engine.RegisterScene("InitScene", InitScene);
             Engine.RegisterScene("MainMenu", MainMenu);
-            Engine.RegisterScene("WorldScene", () => WorldScene());
+            Engine.RegisterScene("WorldScene", () =>
+            {
+                WorldScene();
+                DebugScene();
+            });
             Engine.RegisterScene("BattleSceneNew", () => BattleScene());
             Game.Open = name => !System.Enum.TryParse(name, out EScreenType type) ? "no screen type " + name
                 : ScreensManager.ShowScreen(type) == null ? "no screen for " + name : null;
@@ -45,7 +49,7 @@ namespace Talnotor.Play
             Engine.Build<LocalizationManager>("LocalizationManager");
             Engine.Build<GameSparksManager>("GameSparksManager", null,
                 g => Inspector.Set(g, "prodSettings", ScriptableObject.CreateInstance<GameSparksSettings>()));
-            Engine.Build<Cheat>("Cheat");
+            Engine.Build<Cheat>("Cheat", null, c => Inspector.Set(c, "battleLogPref", BattleLogPrefab()));
             Engine.Build<ConnectionServicesManager>("ConnectionServicesManager");
             Engine.Build<GPSManager>("GPSManager");
             Engine.Build<FacebookManager>("FacebookManager");

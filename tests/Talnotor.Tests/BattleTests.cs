@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using GameSparks.Api.Messages;
 using GameSparksHost;
@@ -15,6 +16,8 @@ namespace Talnotor.Tests
         // the server then sends the delay, the begin and my first turn.
         static string Fight()
         {
+            // A battle that an earlier test left running is gone with its scene.
+            typeof(GameSparksManager).GetField("RTPacketListner", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             Run.World();
             MatchFoundMessage match = null;
             GameSparksManager.Instance.MatchFoundListener += m => match = m;
@@ -131,7 +134,7 @@ namespace Talnotor.Tests
             string screen = Run.Do("wait 1");
             Assert.Contains("HP 100/100", screen);
             Assert.Contains("Level 3", screen);
-            Assert.Contains("SK_Might", screen);
+            Assert.Contains("• screen.battle_robotinfo.inatk", screen);
         }
     }
 }

@@ -1,24 +1,236 @@
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using GameSparks.Core;
+using GameSparksHost;
+using UnityHost;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Talnotor.Tests
 {
+    // The world map (jobs 10-18): start at 51.5013, 31.28466; Data/GET_TILES_FOR_REGION.json places each object about 70 m away.
     public class MapTests
     {
-        readonly ITestOutputHelper output;
+        const string AtNova = "gps 51.502 31.2847", AtItem = "gps 51.5006 31.2847", AtPortal = "gps 51.5013 31.2857",
+            AtFactory = "gps 51.5013 31.2836", AtStation = "gps 51.502 31.2857", AtRobot = "gps 51.5006 31.2836", AtBase = "gps 51.5006 31.2857";
 
-        public MapTests(ITestOutputHelper output)
+        static GSData Last(string key)
         {
-            this.output = output;
+            return Server.Received.Last(r => r.Key == key).Data;
+        }
+
+        static int Count(string key)
+        {
+            return Server.Received.Count(r => r.Key == key);
+        }
+
+        static EScreenType Top()
+        {
+            return ScreensManager.Instance.GetCurrentOpenedScreenType();
+        }
+
+        // The avatar walks to a GPS position within a second.
+        static string Go(string gps)
+        {
+            Run.Do(gps);
+            return Run.Do("wait 1");
+        }
+
+        // A returning player, with the server's answers or the device set up before the start.
+        static string World(System.Action setup)
+        {
+            System.Action before = Talnotor.Play.Game.BeforeStart;
+            Talnotor.Play.Game.BeforeStart = () => { before(); setup(); };
+            try
+            {
+                return Run.World();
+            }
+            finally
+            {
+                Talnotor.Play.Game.BeforeStart = before;
+            }
+        }
+
+        static string Push(string file, [CallerFilePath] string here = "")
+        {
+            return Run.Do("push " + Path.Combine(Path.GetDirectoryName(here), "Data", file));
         }
 
         [Fact]
-        public void ReturningPlayerLandsInTheWorld()
+        public void ReturningPlayerOpensTheMapAtTheDevicePosition()
         {
             string world = Run.World();
-            output.WriteLine(world);
             Assert.Contains("[questsButton] Quests", world);
-            foreach (var r in UnityHost.Engine.Roots) foreach (var tx in r.GetComponentsInChildren<UnityEngine.UI.Text>()) if (tx.text == "Robot part" || tx.text == "Nomad market") for (var t = tx.transform; t != null; t = t.parent) output.WriteLine("  " + t.name + " " + t.gameObject.activeInHierarchy);
+            Assert.Contains("500", world);
+            GSData location = Last("PLAYER_UPDATE_LOCATION").GetGSData("location");
+            Assert.Equal(51.5013, location.GetDouble("x").Value, 4);
+            Assert.Equal(31.28466, location.GetDouble("y").Value, 4);
+        }
+
+        [Fact]
+        public void DisabledGpsShowsItsPopupUntilEnabled()
+        {
+            Assert.Contains("GPS is disabled. Please enable GPS and try again.", World(() => Engine.LocationEnabled = false));
+            Assert.Equal(0, Count("GET_TILES_FOR_REGION"));
+            Run.Do("gps on");
+            Run.Do("click OneButtonPopup(Clone)/button");
+            Assert.Contains("Wild robot", Run.Do("wait 2"));
+        }
+
+        [Fact]
+        public void ObjectsOfTheRegionComeAndGoWithThePlayer()
+        {
+            string world = Run.World();
+            foreach (string label in new[] { "Nova", "Robot part", "Portal", "Robotic factory", "Charge station", "Wild robot", "Home base" })
+                Assert.Contains(label, world);
+            Assert.DoesNotContain("Amelinium", world);
+            GSData region = Last("GET_TILES_FOR_REGION");
+            Assert.InRange(31.28466, region.GetGSData("leftDown").GetDouble("x").Value, region.GetGSData("rightTop").GetDouble("x").Value);
+            Assert.InRange(51.5013, region.GetGSData("leftDown").GetDouble("y").Value, region.GetGSData("rightTop").GetDouble("y").Value);
+
+            string far = Run.Do("gps 51.5113 31.2847");
+            Assert.Contains("Utrian", far);
+            Assert.DoesNotContain("Nova", far);
+        }
+
+        [Fact]
+        public void ObjectsInRangeAreCollected()
+        {
+            Run.World();
+            Run.Do("click Nova");
+            Assert.Equal(0, Count("COLLECT_RESOURCE"));
+
+            Go(AtNova);
+            int balances = Count("PLAYER_CHECK_BALANCE");
+            string collected = Run.Do("click Nova");
+            Assert.Equal("res-1", Last("COLLECT_RESOURCE").GetString("resourceId"));
+            Assert.Contains("screen.all.collected: x5 currency.nova", collected);
+            Assert.DoesNotContain("Nova", collected);
+            Assert.Equal(balances + 1, Count("PLAYER_CHECK_BALANCE"));
+
+            Go(AtItem);
+            int details = Count("AccountDetails");
+            Assert.Contains("screen.all.collected: robopart.head01.name", Run.Do("click RobotPart"));
+            Assert.Equal(details + 1, Count("AccountDetails"));
+        }
+
+        [Fact]
+        public void FailedCollectsLeaveTheObjects()
+        {
+            Run.World();
+            Server.Answer("COLLECT_RESOURCE", "{\"scriptData\":{\"response\":{\"data\":{\"tileId\":\"tile-a1\",\"resourceId\":\"res-1\",\"collected\":false}}}}");
+            Server.Answer("COLLECT_ITEM", "{\"error\":{\"item\":\"NOT_IN_RANGE\"}}");
+            Go(AtNova);
+            Assert.Contains("Nova", Run.Do("click Nova"));
+            Go(AtItem);
+            int details = Count("AccountDetails");
+            string screen = Run.Do("click RobotPart");
+            Assert.Contains("Robot part", screen);
+            Assert.DoesNotContain("screen.all.collected", screen);
+            Assert.Equal(details, Count("AccountDetails"));
+        }
+
+        [Fact]
+        public void FailedRegionKeepsTheMapAndRetriesAfterMoving()
+        {
+            Run.World();
+            Server.Answer("GET_TILES_FOR_REGION", "{\"error\":{\"region\":\"FAILED\"}}");
+            Assert.Contains("Nova", Run.Do("gps 51.5113 31.2847"));
+            Server.Answer("GET_TILES_FOR_REGION", File.ReadAllText(Path.Combine(DataDir(), "GET_TILES_FOR_REGION.json")));
+            Assert.Contains("Nova", Run.Do("gps 51.5013 31.28466"));
+            Assert.Contains("Utrian", Run.Do("gps 51.5113 31.2847"));
+        }
+
+        static string DataDir([CallerFilePath] string here = "")
+        {
+            return Path.Combine(Path.GetDirectoryName(here), "Data");
+        }
+
+        [Fact]
+        public void HomeBaseIsSetFirstAndStylesTheHudNearIt()
+        {
+            string world = World(() => Server.Answer("GET_BASE_LOCATION", "{\"scriptData\":{\"response\":{\"data\":[{\"type\":0}]}}}"));
+            Assert.Contains("The base will be set in your current position.", world);
+            string placed = Run.Do("click OneButtonPopup(Clone)/button");
+            GSData position = Last("SAVE_BASE_POSITION").GetGSData("basePosition");
+            Assert.Equal(51.5013, position.GetDouble("x").Value, 4);
+            Assert.Contains("[baseButton] Base", placed);
+
+            string away = Go(AtPortal);
+            Assert.DoesNotContain("[baseButton] Base", away);
+            Assert.Contains("[mapProfileButton] Profile", away);
+        }
+
+        [Fact]
+        public void NeutralRobotWalksUpAndTheFirstRobotIsCaught()
+        {
+            string world = World(() => Server.Answer("GET_PLAYERS_INFO",
+                File.ReadAllText(Path.Combine(DataDir(), "GET_PLAYERS_INFO.json")).Replace("\"catched\":true", "\"catched\":false")));
+            Assert.Contains("An undefined neutral robot moves to you.", world);
+            Assert.Contains("Neutral robot", Run.Do("click OneButtonPopup(Clone)/button"));
+            Assert.Contains("This robot wants to join you. Accept him?", Run.Do("wait 30"));
+            Run.Do("click OneButtonPopup(Clone)/button");
+            Assert.Equal(EScreenType.ElementAssigningScreen, Top());
+            Assert.Contains("Please select element.", Run.Do("click okButton"));
+            Run.Do("click OneButtonPopup(Clone)/button");
+            Run.Do("click Fire");
+            Assert.Contains("You catched first robot!", Run.Do("click okButton"));
+            Assert.Equal("fire", Last("TUTOR_CATCH_ROBOT").GetString("element"));
+        }
+
+        [Fact]
+        public void WildRobotInRangeOffersAFight()
+        {
+            Run.World();
+            string fight = Go(AtRobot);
+            Assert.Contains("Let's fight!!!", fight);
+            Assert.DoesNotContain("Let's fight!!!", Go("gps 51.5013 31.28466"));
+        }
+
+        [Fact]
+        public void HudOpensScreensAndMarksTrackObjects()
+        {
+            string world = Run.World();
+            Assert.Contains("72 m", world);
+            Run.Do("click questsButton");
+            Assert.Equal(EScreenType.ComingSoonScreen, Top());
+            Assert.Contains("104 m", Go(AtItem));
+        }
+
+        [Fact]
+        public void StructuresAndPortalOpenTheirScreens()
+        {
+            Run.World();
+            Assert.True(GameData.Instance.PortalData.IsLocked);
+            Go(AtFactory);
+            Run.Do("click RoboticFactory");
+            Assert.Equal(EScreenType.RoboticFactoryScreen, Top());
+            Go(AtStation);
+            Run.Do("click ChargeStation");
+            Assert.Equal(EScreenType.ChargeStationScreen, Top());
+            ScreensManager.HideAllScreens();
+            Go(AtPortal);
+            Run.Do("click Portal");
+            Assert.Equal(EScreenType.ComingSoonScreen, Top());
+            Run.Do("open PortalTravelConfirmScreen");
+            Run.Do("click confirmTravelButton");
+            Assert.Equal(1, Count("ACTIVATE_PORTAL"));
+            Assert.Equal(2, Count("GET_PORTAL_REQUIREMENTS"));
+        }
+
+        [Fact]
+        public void QuestsListWithRulesAndFollowMessages()
+        {
+            Run.World();
+            string quests = Run.Do("open QuestsScreen");
+            Assert.Contains("Open the portal", quests);
+            Assert.Contains("1/3", quests);
+            Assert.Contains("Win 3 battles", quests);
+            Assert.Contains("piece-2(collect)", quests);
+            Assert.Contains("2/3", Push("quest_updated.json"));
+            string added = Push("quest_added.json");
+            Assert.Contains("Find the relic", added);
+            Assert.Contains("Collect the relic", added);
         }
     }
 }

@@ -18,7 +18,7 @@ namespace Talnotor.Tests
         }
 
         // A returning player resumed into the world, with the server answering key from json and the icons kept from the last start.
-        static string World(string key, string json, string keptIcons = "")
+        internal static string World(string key, string json, string keptIcons = "")
         {
             var setup = Game.BeforeStart;
             Game.BeforeStart = () =>

@@ -50,6 +50,10 @@ namespace Talnotor.Tests
             Assert.False(Engine.QuitRequested);
             Run.Do("click button");
             Assert.True(Engine.QuitRequested);
+            // The process ends here; a supported check lets the login listeners go, as a new start would.
+            Server.Answer("VERSION_CHECK", "{\"scriptData\":{\"response\":{\"data\":{\"supported\":true}}}}");
+            GameSparksManager.Instance.Authenticated();
+            Run.Do("wait 1");
         }
 
         [Fact]
@@ -126,6 +130,178 @@ namespace Talnotor.Tests
             Assert.Contains("[loginButton] Log in", screen);
             Assert.DoesNotContain("Please wait...", screen);
             Assert.DoesNotContain("FacebookConnect", Server.Received.Select(r => r.Kind));
+        }
+
+        [Fact]
+        public void ForgottenPasswordIsRecoveredInTwoSteps()
+        {
+            Run.Begin();
+            Run.Do("wait 5");
+            Run.Do("click forgotPwdButton");
+            Run.Do("type emailInputField/inputField player@example.com");
+            Assert.Contains("codeConfirmation", Run.Do("click okBtn"));
+            Run.Do("type codeConfirmation/inputField 1234");
+            Run.Do("type newPassword/inputField secret2");
+            Run.Do("type passwordConfirmation/inputField secret2");
+            string done = Run.Do("click okBtn");
+            Assert.Equal("newpwd", Sent("Authentication").Data.GetGSData("scriptData").GetGSData("action").GetString("type"));
+            Assert.Contains("screen.settings.changepwd.message", done);
+            Assert.DoesNotContain("emailInputField", done);
+        }
+
+        [Theory]
+        [InlineData("", null, "server.errorcodes.emptymail")]
+        [InlineData("nobody@example.com", null, "server.errorcodes.undefined")]
+        [InlineData("player@example.com", "ab", "client.errorcodes.pwdTooShort")]
+        [InlineData("player@example.com", "secret2", "client.errorcodes.emptycode")]
+        public void PasswordRecoveryMistakesShowTheirPopup(string mail, string pwd, string message)
+        {
+            Run.Begin();
+            Run.Do("wait 5");
+            Run.Do("click forgotPwdButton");
+            Run.Do("type emailInputField/inputField " + mail);
+            string popup = Run.Do("click okBtn");
+            if (pwd != null)
+            {
+                Run.Do("type newPassword/inputField " + pwd);
+                Run.Do("type passwordConfirmation/inputField " + pwd);
+                popup = Run.Do("click okBtn");
+            }
+            Assert.Contains(message, popup);
+        }
+
+        static string Register(string mail, string code)
+        {
+            Run.Begin();
+            Run.Do("wait 5");
+            Run.Do("click registerButton");
+            Run.Do("type EMail/inputField " + mail);
+            Run.Do("click RegistrationBtn");
+            Run.Do("click button");
+            Run.Do("type codeConfirmation/inputField " + code);
+            return Run.Do("click RegistrationBtn");
+        }
+
+        [Fact]
+        public void EmailRegistrationValidatesVerifiesLinksAndOpensTheWorld()
+        {
+            Register("new@example.com", "1234");
+            Run.Do("type UserName/inputField Ace");
+            Run.Do("type Password/inputField secret1");
+            Run.Do("type PasswordConfirm/inputField secret1");
+            Run.Do("click RegistrationBtn");
+            string world = Run.Do("wait 3");
+            Assert.Equal(new[] { "validate", "verify", "link" }, Server.Received.Where(r => r.Key == "PLAYER_ADD_MAIL").Select(r => r.Data.GetGSData("data").GetString("step")));
+            Assert.Equal(Secret1Md5, Sent("PLAYER_ADD_MAIL").Data.GetGSData("data").GetString("password"));
+            Assert.Contains("[accountButton] Account", world);
+        }
+
+        [Fact]
+        public void RegistrationMistakesShowTheirPopup()
+        {
+            Assert.Contains("server.errorcodes.undefined", Register("new@example.com", "9999"));
+            Assert.Contains("[button]", Register("known@example.com", "1234"));
+            Run.Do("type UserName/inputField Ace");
+            Run.Do("type Password/inputField secret1");
+            Run.Do("type PasswordConfirm/inputField secret2");
+            Assert.Contains("client.errorcodes.pwdNotMatch", Run.Do("click RegistrationBtn"));
+        }
+
+        static string WorldByEmail()
+        {
+            Login("player@example.com", "secret1");
+            Run.Do("wait 3");
+            return Run.Do("click accountButton");
+        }
+
+        [Fact]
+        public void ChangePasswordSendsTheNewPasswordAndStoresIt()
+        {
+            WorldByEmail();
+            Run.Do("click changePasswordButton");
+            Run.Do("type OldPasswordField/inputField secret1");
+            Run.Do("type NewPasswordField/inputField secret2");
+            Run.Do("type ConfirmPasswordField/inputField secret2");
+            string done = Run.Do("click okBtn");
+            Assert.Equal(Secret1Md5, Sent("PLAYER_CHANGE_CREDS").Data.GetGSData("data").GetString("curPwd"));
+            Assert.Equal(PlayerPrefs.GetString("StoredPwd"), Sent("PLAYER_CHANGE_CREDS").Data.GetGSData("data").GetString("password"));
+            Assert.Contains("screen.settings.changepwd.title", done);
+        }
+
+        [Theory]
+        [InlineData("nope1", "secret2", "secret2", "client.errorcodes.oldpwdNotMatch")]
+        [InlineData("secret1", "secret2", "secret3", "client.errorcodes.pwdNotMatch")]
+        [InlineData("secret1", "secret1", "secret1", "client.errorcodes.newpwdasoldpwd")]
+        [InlineData("secret1", "secret2", "secret2", "server.errorcodes.empty_pwd")]
+        public void ChangePasswordMistakesShowTheirPopup(string old, string pwd, string confirm, string message)
+        {
+            WorldByEmail();
+            Server.Answer("PLAYER_CHANGE_CREDS", "{\"scriptData\":{\"response\":{\"data\":\"empty_pwd\"}}}");
+            Run.Do("click changePasswordButton");
+            Run.Do("type OldPasswordField/inputField " + old);
+            Run.Do("type NewPasswordField/inputField " + pwd);
+            Run.Do("type ConfirmPasswordField/inputField " + confirm);
+            Assert.Contains(message, Run.Do("click okBtn"));
+            Assert.Equal(Secret1Md5, PlayerPrefs.GetString("StoredPwd"));
+        }
+
+        [Fact]
+        public void LogOutAsksThenReturnsToTheLoginScreen()
+        {
+            WorldByEmail();
+            Assert.Contains("screen.account.logout.message", Run.Do("click logoutButton"));
+            string login = Run.Do("click firstBtn");
+            Assert.Contains("PLAYER_LOGOUT", Server.Received.Select(r => r.Key));
+            Assert.Contains("[loginButton] Log in", login);
+        }
+
+        [Fact]
+        public void BackReturnsToTheScreenUnderTheTopOne()
+        {
+            Run.World();
+            Run.Do("click accountButton");
+            Run.Do("open MainMenuScreen");
+            Run.Do("click accountButton");
+            string menu = Run.Do("click backButton");
+            Assert.Contains("[playButton] Play", menu);
+            Assert.DoesNotContain("changePasswordButton", menu);
+        }
+
+        [Fact]
+        public void PopupsAnswerTheirButtonAndToastsFadeOut()
+        {
+            Run.World();
+            IngamePopup.BtnClicked clicked = IngamePopup.BtnClicked.Unknown;
+            ScreensManager.ShowThreeButtonsPopup("", "Pick one", null, b => clicked = b);
+            Assert.Contains("Pick one", Run.Do("screen"));
+            Assert.DoesNotContain("Pick one", Run.Do("click thirdBtn"));
+            Assert.Equal(IngamePopup.BtnClicked.ThirdBtn, clicked);
+            ScreensManager.ShowToast("Resource collected");
+            Assert.Contains("Resource collected", Run.Do("wait 4"));
+            Assert.DoesNotContain("Resource collected", Run.Do("wait 2"));
+        }
+
+        [Fact]
+        public void LostServerShowsTheNoInternetPopupUntilItIsBack()
+        {
+            Run.Begin();
+            Run.Do("wait 5");
+            Server.SetAvailable(false);
+            Assert.Contains("screen.nointernetconnection.message", Run.Do("screen"));
+            Server.SetAvailable(true);
+            Assert.DoesNotContain("screen.nointernetconnection.message", Run.Do("screen"));
+        }
+
+        [Fact]
+        public void ScheduledMaintenanceShowsItsMessageAndAlert()
+        {
+            Run.World();
+            Server.Answer("PLAYER_CHECK_BALANCE", "{\"scriptData\":{\"response\":{\"data\":{},\"serverTime\":1700000000000,\"maintenance\":{\"start\":1700000300000,"
+                + "\"end\":1700003900000,\"message\":{\"title\":{\"text\":\"Maintenance\"},\"message\":{\"text\":\"Servers down in\"}}}}}}");
+            GameSparksManager.GetAccountBalance(_ => { });
+            string screen = Run.Do("screen");
+            Assert.Contains("Servers down in 00:04:5", screen);
+            Assert.Contains("Maintenance", screen);
         }
     }
 }

@@ -122,7 +122,7 @@ public class SROptions
         set
         {
             this.itemIdIndex = value < 0 ? 0 : value >= AvailableItemIds.Count ? AvailableItemIds.Count - 1 : value;
-            ItemId = AvailableItemIds[itemIdIndex];
+            ItemId = AvailableItemIds.ElementAtOrDefault(itemIdIndex);
             OnPropertyChanged("ItemId");
             OnPropertyChanged("ItemIdIndex");
         }

@@ -107,7 +107,7 @@ namespace SRDebugger
                 {
                     if (member is MethodInfo method)
                     {
-                        MakeButton(header.transform, method.Name, method.Name, () => method.Invoke(options, null));
+                        MakeButton(header.transform, method.Name, "", () => method.Invoke(options, null));
                     }
                     else
                     {
@@ -127,7 +127,6 @@ namespace SRDebugger
             else if (property.PropertyType == typeof(bool))
             {
                 Toggle toggle = NewChild<Toggle>(parent, property.Name);
-                MakeText(toggle.transform, "label", property.Name);
                 toggle.onValueChanged.AddListener(on => Set(property, on));
                 refreshers.Add(() => toggle.isOn = (bool)Get(property, false));
             }
@@ -154,7 +153,7 @@ namespace SRDebugger
             return text;
         }
 
-        private static T NewChild<T>(Transform parent, string name) where T : Component
+        private static T NewChild<T>(Transform parent, string name) where T : UnityEngine.Component
         {
             var go = new GameObject(name);
             go.transform.SetParent(parent, false);

@@ -37,6 +37,8 @@ public class RobotStatisticsPopup : IngamePopup
         levelValue.text = robotData.Level.ToString();
         skillsUnlockedValue.text = robotData.Skills.Count.ToString();
         hpValue.text = robotData.Charge.ToString();
+        wonBattlesValue.text = robotData.Stats.Wins.ToString();
+        lostBattlesValue.text = robotData.Stats.Loses.ToString();
     }
 
     public override void SetContentText(string contentStr)

@@ -33,7 +33,7 @@ namespace Talnotor.DataTemplates.Quests
             Activated = data.GetBoolean("active", false);
             SubQuests.Clear();
 
-            Quest medallionQ = new Quest(data.GetGSData("medallion"));
+            Quest medallionQ = data.GetGSData("medallion") != null ? new Quest(data.GetGSData("medallion")) : null;
             if (medallionQ != null)
             {
                 SubQuests.Add(medallionQ);

@@ -68,7 +68,7 @@ public class QuestsElementUI : MonoBehaviour
             progressBar.SetAbsProgress(data.Progress.Value);   
 
             SetRules(data.Rules);
-            SetSubQuests(data.Data.SubQuests);
+            SetSubQuests(data.Data != null ? data.Data.SubQuests : new List<Quest>());
         }
 
         OnLocaleChanged();

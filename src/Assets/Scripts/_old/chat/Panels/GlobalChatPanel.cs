@@ -55,7 +55,7 @@ public class GlobalChatPanelUI : IngameChatUI
         if (idx >= 0 && idx < psbRadiuses.Count)
         {
             ChatManager.ViewRadius = psbRadiuses[idx];
-            Clear();
+            InitChat();
         }
     }
 

@@ -53,7 +53,7 @@ public class InventoryScreen : IngameScreen
     {
         WaitingScreenManager.HideGlobal();
         currentPlayerData = playerData;
-        OnInventoryCategorySelect(currentCategory, EPowerUpType.Unknown);
+        OnInventoryCategorySelect(currentCategory, currentPowerUpType);
     }
 
     private void OnInventoryCategorySelect(EItemType categoryType, EPowerUpType powerUpType)

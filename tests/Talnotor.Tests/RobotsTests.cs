@@ -1,0 +1,228 @@
+using System.Linq;
+using GameSparks.Core;
+using GameSparksHost;
+using Xunit;
+
+namespace Talnotor.Tests
+{
+    // The robots (jobs 19-28). Data/GET_ALL_ROBOTS.json: Blaze (r1, fire, carried), a water robot (r2, library),
+    // Gale (r3, air, at the factory), Moss (r4, nature, carried); list cells are clicked by their model ("WaterUni(Clone)").
+    public class RobotsTests
+    {
+        const string AtBase = "gps 51.5006 31.2857", AtFactory = "gps 51.5013 31.2836", AtStation = "gps 51.502 31.2857";
+
+        static GSData Last(string key)
+        {
+            return Server.Received.Last(r => r.Key == key).Data;
+        }
+
+        static int Count(string key)
+        {
+            return Server.Received.Count(r => r.Key == key);
+        }
+
+        static string Library()
+        {
+            Run.World();
+            Run.Do("click mapProfileButton");
+            return Run.Do("click robotsButton");
+        }
+
+        static string AtBaseProfile()
+        {
+            Run.World();
+            Run.Do(AtBase);
+            Run.Do("wait 3");
+            return Run.Do("click profileButton");
+        }
+
+        [Fact]
+        public void LibraryListsTheRosterFiltersByElementAndShowsXPStats()
+        {
+            string library = Library();
+            Assert.Contains("Blaze", library);
+            Assert.Contains("Gale", library);
+            Assert.Equal("r1", Last("ROBOT_GET_XP_STATS").GetString("robotId"));
+            string water = Run.Do("click Cell 1");
+            Assert.Equal("r2", Last("ROBOT_GET_XP_STATS").GetString("robotId"));
+            Assert.Contains("Lost\n2", water.Replace("\r", ""));
+            Assert.DoesNotContain("Blaze", Run.Do("click Water"));
+        }
+
+        [Fact]
+        public void RevisitedLibraryAsksXPStatsOncePerSelection()
+        {
+            Library();
+            Run.Do("click backButton");
+            Run.Do("click robotsButton");
+            int before = Count("ROBOT_GET_XP_STATS");
+            Run.Do("click Cell 1");
+            Assert.Equal(before + 1, Count("ROBOT_GET_XP_STATS"));
+        }
+
+        [Fact]
+        public void RenameSendsTheNewNameAndUnchangedJustCloses()
+        {
+            Library();
+            Assert.Contains("nameInputField: \"Blaze\"", Run.Do("click renameButton"));
+            Assert.DoesNotContain("nameInputField", Run.Do("click okButton"));
+            Assert.Equal(0, Count("ROBOT_SET_NAME"));
+            Run.Do("click renameButton");
+            Run.Do("type nameInputField Inferno");
+            Assert.Contains("Inferno", Run.Do("click okButton"));
+            Assert.Equal("Inferno", Last("ROBOT_SET_NAME").GetString("name"));
+        }
+
+        [Fact]
+        public void ProfileInstallsAWeaponOnlyWhenOneIsChosen()
+        {
+            Library();
+            string profile = Run.Do("click profileButton");
+            Assert.Contains("12 screen.robotprofile.damage.points", profile);
+            Assert.Contains("[SK_Might]", profile);
+            Run.Do("click gunSlot");
+            Assert.Contains("Please select item!", Run.Do("click installButton"));
+            Assert.Equal(0, Count("INSTALL_ITEM_IN_ROBOT"));
+            Run.Do("click OneButtonPopup(Clone)/button");
+            Run.Do("click RPListItem(Clone)");
+            Assert.Contains("Weapon installed successfully.", Run.Do("click installButton"));
+            Assert.Equal("Laser", Last("INSTALL_ITEM_IN_ROBOT").GetString("itemId"));
+        }
+
+        [Fact]
+        public void SkillUpgradeNeedsSkillPoints()
+        {
+            Library();
+            Run.Do("click Cell 1");
+            Run.Do("click profileButton");
+            Run.Do("click SK_Might");
+            Assert.Contains("screen.skills.upgrade.notenoughsp.message", Run.Do("click upgButton"));
+            Assert.Equal(0, Count("ROBOT_UPGRADE_SKILL"));
+            Run.Do("click OneButtonPopup(Clone)/button");
+            Run.Do("click skillBackButton");
+            Run.Do("click backButton");
+            Run.Do("click Cell 0");
+            Run.Do("click profileButton");
+            Run.Do("click SK_Might");
+            Assert.Contains("skill.sk_might.name 2", Run.Do("click upgButton"));
+            Assert.Equal("SK_Might", Last("ROBOT_UPGRADE_SKILL").GetString("skillId"));
+            Assert.Equal("full", Last("ROBOT_GET_SKILLS").GetString("type"));
+        }
+
+        [Fact]
+        public void LeaveTakeMovesALibraryRobotToThePlayerAndACarriedOneCannotTakeTwoSlots()
+        {
+            AtBaseProfile();
+            string screen = Run.Do("click leaveTakeButton");
+            Assert.Contains("3\nempty", screen.Replace("\r", ""));
+            Run.Do("click FireUni(Clone)");
+            Assert.Contains("3\nempty", Run.Do("click slotRoot").Replace("\r", ""));
+            Run.Do("click WaterUni(Clone)");
+            Assert.Contains("4\nempty", Run.Do("click slotRoot").Replace("\r", ""));
+            Run.Do("click okButton");
+            GSData move = Last("MOVE_ROBOT_TO");
+            Assert.Equal(0, move.GetInt("siteType"));
+            Assert.Equal(new[] { "r2" }, move.GetStringList("robotId"));
+            Assert.Equal(1, Count("MOVE_ROBOT_TO"));
+        }
+
+        [Fact]
+        public void ConstructionBuildsOnlyAKindWithAllParts()
+        {
+            Library();
+            Run.Do("click constructButton");
+            string water = Run.Do("click WaterUni(Clone)");
+            Assert.Contains("[buildButton] Build (disabled)", water);
+            Assert.Contains("screen.robotconstraction.partpopup.gotoshop", Run.Do("click RobotConstructionPartItem(Clone)"));
+            Run.Do("click secondBtn");
+            Assert.Contains("2/2", Run.Do("click FireUni(Clone)"));
+            Assert.Contains("screen.robotconstraction.constract.success.message", Run.Do("click buildButton"));
+            Assert.Equal(1, Last("CREATE_ROBOT").GetInt("element"));
+        }
+
+        [Fact]
+        public void ChargeStationChargesForTheChosenCurrencyOrOffersTheShop()
+        {
+            Run.World();
+            Run.Do(AtStation);
+            Run.Do("wait 1");
+            Run.Do("click ChargeStation");
+            Run.Do("click FireUni(Clone)");
+            Run.Do("click currencyDropdownForRobot/contentRoot/Utri");
+            Assert.Contains("screen.chargestation.regeneraterobots.popup.message", Run.Do("click regenerateButton"));
+            GSData charge = Last("STATION_CHARGE_ROBOTS");
+            Assert.Equal(2, charge.GetInt("currencyType"));
+            Assert.Equal(new[] { "r1" }, charge.GetStringList("robotsList"));
+
+            Server.Answer("STATION_GET_PRICE", "{\"scriptData\":{\"response\":{\"data\":{\"1\":9999}}}}");
+            Run.Do("click OneButtonPopup(Clone)/button");
+            Run.Do("click currencyDropdownForAll/contentRoot/Nova");
+            Assert.Contains("screen.chargestation.notenoughresources.popup.message", Run.Do("click regenerateAllButton"));
+            Assert.Equal(1, Count("STATION_CHARGE_ROBOTS"));
+            Run.Do("click secondBtn");
+            Assert.Equal(EScreenType.MarketShopScreen, ScreensManager.Instance.GetCurrentOpenedScreenType());
+        }
+
+        [Fact]
+        public void RegenerationAtTheBaseIsFree()
+        {
+            AtBaseProfile();
+            Run.Do("click regenerateButton");
+            Run.Do("click Cell 2");
+            Assert.Contains("screen.chargestation.regeneraterobots.popup.message", Run.Do("click regenerateButton"));
+            GSData charge = Last("STATION_CHARGE_ROBOTS");
+            Assert.Equal(0, charge.GetInt("currencyType"));
+            Assert.Equal(new[] { "r4" }, charge.GetStringList("robotsList"));
+        }
+
+        [Fact]
+        public void FactoryStartsAnUpgradeAndTakesBackAFinishedOne()
+        {
+            Run.World();
+            Run.Do(AtFactory);
+            Run.Do("wait 1");
+            string current = Run.Do("click RoboticFactory");
+            Assert.Contains("rfupgrade.attack.name 01:00:00, rfupgrade.defence.name screen.robofactory.upgrade.done", current);
+            Assert.Contains("rfupgrade.attack.name 00:59:5", Run.Do("wait 1"));
+            Run.Do("click newUpgradeButton");
+            Run.Do("click Robot");
+            Run.Do("click slot1");
+            Run.Do("click chooseButton");
+            Assert.Equal(new[] { "attack" }, Last("FACTORY_GET_PRICE").GetStringList("upgradeList"));
+            Assert.Contains("30 Nova, 5 Utri", Run.Do("wait 1"));
+            Run.Do("click upgradeButton");
+            Assert.Equal("r1", Last("FACTORY_UPGRADE_ROBOT").GetString("robotId"));
+            Assert.Contains("[newUpgradeButton]", Run.Do("click titleText"));
+            Assert.Contains("[endUpgradeButton] Take back", Run.Do("click titleText"));
+            Run.Do("click endUpgradeButton");
+            Assert.Equal("r3", Last("FACTORY_END_UPGRADE_ROBOT").GetString("robotId"));
+        }
+
+        [Fact]
+        public void SpecializationNeedsBothChoices()
+        {
+            Run.World();
+            Run.Do("open ChooseSpecializationScreen");
+            Assert.Contains("robotspecialization.popup.warning", Run.Do("click nextButton"));
+            Run.Do("click OneButtonPopup(Clone)/button");
+            Run.Do("click Water");
+            Run.Do("click nextButton");
+            Assert.Contains("auxiliaryspeciality.popup.warning", Run.Do("click okBtn"));
+            Run.Do("click OneButtonPopup(Clone)/button");
+            Run.Do("click Auxiliary2");
+            Assert.Contains("screen.choosespecialization.message.successfullyset", Run.Do("click okBtn"));
+            GSData set = Last("SET_PLAYER_SPECIALITY");
+            Assert.Equal(4, set.GetInt("robot"));
+            Assert.Equal(2, set.GetInt("auxiliary"));
+        }
+
+        [Fact]
+        public void StatisticsPopupShowsTheRobot()
+        {
+            Run.World();
+            ScreensManager.ShowRobotStatisticsPopup(GameData.Instance.Robots[0]);
+            string popup = Run.Do("wait 1").Replace("\r", "");
+            Assert.Contains("Blaze\nSite\nPlayer\nLevel\n2\nSkills\n1\nCharge\n5\nWon\n3\nLost\n1", popup);
+        }
+    }
+}
