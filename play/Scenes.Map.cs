@@ -17,7 +17,7 @@ namespace Talnotor.Play
             Engine.Build<StylesManager>("StylesManager", null, s => Inspector.Set(s, "styles", new List<MapStyleData> { new MapStyleData() }));
             Engine.Build<TileManager>("Map", null, t =>
             {
-                Engine.Build<MapTerrainPlugin>("MapTerrainPlugin", t.transform);
+                Engine.Build<MapTerrainPlugin>("MapTerrainPlugin", t.transform, p => ((Camera)Inspector.Get(p, "maskProjectionCam")).orthographicSize = 600);
                 Engine.Build<HomeBasePlugin>("HomeBasePlugin", t.transform, h => Inspector.Set(h, "basePrefab", MapView<MapHomeBaseView>("base", "Home base")));
                 Engine.Build<NomadMarketPlugin>("NomadMarketPlugin", t.transform, n => Inspector.Set(n, "marketPrefab", MapView<MapNomadMarketView>("market", "Nomad market")));
             });

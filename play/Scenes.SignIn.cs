@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityHost;
@@ -100,6 +101,19 @@ namespace Talnotor.Play
                 Wire(p, "okBtn", "OnOkBtnClick");
                 Wire(p, "cancelBtn", "OnCancelBtnClick");
             });
+        }
+
+        // The sounds asset: a blank clip for each UI and map sound.
+        static AudioSettings Sounds()
+        {
+            var sounds = ScriptableObject.CreateInstance<AudioSettings>();
+            var ui = (List<AudioSettings.UiClip>)Inspector.Get(sounds, "uiClips");
+            foreach (AudioSettings.EAudioUIType t in System.Enum.GetValues(typeof(AudioSettings.EAudioUIType)))
+                ui.Add(new AudioSettings.UiClip { type = t, clip = AudioClip.Create(t.ToString(), 4410, 1, 44100, false) });
+            var map = (List<AudioSettings.MapClip>)Inspector.Get(sounds, "mapClips");
+            foreach (AudioSettings.EAudioMapType t in System.Enum.GetValues(typeof(AudioSettings.EAudioMapType)))
+                map.Add(new AudioSettings.MapClip { type = t, clip = AudioClip.Create(t.ToString(), 4410, 1, 44100, false) });
+            return sounds;
         }
 
         // A button that only the inspector held, with its label and its wired handler, under parent (or the root).

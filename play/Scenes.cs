@@ -64,6 +64,7 @@ namespace Talnotor.Play
                     PopupCanvas(s, ScreensManager.EPopupLayer.UI, "uiPopupsCanvas"),
                 });
             });
+            Engine.Build<SoundManager>("SoundManager", null, s => Inspector.Set(s, "settings", Sounds()));
             Engine.Build<Initialization>("Initialization");
         }
 

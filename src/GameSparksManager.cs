@@ -609,7 +609,7 @@ public class GameSparksManager : MonoBehaviour
                     ChoosingTeamScreen cts = ScreensManager.ShowScreen(EScreenType.ChoosingTeamScreen, true) as ChoosingTeamScreen;
                     cts.OnRobotsChoosed = (x) =>
                     {
-                        BattleWithFriendsUpdateSelectedRobots(GameData.Instance.SelectedRobots);
+                        BattleWithFriendsUpdateSelectedRobots(x);
                     };
                 }
                 break;

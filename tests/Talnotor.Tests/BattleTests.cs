@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Runtime.CompilerServices;
 using GameSparks.Api.Messages;
 using GameSparksHost;
@@ -16,8 +15,6 @@ namespace Talnotor.Tests
         // the server then sends the delay, the begin and my first turn.
         static string Fight()
         {
-            // A battle that an earlier test left running is gone with its scene.
-            typeof(GameSparksManager).GetField("RTPacketListner", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             Run.World();
             MatchFoundMessage match = null;
             GameSparksManager.Instance.MatchFoundListener += m => match = m;

@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Runtime.CompilerServices;
 using GameSparks.Core;
 using GameSparksHost;
@@ -11,13 +10,6 @@ namespace Talnotor.Tests
 {
     public class ChatTests
     {
-        // The chat panels of earlier tests' scenes unsubscribe only when hidden, so drop them from ChatManager's static events.
-        public ChatTests()
-        {
-            foreach (string e in new[] { "onNewGlobalMessage", "onNewPrivateMessage" })
-                typeof(ChatManager).GetField(e, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-        }
-
         static string Push(string file, [CallerFilePath] string here = "")
         {
             Server.Push(File.ReadAllText(Path.Combine(Path.GetDirectoryName(here), "Data", "chat", file + ".json")));

@@ -164,8 +164,7 @@ namespace Talnotor.Tests
             Push("match_found");
             Run.Do("wait 4");
             Assert.Contains("Gust", Push("br_state_1v1"));
-            string ended = Push("match_end"); System.Console.Error.WriteLine("ENDED>>" + ended + "<<" + Run.Do("wait 1"));
-            Assert.Contains("screen.battleflee.notactivefortoolong.message", ended);
+            Assert.Contains("screen.battleflee.notactivefortoolong.message", Push("match_end"));
             Assert.DoesNotContain("Gust", Run.Do("click button"));
 
             Run.Do("click backBtn");

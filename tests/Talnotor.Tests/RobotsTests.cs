@@ -148,15 +148,15 @@ namespace Talnotor.Tests
             Run.Do("wait 1");
             Run.Do("click ChargeStation");
             Run.Do("click FireUni(Clone)");
+            Run.Do("click currencyDropdownForRobot");
             Run.Do("click currencyDropdownForRobot/contentRoot/Utri");
+            Server.Answer("STATION_GET_PRICE", "{\"scriptData\":{\"response\":{\"data\":{\"1\":9999}}}}");
             Assert.Contains("screen.chargestation.regeneraterobots.popup.message", Run.Do("click regenerateButton"));
             GSData charge = Last("STATION_CHARGE_ROBOTS");
             Assert.Equal(2, charge.GetInt("currencyType"));
             Assert.Equal(new[] { "r1" }, charge.GetStringList("robotsList"));
 
-            Server.Answer("STATION_GET_PRICE", "{\"scriptData\":{\"response\":{\"data\":{\"1\":9999}}}}");
             Run.Do("click OneButtonPopup(Clone)/button");
-            Run.Do("click currencyDropdownForAll/contentRoot/Nova");
             Assert.Contains("screen.chargestation.notenoughresources.popup.message", Run.Do("click regenerateAllButton"));
             Assert.Equal(1, Count("STATION_CHARGE_ROBOTS"));
             Run.Do("click secondBtn");
@@ -190,9 +190,8 @@ namespace Talnotor.Tests
             Run.Do("click chooseButton");
             Assert.Equal(new[] { "attack" }, Last("FACTORY_GET_PRICE").GetStringList("upgradeList"));
             Assert.Contains("30 Nova, 5 Utri", Run.Do("wait 1"));
-            Run.Do("click upgradeButton");
+            Assert.Contains("[newUpgradeButton]", Run.Do("click upgradeButton"));
             Assert.Equal("r1", Last("FACTORY_UPGRADE_ROBOT").GetString("robotId"));
-            Assert.Contains("[newUpgradeButton]", Run.Do("click titleText"));
             Assert.Contains("[endUpgradeButton] Take back", Run.Do("click titleText"));
             Run.Do("click endUpgradeButton");
             Assert.Equal("r3", Last("FACTORY_END_UPGRADE_ROBOT").GetString("robotId"));

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using GameSparksHost;
 using Talnotor.Play;
@@ -16,6 +17,11 @@ namespace Talnotor.Tests
         public static string Begin(string storedUser = null)
         {
             Engine.PrefsFile = null;
+            // A new process starts with no handlers on the game's static events, so does each run here:
+            // the objects of the last run that subscribed are gone without having unsubscribed.
+            foreach (Type type in typeof(GameSparksManager).Assembly.GetTypes())
+                foreach (EventInfo e in type.GetEvents(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                    type.GetField(e.Name, BindingFlags.Static | BindingFlags.NonPublic)?.SetValue(null, null);
             Action serverSetup = Game.BeforeStart;
             Game.BeforeStart = () =>
             {

@@ -303,5 +303,14 @@ namespace Talnotor.Tests
             Assert.Contains("Servers down in 00:04:5", screen);
             Assert.Contains("Maintenance", screen);
         }
+
+        [Fact]
+        public void SoundVolumesFollowTheOptions()
+        {
+            Run.Begin();
+            GameData.Instance.Music = 0.25f;
+            Assert.Equal(0.25f, ((AudioSource)Inspector.Get(SoundManager.Instance, "musicSource")).volume);
+            Assert.Equal(1f, ((AudioSource)Inspector.Get(SoundManager.Instance, "sfxSource")).volume);
+        }
     }
 }

@@ -22,8 +22,8 @@ public class PricePopup : IngamePopup
 
     private void InitButtons(string firstBtnTitle, string secondBtnTitle)
     {
-        firstBtn.GetComponentInChildren<Text>().text = firstBtnTitle;
-        secondBtn.GetComponentInChildren<Text>().text = secondBtnTitle;
+        firstBtn.GetComponentInChildren<Text>(true).text = firstBtnTitle;
+        secondBtn.GetComponentInChildren<Text>(true).text = secondBtnTitle;
     }
 
     // 一番目のボタンが押された時
