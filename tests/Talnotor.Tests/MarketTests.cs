@@ -145,6 +145,7 @@ namespace Talnotor.Tests
             Assert.Contains("robopart.water_head.name\nX1", parts);
             Assert.Contains("robopart.fire_head.description", parts);
             Assert.DoesNotContain("X2", Run.Do("click Water"));
+            Assert.Contains("No items", Run.Do("click Air"));
 
             string weapons = Run.Do("click Weapons");
             Assert.Contains("weapon.laser.battle_description / weapon.extra_description", weapons);

@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -12,16 +14,29 @@ namespace Talnotor.Tests
     // which a test may override with Server.Answer.
     public static class Run
     {
+        static List<(FieldInfo, object)> statics;
         static readonly string data = Path.Combine(Here(), "Data");
 
         public static string Begin(string storedUser = null)
         {
             Engine.PrefsFile = null;
-            // A new process starts with no handlers on the game's static events, so does each run here:
-            // the objects of the last run that subscribed are gone without having unsubscribed.
-            foreach (Type type in typeof(GameSparksManager).Assembly.GetTypes())
-                foreach (EventInfo e in type.GetEvents(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                    type.GetField(e.Name, BindingFlags.Static | BindingFlags.NonPublic)?.SetValue(null, null);
+            // A new process starts with the game's static state fresh, so does each run here: the statics are set
+            // back to the values they had before the first run.
+            if (statics == null)
+            {
+                statics = new List<(FieldInfo, object)>();
+                foreach (Type type in typeof(GameSparksManager).Assembly.GetTypes())
+                {
+                    if (type.IsGenericTypeDefinition)
+                        continue;
+                    RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+                    foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (!field.IsLiteral && !field.IsInitOnly)
+                            statics.Add((field, field.GetValue(null)));
+                }
+            }
+            foreach ((FieldInfo field, object value) in statics)
+                field.SetValue(null, value is ICollection && !(value is Array) ? Activator.CreateInstance(value.GetType(), value) : value);
             Action serverSetup = Game.BeforeStart;
             Game.BeforeStart = () =>
             {

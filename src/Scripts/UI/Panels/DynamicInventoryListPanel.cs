@@ -207,6 +207,7 @@ public class DynamicInventoryListPanel : MonoBehaviour, IEnhancedScrollerDelegat
             }
 
         }
+        noItemsLabel.gameObject.SetActive(curItemsData.Count <= 0);
         scroller.ReloadData();
     }
 
