@@ -46,7 +46,8 @@ namespace Talnotor.Play
         {
             Engine.Build<Camera>("Main Camera", null, c => c.tag = "MainCamera");
             Engine.Build<TalnotorManager>("TalnotorManager", null, t => Inspector.Set(t, "ingameSettings", Settings()));
-            Engine.Build<LocalizationManager>("LocalizationManager");
+            Engine.Build<LocalizationManager>("LocalizationManager", null,
+                l => Inspector.Set(l, "defaultData", System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Localization.json"))));
             Engine.Build<GameSparksManager>("GameSparksManager", null,
                 g => Inspector.Set(g, "prodSettings", ScriptableObject.CreateInstance<GameSparksSettings>()));
             Engine.Build<Cheat>("Cheat", null, c => Inspector.Set(c, "battleLogPref", BattleLogPrefab()));

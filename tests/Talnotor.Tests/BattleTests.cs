@@ -45,13 +45,13 @@ namespace Talnotor.Tests
             Assert.Contains("[instantPowerUpButton] Booster (disabled)", screen);
 
             screen = Run.Do("click assistButton");
-            Assert.Contains("SK_Might.name", screen);
-            Assert.DoesNotContain("SK_CounterPartFireArmour.name", screen);
+            Assert.Contains("Might", screen);
+            Assert.DoesNotContain("Fire armour", screen);
             screen = Run.Do("click useButton");
             Assert.Contains("[assistButton] Assist (disabled)", screen);
             Assert.Contains("{\"3\":\"{\\\"skillId\\\":\\\"SK_Might\\\",\\\"stealSkillIds\\\":null}\",\"5\":\"robot-a\",\"6\":\"[]\"}", Sent(1)[0]);
 
-            Assert.Contains("WP_Blaster.name", Run.Do("click attackButton"));
+            Assert.Contains("Blaster", Run.Do("click attackButton"));
             screen = Run.Do("click Enemy2/Robot(Clone)");
             Assert.Contains("\"6\":\"[\\\"robot-r\\\"]\"", Sent(1)[1]);
             Assert.Contains("-18", screen);
@@ -73,13 +73,13 @@ namespace Talnotor.Tests
             Run.Do("click Enemy2/Robot(Clone)");
             Run.Do("click attackButton");
             string screen = Run.Do("click Enemy2/Robot(Clone)");
-            Assert.Contains("screen.afterbattlerewards.win.title", screen);
-            Assert.Contains("screen.afterbattlerewards.joinedrobot.message", screen);
+            Assert.Contains("Victory!", screen);
+            Assert.Contains("Breeze has joined your team!", screen);
             Assert.Contains("Blaze\n+25\n1", screen.Replace(" ", ""));
             Assert.Equal("Breeze", BattleController.Instance.BattleStatisticData.CaughtRobot.Name);
 
             screen = Run.Do("click okButton");
-            Assert.DoesNotContain("screen.afterbattlerewards", screen);
+            Assert.DoesNotContain("Victory!", screen);
             Assert.Contains("[questsButton] Quests", Run.Do("wait 2"));
         }
 
@@ -89,9 +89,9 @@ namespace Talnotor.Tests
             Fight();
             string screen = Run.Do("click fleeButton");
             Assert.Equal("{\"3\":0}", Sent(3)[0]);
-            Assert.Contains("screen.afterbattlerewards.lose.title", screen);
-            Assert.Contains("screen.afterbattlerewards.lose.message", screen);
-            Assert.DoesNotContain("joinedrobot", screen);
+            Assert.Contains("Defeat", screen);
+            Assert.Contains("Charge your robots and try again.", screen);
+            Assert.DoesNotContain("has joined", screen);
         }
 
         // Skipping hands the turn over; the next robot has no assist skill but one spell use, so the booster opens.
@@ -131,7 +131,7 @@ namespace Talnotor.Tests
             string screen = Run.Do("wait 1");
             Assert.Contains("HP 100/100", screen);
             Assert.Contains("Level 3", screen);
-            Assert.Contains("• screen.battle_robotinfo.inatk", screen);
+            Assert.Contains("• Might: attack", screen);
         }
     }
 }

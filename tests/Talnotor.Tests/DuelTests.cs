@@ -47,7 +47,7 @@ namespace Talnotor.Tests
 
             Assert.Contains("Rival", Push("match_found"));
             string preparation = Run.Do("wait 4");
-            Assert.Contains("1 screen.combatpreparation.vs.label 1", preparation);
+            Assert.Contains("1 vs 1", preparation);
             Assert.Contains("Please wait...", preparation);
         }
 
@@ -100,10 +100,9 @@ namespace Talnotor.Tests
         }
 
         [Fact]
-        public void SparringFleeClosesSessionSoInvitationsAreAsked()
+        public void SparringFleeClosesSessionThenInvitationsAreAnswered()
         {
             Run.World();
-            Server.Answer("RT_3", "[]");
             Run.Do("click trainingButton");
             Run.Do("click Cell 0");
             Assert.Equal(2, Run.Do("click our1").Split("Blaze").Length - 2);
@@ -111,7 +110,7 @@ namespace Talnotor.Tests
             Assert.Equal(new[] { "r1" }, Sent("CREATE_SPARRING_BATTLE").GetStringList("robots"));
             Push("match_found");
             Push("br_state_sparring");
-            Assert.Contains("screen.battle.sparring.battleflee.message", Run.Do("click backButton"));
+            Assert.Contains("Leave the training battle?", Run.Do("click backButton"));
             Run.Do("click firstBtn");
             Assert.Equal(1, Sent("RT_3").GetInt("3"));
             Assert.Contains("[trainingButton]", Run.Do("wait 3"));
@@ -128,6 +127,12 @@ namespace Talnotor.Tests
             GSData answer = Sent("PRECOMBAT_INVITE_ANSWER").GetGSData("data");
             Assert.True(answer.GetBoolean("response"));
             Assert.Equal(new[] { "r1" }, answer.GetStringList("robots"));
+
+            Push("team_change");
+            Run.Do("click Cell 1");
+            Run.Do("click our1");
+            Run.Do("click FightButton");
+            Assert.Equal(new[] { "r2" }, Sent("PRECOMBAT_INVITE_ANSWER").GetGSData("data").GetStringList("robots"));
         }
 
         [Fact]
@@ -164,7 +169,7 @@ namespace Talnotor.Tests
             Push("match_found");
             Run.Do("wait 4");
             Assert.Contains("Gust", Push("br_state_1v1"));
-            Assert.Contains("screen.battleflee.notactivefortoolong.message", Push("match_end"));
+            Assert.Contains("You left the battle: no action for too long.", Push("match_end"));
             Assert.DoesNotContain("Gust", Run.Do("click button"));
 
             Run.Do("click backBtn");
@@ -172,7 +177,7 @@ namespace Talnotor.Tests
             Push("match_found");
             Run.Do("wait 4");
             string lost = Run.Do("wait 45");
-            Assert.Contains("client.errorcodes.error.general", lost);
+            Assert.Contains("Something went wrong. Please try again.", lost);
             Assert.DoesNotContain("Please wait...", lost);
         }
     }

@@ -104,13 +104,13 @@ namespace Talnotor.Tests
             int balances = Count("PLAYER_CHECK_BALANCE");
             string collected = Run.Do("click Nova");
             Assert.Equal("res-1", Last("COLLECT_RESOURCE").GetString("resourceId"));
-            Assert.Contains("screen.all.collected: x5 currency.nova", collected);
-            Assert.DoesNotContain("Nova", collected);
+            Assert.Contains("Collected: x5 Nova", collected);
+            Assert.DoesNotContain("\nNova\n", collected);
             Assert.Equal(balances + 1, Count("PLAYER_CHECK_BALANCE"));
 
             Go(AtItem);
             int details = Count("AccountDetails");
-            Assert.Contains("screen.all.collected: robopart.head01.name", Run.Do("click RobotPart"));
+            Assert.Contains("Collected: Robot head", Run.Do("click RobotPart"));
             Assert.Equal(details + 1, Count("AccountDetails"));
         }
 
@@ -126,7 +126,7 @@ namespace Talnotor.Tests
             int details = Count("AccountDetails");
             string screen = Run.Do("click RobotPart");
             Assert.Contains("Robot part", screen);
-            Assert.DoesNotContain("screen.all.collected", screen);
+            Assert.DoesNotContain("Collected", screen);
             Assert.Equal(details, Count("AccountDetails"));
         }
 

@@ -37,25 +37,25 @@ namespace Talnotor.Tests
         public void ShopListsWeaponsShowsItemDetailsAndGoesBack()
         {
             string shop = Shop();
-            Assert.Contains("weapon.laser.name", shop);
-            Assert.Contains("weapon.plasma_gun.name", shop);
+            Assert.Contains("Laser", shop);
+            Assert.Contains("Plasma gun", shop);
             Assert.Contains("300", shop);
-            Assert.Contains("pwr.shield.name", Run.Do("click Power-ups"));
-            Assert.Contains("inpwr.repair_kit.name", Run.Do("click Instants"));
+            Assert.Contains("Shield", Run.Do("click Power-ups"));
+            Assert.Contains("Repair kit", Run.Do("click Instants"));
 
             string info = Run.Do("click Cell 0");
             Assert.Contains("[btn] Buy", info);
             Assert.DoesNotContain("Power-ups", info);
-            Assert.Contains("inpwr.repair_kit.name", Run.Do("click backButton"));
+            Assert.Contains("Repair kit", Run.Do("click backButton"));
             Assert.Contains("Power-ups", Run.Do("screen"));
         }
 
         [Fact]
         public void BuyingAPartPaysInNovasAndRefreshesTheBalance()
         {
-            Assert.Contains("robopart.space_core.name", Shop("Parts"));
-            Assert.Contains("robopart.fire_body.description", Run.Do("click Cell 1"));
-            Assert.Contains("screen.shop.purchase_success.message", Run.Do("click btn"));
+            Assert.Contains("Space core", Shop("Parts"));
+            Assert.Contains("Body of a fire robot.", Run.Do("click Cell 1"));
+            Assert.Contains("Purchase complete.", Run.Do("click btn"));
             GSData buy = Last("BUY_MARKET_ITEM");
             Assert.Equal("fire_body", buy.GetString("itemId"));
             Assert.Equal(1, buy.GetInt("count"));
@@ -72,25 +72,25 @@ namespace Talnotor.Tests
             Run.Do("click Cell 0");
             string refused = Run.Do("click btn");
             Assert.Equal("space_core", Last("BUY_MARKET_ITEM").GetString("itemId"));
-            Assert.Contains("screen.shop.purchase_fail.message", refused);
+            Assert.Contains("The purchase failed.", refused);
             Assert.Equal(0, After("BUY_MARKET_ITEM", "PLAYER_CHECK_BALANCE"));
 
             Run.Do("click button");
             Server.Answer("BUY_MARKET_ITEM", "{\"error\":{\"itemId\":\"UNKNOWN\"}}");
-            Assert.Contains("screen.shop.purchase_fail.message", Run.Do("click btn"));
+            Assert.Contains("The purchase failed.", Run.Do("click btn"));
         }
 
         [Fact]
         public void InAppPacksShowStorePricesAndPurchasesAreAnsweredUnpaid()
         {
             string novas = Shop("Novas");
-            Assert.Contains("inapps.nova_chest.title", novas);
+            Assert.Contains("Nova chest", novas);
             Assert.Equal(2, novas.Split("$0.99").Length - 1);
             Assert.DoesNotContain("utri_pack", novas);
-            Assert.Contains("inapps.utri_pack.title", Run.Do("click Resources"));
+            Assert.Contains("Utrian pack", Run.Do("click Resources"));
 
             Run.Do("click Cell 0");
-            Assert.Contains("screen.shop.purchase_fail.message", Run.Do("click btn"));
+            Assert.Contains("The purchase failed.", Run.Do("click btn"));
             Assert.DoesNotContain(Server.Received, r => r.Key == "GooglePlayBuyGoods");
         }
 
@@ -102,14 +102,14 @@ namespace Talnotor.Tests
             UnityPurchasing.HostPaid = true;
             try
             {
-                Assert.Contains("screen.shop.purchase_success.message", Run.Do("click btn"));
+                Assert.Contains("Purchase complete.", Run.Do("click btn"));
                 GSData receipt = Last("GooglePlayBuyGoods");
                 Assert.Contains("com.talnotor.nova1200", receipt.GetString("signedData"));
                 Assert.StartsWith("signature-", receipt.GetString("signature"));
 
                 Run.Do("click button");
                 Server.Answer("GooglePlayBuyGoods", "{\"error\":{\"verificationError\":1}}");
-                Assert.Contains("screen.shop.purchase_fail.message", Run.Do("click btn"));
+                Assert.Contains("The purchase failed.", Run.Do("click btn"));
             }
             finally
             {
@@ -142,14 +142,14 @@ namespace Talnotor.Tests
             Run.Do("click mapProfileButton");
             Assert.Contains("No items", Run.Do("click inventoryButton"));
             string parts = Run.Do("click Parts");
-            Assert.Contains("robopart.water_head.name\nX1", parts);
-            Assert.Contains("robopart.fire_head.description", parts);
+            Assert.Contains("Water head\nX1", parts);
+            Assert.Contains("Head of a fire robot.", parts);
             Assert.DoesNotContain("X2", Run.Do("click Water"));
             Assert.Contains("No items", Run.Do("click Air"));
 
             string weapons = Run.Do("click Weapons");
-            Assert.Contains("weapon.laser.battle_description / weapon.extra_description", weapons);
-            Assert.Contains("inpwr.repair_kit.battle_description", Run.Do("click Instants"));
+            Assert.Contains("Damage: 10-14 / Fits any robot.", weapons);
+            Assert.Contains("Restores charge in battle.", Run.Do("click Instants"));
         }
 
         [Fact]
@@ -157,10 +157,10 @@ namespace Talnotor.Tests
         {
             Run.World();
             Run.Do("open InventoryScreen");
-            Assert.Contains("pwr.shield.description", Run.Do("click Powerups"));
+            Assert.Contains("Raises defence in battle.", Run.Do("click Powerups"));
             Run.Do("click backButton");
             string again = Run.Do("open InventoryScreen");
-            Assert.Contains("pwr.shield.description", again);
+            Assert.Contains("Raises defence in battle.", again);
             Assert.Contains("[Powerups] Power-ups\n  (selected)", again);
         }
 

@@ -69,7 +69,7 @@ namespace Talnotor.Tests
             string avatars = World("GET_PLAYERS_INFO", NewPlayer);
             Assert.Equal(3, avatars.Split('\n').Count(l => l.Contains("toggle Avatar")));
             Assert.DoesNotContain("[backButton]", avatars);
-            Assert.Contains("screen.chooseavatar.popup.message", Run.Do("click okButton"));
+            Assert.Contains("Your avatar has been changed.", Run.Do("click okButton"));
             GSData avatar = Server.Received.Last(r => r.Key == "PLAYER_CHANGE_CREDS").Data.GetGSData("data").GetGSData("avatar");
             Assert.Equal("server", avatar.GetString("type"));
             Assert.Equal("1", avatar.GetString("id"));
@@ -82,11 +82,11 @@ namespace Talnotor.Tests
             World("PLAYER_GET_ICONS", failed, "7,8");
             Assert.Equal(2, Run.Do("open ChooseAvatarScreen").Split('\n').Count(l => l.Contains("toggle Avatar")));
             Server.Answer("PLAYER_CHANGE_CREDS", "{\"scriptData\":{\"response\":{\"data\":\"undefined\"}}}");
-            Assert.Contains("server.errorcodes.undefined", Run.Do("click okButton"));
+            Assert.Contains("Something went wrong. Please try again.", Run.Do("click okButton"));
 
             World("PLAYER_GET_ICONS", failed);
             Assert.Contains("[backButton] Back", Run.Do("open ChooseAvatarScreen"));
-            Assert.Contains("screen.chooseavatar.popup.warning.message", Run.Do("click okButton"));
+            Assert.Contains("Please choose an avatar.", Run.Do("click okButton"));
         }
 
         [Fact]
@@ -95,12 +95,12 @@ namespace Talnotor.Tests
             Run.World();
             Run.Do("click mainMenuButton");
             string profile = Run.Do("click profileButton");
-            Assert.Contains("screen.playerprofile.level 3", profile);
-            Assert.Contains("screen.playerprofile.stage 1: gamestage.one.name", profile);
+            Assert.Contains("Level 3", profile);
+            Assert.Contains("Stage 1: Newcomer", profile);
             Assert.Contains("Won\n  2\nLost\n  1", profile);
             string achievements = Run.Do("click achievementsButton");
-            Assert.Contains("achiev.first_win.name\nachiev.first_win.earned_description", achievements);
-            Assert.Contains("achiev.ten_wins.name\nachiev.ten_wins.pre_earned_description", achievements);
+            Assert.Contains("First win\nDone: win a battle.", achievements);
+            Assert.Contains("Ten wins\nWin 10 battles.", achievements);
 
             ScreensManager.ShowPlayerStatisticsPopup(GameData.MyProfile);
             string popup = Run.Do("screen");
@@ -112,7 +112,7 @@ namespace Talnotor.Tests
         public void ProfileOfTheLastStage()
         {
             World("GET_PLAYERS_INFO", NewPlayer);
-            Assert.Contains("stage 6: gamestage.six.name", Run.Do("open ProfileScreen"));
+            Assert.Contains("Stage 6: Legend", Run.Do("open ProfileScreen"));
         }
     }
 }

@@ -78,7 +78,7 @@ namespace Talnotor.Tests
         {
             Library();
             string profile = Run.Do("click profileButton");
-            Assert.Contains("12 screen.robotprofile.damage.points", profile);
+            Assert.Contains("12 damage", profile);
             Assert.Contains("[SK_Might]", profile);
             Run.Do("click gunSlot");
             Assert.Contains("Please select item!", Run.Do("click installButton"));
@@ -96,7 +96,7 @@ namespace Talnotor.Tests
             Run.Do("click Cell 1");
             Run.Do("click profileButton");
             Run.Do("click SK_Might");
-            Assert.Contains("screen.skills.upgrade.notenoughsp.message", Run.Do("click upgButton"));
+            Assert.Contains("You need a skill point to upgrade this skill.", Run.Do("click upgButton"));
             Assert.Equal(0, Count("ROBOT_UPGRADE_SKILL"));
             Run.Do("click OneButtonPopup(Clone)/button");
             Run.Do("click skillBackButton");
@@ -104,7 +104,7 @@ namespace Talnotor.Tests
             Run.Do("click Cell 0");
             Run.Do("click profileButton");
             Run.Do("click SK_Might");
-            Assert.Contains("skill.sk_might.name 2", Run.Do("click upgButton"));
+            Assert.Contains("Might 2", Run.Do("click upgButton"));
             Assert.Equal("SK_Might", Last("ROBOT_UPGRADE_SKILL").GetString("skillId"));
             Assert.Equal("full", Last("ROBOT_GET_SKILLS").GetString("type"));
         }
@@ -133,10 +133,10 @@ namespace Talnotor.Tests
             Run.Do("click constructButton");
             string water = Run.Do("click WaterUni(Clone)");
             Assert.Contains("[buildButton] Build (disabled)", water);
-            Assert.Contains("screen.robotconstraction.partpopup.gotoshop", Run.Do("click RobotConstructionPartItem(Clone)"));
+            Assert.Contains("You do not have this part. Buy it in the shop?", Run.Do("click RobotConstructionPartItem(Clone)"));
             Run.Do("click secondBtn");
             Assert.Contains("2/2", Run.Do("click FireUni(Clone)"));
-            Assert.Contains("screen.robotconstraction.constract.success.message", Run.Do("click buildButton"));
+            Assert.Contains("Your new robot is ready!", Run.Do("click buildButton"));
             Assert.Equal(1, Last("CREATE_ROBOT").GetInt("element"));
         }
 
@@ -151,13 +151,13 @@ namespace Talnotor.Tests
             Run.Do("click currencyDropdownForRobot");
             Run.Do("click currencyDropdownForRobot/contentRoot/Utri");
             Server.Answer("STATION_GET_PRICE", "{\"scriptData\":{\"response\":{\"data\":{\"1\":9999}}}}");
-            Assert.Contains("screen.chargestation.regeneraterobots.popup.message", Run.Do("click regenerateButton"));
+            Assert.Contains("Your robots are charged.", Run.Do("click regenerateButton"));
             GSData charge = Last("STATION_CHARGE_ROBOTS");
             Assert.Equal(2, charge.GetInt("currencyType"));
             Assert.Equal(new[] { "r1" }, charge.GetStringList("robotsList"));
 
             Run.Do("click OneButtonPopup(Clone)/button");
-            Assert.Contains("screen.chargestation.notenoughresources.popup.message", Run.Do("click regenerateAllButton"));
+            Assert.Contains("You do not have enough resources to charge the robots.", Run.Do("click regenerateAllButton"));
             Assert.Equal(1, Count("STATION_CHARGE_ROBOTS"));
             Run.Do("click secondBtn");
             Assert.Equal(EScreenType.MarketShopScreen, ScreensManager.Instance.GetCurrentOpenedScreenType());
@@ -169,7 +169,7 @@ namespace Talnotor.Tests
             AtBaseProfile();
             Run.Do("click regenerateButton");
             Run.Do("click Cell 2");
-            Assert.Contains("screen.chargestation.regeneraterobots.popup.message", Run.Do("click regenerateButton"));
+            Assert.Contains("Your robots are charged.", Run.Do("click regenerateButton"));
             GSData charge = Last("STATION_CHARGE_ROBOTS");
             Assert.Equal(0, charge.GetInt("currencyType"));
             Assert.Equal(new[] { "r4" }, charge.GetStringList("robotsList"));
@@ -182,8 +182,8 @@ namespace Talnotor.Tests
             Run.Do(AtFactory);
             Run.Do("wait 1");
             string current = Run.Do("click RoboticFactory");
-            Assert.Contains("rfupgrade.attack.name 01:00:00, rfupgrade.defence.name screen.robofactory.upgrade.done", current);
-            Assert.Contains("rfupgrade.attack.name 00:59:5", Run.Do("wait 1"));
+            Assert.Contains("Attack 01:00:00, Defence done", current);
+            Assert.Contains("Attack 00:59:5", Run.Do("wait 1"));
             Run.Do("click newUpgradeButton");
             Run.Do("click Robot");
             Run.Do("click slot1");
@@ -202,14 +202,14 @@ namespace Talnotor.Tests
         {
             Run.World();
             Run.Do("open ChooseSpecializationScreen");
-            Assert.Contains("robotspecialization.popup.warning", Run.Do("click nextButton"));
+            Assert.Contains("Please choose an element.", Run.Do("click nextButton"));
             Run.Do("click OneButtonPopup(Clone)/button");
             Run.Do("click Water");
             Run.Do("click nextButton");
-            Assert.Contains("auxiliaryspeciality.popup.warning", Run.Do("click okBtn"));
+            Assert.Contains("Please choose a specialization.", Run.Do("click okBtn"));
             Run.Do("click OneButtonPopup(Clone)/button");
             Run.Do("click Auxiliary2");
-            Assert.Contains("screen.choosespecialization.message.successfullyset", Run.Do("click okBtn"));
+            Assert.Contains("Your specialization is set.", Run.Do("click okBtn"));
             GSData set = Last("SET_PLAYER_SPECIALITY");
             Assert.Equal(4, set.GetInt("robot"));
             Assert.Equal(2, set.GetInt("auxiliary"));

@@ -67,10 +67,10 @@ namespace Talnotor.Tests
         }
 
         [Theory]
-        [InlineData("player", "secret1", "server.errorcodes.notanmail")]
-        [InlineData("player@example.com", "", "server.errorcodes.empty_pwd")]
-        [InlineData("player@example.com", "not valid", "client.errorcodes.notapwd")]
-        [InlineData("player@example.com", "wrong1", "screen.login.nouserwithcreds.popup.message")]
+        [InlineData("player", "secret1", "This is not a valid e-mail.")]
+        [InlineData("player@example.com", "", "Please enter a password.")]
+        [InlineData("player@example.com", "not valid", "This password is not valid.")]
+        [InlineData("player@example.com", "wrong1", "Wrong e-mail or password.")]
         public void EmailLoginMistakesShowTheirPopup(string user, string pwd, string message)
         {
             string popup = Login(user, pwd);
@@ -86,7 +86,7 @@ namespace Talnotor.Tests
             Run.Do("wait 5");
             Run.Do("type usrField/inputField player@example.com");
             Run.Do("type pwdField/inputField secret1");
-            Assert.Contains("screen.login.servererror.popup.message", Run.Do("click loginButton"));
+            Assert.Contains("Server error. Please try again later.", Run.Do("click loginButton"));
             Assert.Contains("[loginButton] Log in", Run.Do("click button"));
         }
 
@@ -106,10 +106,10 @@ namespace Talnotor.Tests
         }
 
         [Theory]
-        [InlineData("", "client.errorcodes.emptyname")]
-        [InlineData("R", "client.errorcodes.nameTooShort")]
-        [InlineData("1abc", "client.errorcodes.notadisplayname")]
-        [InlineData("Taken", "client.errorcodes.nameInUse")]
+        [InlineData("", "Please enter a name.")]
+        [InlineData("R", "This name is too short.")]
+        [InlineData("1abc", "This name is not valid.")]
+        [InlineData("Taken", "This name is already taken.")]
         public void FastNameMistakesShowTheirPopup(string name, string message)
         {
             Run.Begin();
@@ -145,15 +145,15 @@ namespace Talnotor.Tests
             Run.Do("type passwordConfirmation/inputField secret2");
             string done = Run.Do("click okBtn");
             Assert.Equal("newpwd", Sent("Authentication").Data.GetGSData("scriptData").GetGSData("action").GetString("type"));
-            Assert.Contains("screen.settings.changepwd.message", done);
+            Assert.Contains("Your password has been changed.", done);
             Assert.DoesNotContain("emailInputField", done);
         }
 
         [Theory]
-        [InlineData("", null, "server.errorcodes.emptymail")]
-        [InlineData("nobody@example.com", null, "server.errorcodes.undefined")]
-        [InlineData("player@example.com", "ab", "client.errorcodes.pwdTooShort")]
-        [InlineData("player@example.com", "secret2", "client.errorcodes.emptycode")]
+        [InlineData("", null, "Please enter your e-mail.")]
+        [InlineData("nobody@example.com", null, "Something went wrong. Please try again.")]
+        [InlineData("player@example.com", "ab", "The password is too short.")]
+        [InlineData("player@example.com", "secret2", "Please enter the code.")]
         public void PasswordRecoveryMistakesShowTheirPopup(string mail, string pwd, string message)
         {
             Run.Begin();
@@ -199,12 +199,12 @@ namespace Talnotor.Tests
         [Fact]
         public void RegistrationMistakesShowTheirPopup()
         {
-            Assert.Contains("server.errorcodes.undefined", Register("new@example.com", "9999"));
+            Assert.Contains("Something went wrong. Please try again.", Register("new@example.com", "9999"));
             Assert.Contains("[button]", Register("known@example.com", "1234"));
             Run.Do("type UserName/inputField Ace");
             Run.Do("type Password/inputField secret1");
             Run.Do("type PasswordConfirm/inputField secret2");
-            Assert.Contains("client.errorcodes.pwdNotMatch", Run.Do("click RegistrationBtn"));
+            Assert.Contains("The passwords do not match.", Run.Do("click RegistrationBtn"));
         }
 
         static string WorldByEmail()
@@ -225,14 +225,14 @@ namespace Talnotor.Tests
             string done = Run.Do("click okBtn");
             Assert.Equal(Secret1Md5, Sent("PLAYER_CHANGE_CREDS").Data.GetGSData("data").GetString("curPwd"));
             Assert.Equal(PlayerPrefs.GetString("StoredPwd"), Sent("PLAYER_CHANGE_CREDS").Data.GetGSData("data").GetString("password"));
-            Assert.Contains("screen.settings.changepwd.title", done);
+            Assert.Contains("Change password", done);
         }
 
         [Theory]
-        [InlineData("nope1", "secret2", "secret2", "client.errorcodes.oldpwdNotMatch")]
-        [InlineData("secret1", "secret2", "secret3", "client.errorcodes.pwdNotMatch")]
-        [InlineData("secret1", "secret1", "secret1", "client.errorcodes.newpwdasoldpwd")]
-        [InlineData("secret1", "secret2", "secret2", "server.errorcodes.empty_pwd")]
+        [InlineData("nope1", "secret2", "secret2", "The old password is wrong.")]
+        [InlineData("secret1", "secret2", "secret3", "The passwords do not match.")]
+        [InlineData("secret1", "secret1", "secret1", "The new password is the same as the old one.")]
+        [InlineData("secret1", "secret2", "secret2", "Please enter a password.")]
         public void ChangePasswordMistakesShowTheirPopup(string old, string pwd, string confirm, string message)
         {
             WorldByEmail();
@@ -249,7 +249,7 @@ namespace Talnotor.Tests
         public void LogOutAsksThenReturnsToTheLoginScreen()
         {
             WorldByEmail();
-            Assert.Contains("screen.account.logout.message", Run.Do("click logoutButton"));
+            Assert.Contains("Do you want to log out?", Run.Do("click logoutButton"));
             string login = Run.Do("click firstBtn");
             Assert.Contains("PLAYER_LOGOUT", Server.Received.Select(r => r.Key));
             Assert.Contains("[loginButton] Log in", login);
@@ -287,9 +287,9 @@ namespace Talnotor.Tests
             Run.Begin();
             Run.Do("wait 5");
             Server.SetAvailable(false);
-            Assert.Contains("screen.nointernetconnection.message", Run.Do("screen"));
+            Assert.Contains("No internet connection. Please check your network and try again.", Run.Do("screen"));
             Server.SetAvailable(true);
-            Assert.DoesNotContain("screen.nointernetconnection.message", Run.Do("screen"));
+            Assert.DoesNotContain("No internet connection. Please check your network and try again.", Run.Do("screen"));
         }
 
         [Fact]
