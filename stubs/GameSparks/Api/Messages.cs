@@ -58,10 +58,23 @@ namespace GameSparks.Api.Messages
         }
     }
 
-    public class ScriptMessage : GSMessage
+    // Each message type has its own static Listener, called when a message of that type arrives.
+    public abstract class GSMessage<T> : GSMessage where T : GSMessage<T>
     {
-        public static Action<ScriptMessage> Listener;
+        public static Action<T> Listener;
 
+        protected GSMessage(GSData message) : base(message)
+        {
+        }
+
+        internal override void Notify()
+        {
+            Listener?.Invoke((T)this);
+        }
+    }
+
+    public class ScriptMessage : GSMessage<ScriptMessage>
+    {
         public ScriptMessage(GSData message) : base(message)
         {
         }
@@ -85,17 +98,10 @@ namespace GameSparks.Api.Messages
         {
             get { return message.GetString("title"); }
         }
-
-        internal override void Notify()
-        {
-            Listener?.Invoke(this);
-        }
     }
 
-    public class MatchFoundMessage : GSMessage
+    public class MatchFoundMessage : GSMessage<MatchFoundMessage>
     {
-        public static Action<MatchFoundMessage> Listener;
-
         public MatchFoundMessage(GSData message) : base(message)
         {
         }
@@ -125,11 +131,6 @@ namespace GameSparks.Api.Messages
             get { return (message.GetGSDataList("participants") ?? new List<GSData>()).Select(x => new _Participant(x.BaseData)).ToList(); }
         }
 
-        internal override void Notify()
-        {
-            Listener?.Invoke(this);
-        }
-
         public class _Participant : GSData
         {
             public _Participant(IDictionary<string, object> data) : base(data)
@@ -143,24 +144,15 @@ namespace GameSparks.Api.Messages
         }
     }
 
-    public class MatchNotFoundMessage : GSMessage
+    public class MatchNotFoundMessage : GSMessage<MatchNotFoundMessage>
     {
-        public static Action<MatchNotFoundMessage> Listener;
-
         public MatchNotFoundMessage(GSData message) : base(message)
         {
         }
-
-        internal override void Notify()
-        {
-            Listener?.Invoke(this);
-        }
     }
 
-    public class MatchUpdatedMessage : GSMessage
+    public class MatchUpdatedMessage : GSMessage<MatchUpdatedMessage>
     {
-        public static Action<MatchUpdatedMessage> Listener;
-
         public MatchUpdatedMessage(GSData message) : base(message)
         {
         }
@@ -168,11 +160,6 @@ namespace GameSparks.Api.Messages
         public List<_Participant> Participants
         {
             get { return (message.GetGSDataList("participants") ?? new List<GSData>()).Select(x => new _Participant(x.BaseData)).ToList(); }
-        }
-
-        internal override void Notify()
-        {
-            Listener?.Invoke(this);
         }
 
         public class _Participant : GSData
@@ -198,17 +185,10 @@ namespace GameSparks.Api.Messages
         }
     }
 
-    public class SessionTerminatedMessage : GSMessage
+    public class SessionTerminatedMessage : GSMessage<SessionTerminatedMessage>
     {
-        public static Action<SessionTerminatedMessage> Listener;
-
         public SessionTerminatedMessage(GSData message) : base(message)
         {
-        }
-
-        internal override void Notify()
-        {
-            Listener?.Invoke(this);
         }
     }
 
@@ -224,7 +204,7 @@ namespace GameSparks.Api.Messages
         }
     }
 
-    public abstract class GSChallengeMessage : GSMessage
+    public abstract class GSChallengeMessage<T> : GSMessage<T> where T : GSChallengeMessage<T>
     {
         protected GSChallengeMessage(GSData message) : base(message)
         {
@@ -236,59 +216,31 @@ namespace GameSparks.Api.Messages
         }
     }
 
-    public class ChallengeChangedMessage : GSChallengeMessage
+    public class ChallengeChangedMessage : GSChallengeMessage<ChallengeChangedMessage>
     {
-        public static Action<ChallengeChangedMessage> Listener;
-
         public ChallengeChangedMessage(GSData message) : base(message)
         {
         }
-
-        internal override void Notify()
-        {
-            Listener?.Invoke(this);
-        }
     }
 
-    public class ChallengeDeclinedMessage : GSChallengeMessage
+    public class ChallengeDeclinedMessage : GSChallengeMessage<ChallengeDeclinedMessage>
     {
-        public static Action<ChallengeDeclinedMessage> Listener;
-
         public ChallengeDeclinedMessage(GSData message) : base(message)
         {
         }
-
-        internal override void Notify()
-        {
-            Listener?.Invoke(this);
-        }
     }
 
-    public class ChallengeDrawnMessage : GSChallengeMessage
+    public class ChallengeDrawnMessage : GSChallengeMessage<ChallengeDrawnMessage>
     {
-        public static Action<ChallengeDrawnMessage> Listener;
-
         public ChallengeDrawnMessage(GSData message) : base(message)
         {
         }
-
-        internal override void Notify()
-        {
-            Listener?.Invoke(this);
-        }
     }
 
-    public class ChallengeTurnTakenMessage : GSChallengeMessage
+    public class ChallengeTurnTakenMessage : GSChallengeMessage<ChallengeTurnTakenMessage>
     {
-        public static Action<ChallengeTurnTakenMessage> Listener;
-
         public ChallengeTurnTakenMessage(GSData message) : base(message)
         {
-        }
-
-        internal override void Notify()
-        {
-            Listener?.Invoke(this);
         }
     }
 }
