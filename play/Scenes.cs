@@ -95,7 +95,11 @@ namespace Talnotor.Play
             if (screens != null)
                 return screens;
             screens = ScriptableObject.CreateInstance<ScreensData>();
-            Screen<ComingSoonScreen>(EScreenType.ComingSoonScreen);
+            Screen<ComingSoonScreen>(EScreenType.ComingSoonScreen, c =>
+            {
+                PlayerText(c, null, "title", "Coming soon");
+                PlayerButton(c, null, "backButton", "Back", "GoBack");
+            });
             SignInScreens();
             MapScreens();
             RobotScreens();

@@ -101,7 +101,7 @@ namespace Talnotor.Tests
             string accepted = Run.Do("click accBtn");
             Assert.Equal("player-3", Sent("FRIEND_ACCEPT_FRIENDSHIP").GetString("userId"));
             Assert.DoesNotContain("[accBtn]", accepted);
-            Assert.Equal(2, accepted.Split('\n').Count(x => x.Contains("remBtn] Remove")));
+            Assert.Equal(2, accepted.Split('\n').Count(x => x.Contains("] Remove")));
 
             Server.Answer("FRIEND_GET_LIST", "{\"scriptData\":{\"response\":{\"data\":{\"friends\":[],\"pending\":[{\"id\":\"player-5\",\"displayName\":\"Newbie\"}]}}}}");
             string requested = Message("FRIEND_REQUEST_MESSAGE", "{\"id\":\"player-5\",\"displayName\":\"Newbie\"}");

@@ -67,7 +67,7 @@ namespace Talnotor.Tests
         public void NewPlayerChoosesAServerAvatar()
         {
             string avatars = World("GET_PLAYERS_INFO", NewPlayer);
-            Assert.Equal(3, avatars.Split('\n').Count(l => l.Contains("toggle Avatar")));
+            Assert.Equal(3, avatars.Split('\n').Count(l => l.Contains("] Avatar")));
             Assert.DoesNotContain("[backButton]", avatars);
             Assert.Contains("Your avatar has been changed.", Run.Do("click okButton"));
             GSData avatar = Server.Received.Last(r => r.Key == "PLAYER_CHANGE_CREDS").Data.GetGSData("data").GetGSData("avatar");
@@ -80,7 +80,7 @@ namespace Talnotor.Tests
         {
             const string failed = "{\"error\":{\"code\":\"FAIL\"}}";
             World("PLAYER_GET_ICONS", failed, "7,8");
-            Assert.Equal(2, Run.Do("open ChooseAvatarScreen").Split('\n').Count(l => l.Contains("toggle Avatar")));
+            Assert.Equal(2, Run.Do("open ChooseAvatarScreen").Split('\n').Count(l => l.Contains("] Avatar")));
             Server.Answer("PLAYER_CHANGE_CREDS", "{\"scriptData\":{\"response\":{\"data\":\"undefined\"}}}");
             Assert.Contains("Something went wrong. Please try again.", Run.Do("click okButton"));
 

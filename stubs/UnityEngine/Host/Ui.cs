@@ -14,7 +14,7 @@ namespace UnityHost
         // Down, up and click go, as in Unity, to the nearest object from the target up that takes a click.
         public static bool Click(string path)
         {
-            GameObject go = Engine.Find(path);
+            GameObject go = Resolve(path);
             // The game's sliders are on/off switches: a click moves the handle to the other end.
             Slider slider = go != null ? Shown<Slider>(go) : null;
             if (slider != null)
@@ -38,9 +38,11 @@ namespace UnityHost
                     return false;
                 }
                 var data = new PointerEventData { position = t.position, pressPosition = t.position };
-                Live<IPointerDownHandler>(t.gameObject).ForEach(h => h.OnPointerDown(data));
-                Live<IPointerUpHandler>(t.gameObject).ForEach(h => h.OnPointerUp(data));
-                clicks.ForEach(h => h.OnPointerClick(data));
+                // As Unity's event system does, an exception in a handler is logged and the game goes on.
+                void Safe(System.Action call) { try { call(); } catch (System.Exception e) { Debug.LogException(e); } }
+                Live<IPointerDownHandler>(t.gameObject).ForEach(h => Safe(() => h.OnPointerDown(data)));
+                Live<IPointerUpHandler>(t.gameObject).ForEach(h => Safe(() => h.OnPointerUp(data)));
+                clicks.ForEach(h => Safe(() => h.OnPointerClick(data)));
                 return true;
             }
             return false;
@@ -62,6 +64,17 @@ namespace UnityHost
                 slider.value = value;
                 return true;
             }
+            // Typing an option's text into a dropdown picks that option.
+            Dropdown dropdown = go != null ? go.GetComponent<Dropdown>() : null;
+            if (dropdown != null && dropdown.isActiveAndEnabled && dropdown.IsInteractable())
+            {
+                int option = dropdown.options.FindIndex(o => o.text.Trim() == text.Trim());
+                if (option >= 0)
+                {
+                    dropdown.value = option;
+                }
+                return option >= 0;
+            }
             InputField field = go != null ? go.GetComponent<InputField>() : null;
             if (field == null || !field.isActiveAndEnabled || !field.IsInteractable())
             {
@@ -77,11 +90,24 @@ namespace UnityHost
             var sb = new StringBuilder();
             var labels = new HashSet<Text>();
             names.Clear();
-            foreach (GameObject root in Engine.Roots)
+            var byName = new Dictionary<string, List<Selectable>>();
+            foreach (Selectable c in Controls())
             {
-                foreach (Selectable s in root.GetComponentsInChildren<Selectable>())
+                if (!byName.TryGetValue(c.name, out List<Selectable> same))
                 {
-                    names[s.name] = names.TryGetValue(s.name, out int n) ? n + 1 : 1;
+                    byName[c.name] = same = new List<Selectable>();
+                }
+                same.Add(c);
+            }
+            foreach (List<Selectable> same in byName.Values)
+            {
+                for (int i = 0; i < same.Count; i++)
+                {
+                    GameObject go = same[i].gameObject;
+                    string withParent = go.transform.parent != null ? go.transform.parent.name + "/" + go.name : null;
+                    names[go] = same.Count == 1 ? go.name
+                        : withParent != null && same.FindAll(x => x.transform.parent != null && x.transform.parent.name == go.transform.parent.name).Count == 1 ? withParent
+                        : go.name + "[" + (i + 1) + "]";
                 }
             }
             foreach (GameObject root in Engine.Roots)
@@ -91,12 +117,35 @@ namespace UnityHost
             return sb.ToString();
         }
 
-        private static readonly Dictionary<string, int> names = new Dictionary<string, int>();
+        private static readonly Dictionary<GameObject, string> names = new Dictionary<GameObject, string>();
 
-        // A control's name as `click` and `type` take it: with its parent's name where the name alone is not unique.
+        // A control's name as `click` and `type` take it: with its parent's name where the name alone is not unique,
+        // else with its place among the controls of that name ("name[2]").
         private static string Name(GameObject go)
         {
-            return names.TryGetValue(go.name, out int n) && n > 1 && go.transform.parent != null ? go.transform.parent.name + "/" + go.name : go.name;
+            return names.TryGetValue(go, out string name) ? name : go.name;
+        }
+
+        private static List<Selectable> Controls()
+        {
+            var all = new List<Selectable>();
+            foreach (GameObject root in Engine.Roots)
+            {
+                all.AddRange(root.GetComponentsInChildren<Selectable>());
+            }
+            return all;
+        }
+
+        // "name[N]": the N-th active control of that name, in the order the screen shows them.
+        private static GameObject Resolve(string path)
+        {
+            int open = path.LastIndexOf('[');
+            if (open > 0 && path.EndsWith("]") && int.TryParse(path.Substring(open + 1, path.Length - open - 2), out int n))
+            {
+                List<Selectable> same = Controls().FindAll(x => x.name == path.Substring(0, open));
+                return n >= 1 && n <= same.Count ? same[n - 1].gameObject : null;
+            }
+            return Engine.Find(path);
         }
 
         private static List<T> Live<T>(GameObject go)
