@@ -8,7 +8,7 @@ namespace Talnotor.Play
 {
     public class Game
     {
-        public const string Usage = "commands: screen | click PATH | type PATH TEXT | wait SECONDS | gps LAT LON | gps on|off | push FILE | open SCREEN | quit";
+        public const string Usage = "commands: screen | click PATH | hold PATH | type PATH TEXT | wait SECONDS | gps LAT LON | gps on|off | net on|off | push FILE | open SCREEN | quit";
 
         // Set by the GameSparks server stand-in's setup: runs after Compose, before the first scene loads.
         public static Action BeforeStart;
@@ -78,6 +78,10 @@ namespace Talnotor.Play
                     string path = line.Trim().Substring(5).Trim();
                     note = Ui.Click(path) ? null : "nothing to click at " + path;
                     break;
+                case "hold" when words.Length >= 2:
+                    string pressed = line.Trim().Substring(4).Trim();
+                    note = Ui.Hold(pressed, 1f) ? null : "nothing to press at " + pressed;
+                    break;
                 case "type" when words.Length >= 2:
                     note = Ui.Type(words[1], words.Length == 3 ? words[2] : "") ? null : "no input field at " + words[1];
                     break;
@@ -86,6 +90,11 @@ namespace Talnotor.Play
                     break;
                 case "gps" when words.Length == 2 && (words[1] == "on" || words[1] == "off"):
                     Engine.LocationEnabled = words[1] == "on";
+                    break;
+                // The device's network: off, the engine reports no internet and the SDK loses the server.
+                case "net" when words.Length == 2 && (words[1] == "on" || words[1] == "off"):
+                    Engine.InternetReachable = words[1] == "on";
+                    Server.SetAvailable(words[1] == "on");
                     break;
                 case "gps" when words.Length == 3 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float lat)
                         && float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out float lon):

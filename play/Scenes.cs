@@ -25,8 +25,17 @@ namespace Talnotor.Play
                 DebugScene();
             });
             Engine.RegisterScene("BattleSceneNew", () => BattleScene());
-            Game.Open = name => !System.Enum.TryParse(name, out EScreenType type) ? "no screen type " + name
+            // The robot statistics popup, which no screen opens, is shown for the first robot of the roster.
+            Game.Open = name => name == "RobotStatisticsPopup" && GameData.Instance.Robots.Count > 0
+                ? Popped(() => ScreensManager.ShowRobotStatisticsPopup(GameData.Instance.Robots[0]))
+                : !System.Enum.TryParse(name, out EScreenType type) ? "no screen type " + name
                 : ScreensManager.ShowScreen(type) == null ? "no screen for " + name : null;
+        }
+
+        static string Popped(System.Action show)
+        {
+            show();
+            return null;
         }
 
         // Each area composes its own scenes, screens and prefabs in a file of its own.

@@ -126,9 +126,7 @@ namespace Talnotor.Tests
             Fight();
             Run.Do("click assistButton");
             Run.Do("click useButton");
-            var robot = UnityHost.Engine.Find("Ally2/Robot(Clone)").GetComponent<BattleRobot>();
-            robot.OnPointerDown(null);
-            string screen = Run.Do("wait 1");
+            string screen = Run.Do("hold Ally2/Robot(Clone)");
             Assert.Contains("HP 100/100", screen);
             Assert.Contains("Level 3", screen);
             Assert.Contains("• Might: attack", screen);

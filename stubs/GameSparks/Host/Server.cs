@@ -182,6 +182,11 @@ namespace GameSparksHost
                     GS.Authenticated = true;
                     GS.GameSparksAuthenticated?.Invoke(userId);
                 }
+                // An answer that ends the player's session (a log-out) marks it with "endSession": the stored session goes.
+                if (answer.Remove("endSession"))
+                {
+                    ClearSession();
+                }
                 deliver(response);
             });
         }

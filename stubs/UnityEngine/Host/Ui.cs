@@ -48,6 +48,25 @@ namespace UnityHost
             return false;
         }
 
+        // A long press: down, the given simulated time, then up, with no click.
+        public static bool Hold(string path, float seconds)
+        {
+            GameObject go = Resolve(path);
+            for (Transform t = go != null ? go.transform : null; t != null; t = t.parent)
+            {
+                List<IPointerDownHandler> downs = Live<IPointerDownHandler>(t.gameObject);
+                if (downs.Count > 0)
+                {
+                    var data = new PointerEventData { position = t.position, pressPosition = t.position };
+                    downs.ForEach(h => h.OnPointerDown(data));
+                    Engine.Run(seconds);
+                    Live<IPointerUpHandler>(t.gameObject).ForEach(h => h.OnPointerUp(data));
+                    return true;
+                }
+            }
+            return false;
+        }
+
         // What Unity's inspector wires: a call of target's method, which Instantiate copies pointing into the copy.
         public static void Wire(UnityEventBase ev, Object target, string method)
         {
