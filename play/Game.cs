@@ -2,13 +2,14 @@ using System;
 using System.Globalization;
 using System.IO;
 using GameSparksHost;
+using UnityEngine;
 using UnityHost;
 
 namespace Talnotor.Play
 {
     public class Game
     {
-        public const string Usage = "commands: screen | click PATH | hold PATH | type PATH TEXT | wait SECONDS | gps LAT LON | gps on|off | net on|off | push FILE | open SCREEN | quit";
+        public const string Usage = "commands: screen | click PATH | hold PATH | type PATH TEXT | wait SECONDS | gps LAT LON | gps on|off | net on|off | drag DX DY | pinch SPREAD TWIST | push FILE | open SCREEN | quit";
 
         // Set by the GameSparks server stand-in's setup: runs after Compose, before the first scene loads.
         public static Action BeforeStart;
@@ -64,6 +65,8 @@ namespace Talnotor.Play
             Engine.Start("FirstInitScene");
         }
 
+        static Vector2 Centre { get { return new Vector2(Screen.width / 2f, Screen.height / 2f); } }
+
         public static string Execute(string line)
         {
             string[] words = (line ?? "").Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
@@ -99,6 +102,17 @@ namespace Talnotor.Play
                 case "gps" when words.Length == 3 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float lat)
                         && float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out float lon):
                     Engine.SetLocation(lat, lon);
+                    break;
+                // One finger at the screen centre moved by DX,DY pixels in one frame.
+                case "drag" when words.Length == 3 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float dx)
+                        && float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out float dy):
+                    Engine.Touch((Centre, Centre + new Vector2(dx, dy)));
+                    break;
+                // Two fingers 200 pixels apart across the centre: their distance grows by SPREAD pixels, their angle turns by TWIST degrees.
+                case "pinch" when words.Length == 3 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float spread)
+                        && float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out float twist):
+                    var turned = new Vector2(Mathf.Cos(twist * Mathf.Deg2Rad), Mathf.Sin(twist * Mathf.Deg2Rad)) * (100f + spread / 2);
+                    Engine.Touch((Centre - new Vector2(100f, 0), Centre - turned), (Centre + new Vector2(100f, 0), Centre + turned));
                     break;
                 case "push" when words.Length >= 2:
                     note = Push == null ? "push is not available" : Push(line.Trim().Substring(4).Trim());

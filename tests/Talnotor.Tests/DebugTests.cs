@@ -13,7 +13,7 @@ namespace Talnotor.Tests
     public class DebugTests
     {
         // A returning player whose profile allows debugging, with the debug panel open.
-        static string Debugger()
+        internal static string Debugger()
         {
             string here = Here();
             string profile = File.ReadAllText(Path.Combine(Path.GetDirectoryName(here), "Data", "GET_PLAYERS_INFO.json"));

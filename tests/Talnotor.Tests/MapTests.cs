@@ -232,5 +232,20 @@ namespace Talnotor.Tests
             Assert.Contains("Find the relic", added);
             Assert.Contains("Collect the relic", added);
         }
+
+        [Fact]
+        public void PinchTurnsTheCameraAndCheatDragMovesThePlayer()
+        {
+            DebugTests.Debugger();
+            Run.Do("click IsCheatMode");
+            Run.Do("click SRClose");
+            Run.Do("click playButton");
+            Run.Do("pinch 100 30");
+            Assert.True(CameraController.Instance.distanceNorm < 0.5f);
+            Assert.NotEqual(new UnityEngine.Vector3(0, 0, -1), CameraController.Instance.BehindDirectionVector);
+            UnityEngine.Vector2 before = GPSManager.Instance.CurrentLocation;
+            Run.Do("drag 0 300");
+            Assert.NotEqual(before, GPSManager.Instance.CurrentLocation);
+        }
     }
 }

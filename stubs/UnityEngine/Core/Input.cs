@@ -1,4 +1,4 @@
-// Stand-in for Unity's Input: the location service at the position the host sets, an idle compass, no touches.
+// Stand-in for Unity's Input: the location service at the position the host sets, an idle compass, the touches the host sets for one frame.
 namespace UnityEngine
 {
     public enum LocationServiceStatus { Stopped, Initializing, Running, Failed }
@@ -69,8 +69,9 @@ namespace UnityEngine
         public static LocationService location { get; } = new LocationService();
         public static Compass compass { get; } = new Compass();
         public static bool compensateSensors { get; set; }
-        public static int touchCount { get { return 0; } }
-        public static Touch[] touches { get { return new Touch[0]; } }
+        internal static Touch[] now = new Touch[0];
+        public static int touchCount { get { return now.Length; } }
+        public static Touch[] touches { get { return now; } }
         public static Vector3 mousePosition { get { return Vector3.zero; } }
     }
 }

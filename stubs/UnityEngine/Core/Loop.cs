@@ -418,6 +418,7 @@ namespace UnityEngine
             Resume(NextFrame);
             Each("LateUpdate", mb => mb.started);
             Resume(c => c.current is WaitForEndOfFrame);
+            Input.now = new Touch[0];
             foreach (var d in doomed.ToArray())
                 if (d.at <= time)
                 {

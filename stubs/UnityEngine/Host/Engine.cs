@@ -56,6 +56,12 @@ namespace UnityHost
 
         public static void SetLocation(float lat, float lon) { Input.location.device = new LocationInfo { latitude = lat, longitude = lon }; }
 
+        // Fingers moved from one screen point to another, reported for the next frame only.
+        public static void Touch(params (Vector2 from, Vector2 to)[] fingers)
+        {
+            Input.now = fingers.Select(f => new Touch { phase = TouchPhase.Moved, position = f.to, deltaPosition = f.to - f.from }).ToArray();
+        }
+
         public static GameObject Find(string path) { return Loop.FindActive(path); }
 
         public static T Build<T>(string name, Transform parent = null, Action<T> setup = null) where T : Component
