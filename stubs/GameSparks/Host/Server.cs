@@ -344,7 +344,8 @@ namespace GameSparksHost
             return when != null && when.All(x =>
             {
                 object value;
-                return Lookup(body, x.Key, out value) && Same(value, x.Value);
+                // "@player" matches the player whose session the server holds.
+                return x.Key == "@player" ? Same(StoredUserId, x.Value) : Lookup(body, x.Key, out value) && Same(value, x.Value);
             });
         }
 
