@@ -185,6 +185,15 @@ namespace Talnotor.Tests
             string fight = Go(AtRobot);
             Assert.Contains("Let's fight!!!", fight);
             Assert.DoesNotContain("Let's fight!!!", Go("gps 51.5013 31.28466"));
+
+            string robot = "{\"_id\":{\"$oid\":\"x1\"},\"site\":{\"siteType\":SITE},\"element\":1,\"type\":4,\"charge\":CHARGE,\"maxCharge\":10,\"level\":1,\"skills\":[]}";
+            Server.Answer("GET_ALL_ROBOTS", "{\"scriptData\":{\"response\":{\"data\":[" + robot.Replace("SITE", "0").Replace("CHARGE", "0") + "]}}}");
+            GameData.Instance.UpdateRobotsData();
+            Assert.Contains("Recharge your robots", Go(AtRobot));
+            Go("gps 51.5013 31.28466");
+            Server.Answer("GET_ALL_ROBOTS", "{\"scriptData\":{\"response\":{\"data\":[" + robot.Replace("SITE", "1").Replace("CHARGE", "10") + "]}}}");
+            GameData.Instance.UpdateRobotsData();
+            Assert.Contains("take some robots", Go(AtRobot));
         }
 
         [Fact]
