@@ -88,7 +88,7 @@ namespace Talnotor.Play
                 Inspector.Set(a, "resourceItemPrefab", Engine.BuildPrefab<ABSStatItem>("resourceItem").gameObject);
                 Inspector.Set(a, "ABSettings", AfterBattleSettings());
                 Inspector.Set(a, "elementsSettings", ElementsSettings());
-                Inspector.Set(a, "currenciesSettings", ScriptableObject.CreateInstance<CurrenciesSettings>());
+                Inspector.Set(a, "currenciesSettings", CurrenciesSettings());
                 Under(a, "sbCaughtRobot", "caughtRobot", "joinedRobotText");
                 ABRobotItem caught = (ABRobotItem)Inspector.Get(a, "caughtRobot");
                 Inspector.Set(caught, "elementsSettings", ElementsSettings());

@@ -9,11 +9,8 @@ namespace Talnotor.Play
     // Duels: mode, team, friends to invite, matchmaking and the combat preparation over the real-time session.
     public static partial class Scenes
     {
-        static BattleRobotData duelRobots;
-
         static partial void DuelScreens()
         {
-            duelRobots = null;
             Screen<DuelScreen>(EScreenType.DuelScreen, d =>
             {
                 DuelHeader(d, "header");
@@ -63,12 +60,12 @@ namespace Talnotor.Play
             Under(c, "allyTeamTitleRoot", "allyTeamTitleText");
             Under(c, "opponent2TeamTitleRoot", "opponent2TeamTitleText");
             DynamicRobotsListItem cell = (DynamicRobotsListItem)Inspector.Get(c.RobotsListPanel, "itemPrefab");
-            Inspector.Set(cell, "elementsSettings", ScriptableObject.CreateInstance<ElementsSettings>());
-            Inspector.Set(cell, "robotsSettings", DuelRobots());
+            Inspector.Set(cell, "elementsSettings", ElementsSettings());
+            Inspector.Set(cell, "robotsSettings", BattleRobotData());
             RobotsListItem item = Engine.BuildPrefab<RobotsListItem>("robotItem", i =>
             {
-                Inspector.Set(i, "elementsSettings", ScriptableObject.CreateInstance<ElementsSettings>());
-                Inspector.Set(i, "robotsSettings", DuelRobots());
+                Inspector.Set(i, "elementsSettings", ElementsSettings());
+                Inspector.Set(i, "robotsSettings", BattleRobotData());
             });
             foreach (string side in new[] { "enemy", "our" })
             {
@@ -84,25 +81,6 @@ namespace Talnotor.Play
                     }));
                 }
             }
-        }
-
-        // The robot models that the robot items show, one for each element and type.
-        static BattleRobotData DuelRobots()
-        {
-            if (duelRobots != null)
-                return duelRobots;
-            duelRobots = ScriptableObject.CreateInstance<BattleRobotData>();
-            GameObject model = Engine.BuildPrefab<Transform>("robotModel").gameObject;
-            var robots = new List<RobotType>();
-            foreach (EElementType element in System.Enum.GetValues(typeof(EElementType)))
-            {
-                var types = new List<RobotModelInfo>();
-                for (int i = 0; i <= (int)ERobotType.Uni; i++)
-                    types.Add(new RobotModelInfo { element = element, type = (ERobotType)i, model = model });
-                robots.Add(new RobotType { element = element, robotTypes = types });
-            }
-            Inspector.Set(duelRobots, "robots", robots);
-            return duelRobots;
         }
 
         static void DuelHeader(Component root, string field)

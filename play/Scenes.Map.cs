@@ -64,12 +64,7 @@ namespace Talnotor.Play
             {
                 Find(m, "resourcePanelContainer").gameObject.AddComponent<Canvas>();
                 CurrencyPanel currency = (CurrencyPanel)Inspector.Get(m, "resourcePanelPrefab");
-                var currencies = ScriptableObject.CreateInstance<CurrenciesSettings>();
-                var list = new List<CurrenciesSettings.CurrencySettings>();
-                foreach (ECurrencyType type in System.Enum.GetValues(typeof(ECurrencyType)))
-                    list.Add(new CurrenciesSettings.CurrencySettings { currency = type, icon = Blank() });
-                Inspector.Set(currencies, "currencies", list);
-                Inspector.Set(currency, "currenciesSettings", currencies);
+                Inspector.Set(currency, "currenciesSettings", CurrenciesSettings());
                 Inspector.Set(currency, "digitsNumber", 6);
                 Inspector.Set(currency, "buttons", new List<MapPanel.PanelButton> { HudButton(currency, EScreenType.MarketShopScreen, "shopButton", "Shop") });
                 MapPanel bottom = (MapPanel)Inspector.Get(m, "bottomPanelPrefab");

@@ -113,12 +113,15 @@ namespace Talnotor.Play
 
         public static CurrenciesSettings CurrenciesSettings()
         {
-            var currencies = ScriptableObject.CreateInstance<CurrenciesSettings>();
-            var list = new List<CurrenciesSettings.CurrencySettings>();
-            foreach (ECurrencyType type in System.Enum.GetValues(typeof(ECurrencyType)))
-                list.Add(new CurrenciesSettings.CurrencySettings { currency = type, icon = Blank() });
-            Inspector.Set(currencies, "currencies", list);
-            return currencies;
+            return RobotAsset("currencies", () =>
+            {
+                var currencies = ScriptableObject.CreateInstance<CurrenciesSettings>();
+                var list = new List<CurrenciesSettings.CurrencySettings>();
+                foreach (ECurrencyType type in System.Enum.GetValues(typeof(ECurrencyType)))
+                    list.Add(new CurrenciesSettings.CurrencySettings { currency = type, icon = Blank() });
+                Inspector.Set(currencies, "currencies", list);
+                return currencies;
+            });
         }
 
         public static InAppsSettings InAppsSettings()

@@ -181,7 +181,7 @@ namespace Talnotor.Play
                 {
                     Inspector.Set(i, "upgradesSettings", UpgradesSettings());
                     CurrencyPanel price = (CurrencyPanel)Inspector.Get(i, "currencyPanel");
-                    Inspector.Set(price, "currenciesSettings", RobotCurrencies());
+                    Inspector.Set(price, "currenciesSettings", CurrenciesSettings());
                     Inspector.Set(price, "digitsNumber", 4);
                     RobotButton(i, "chooseButton", "Choose", i, "OnUpgradeItemClick");
                 }).gameObject);
@@ -299,19 +299,6 @@ namespace Talnotor.Play
             });
         }
 
-        static CurrenciesSettings RobotCurrencies()
-        {
-            return RobotAsset("currencies", () =>
-            {
-                var settings = ScriptableObject.CreateInstance<CurrenciesSettings>();
-                var list = new List<CurrenciesSettings.CurrencySettings>();
-                foreach (ECurrencyType type in Enum.GetValues(typeof(ECurrencyType)))
-                    list.Add(new CurrenciesSettings.CurrencySettings { currency = type, icon = RobotArt() });
-                Inspector.Set(settings, "currencies", list);
-                return settings;
-            });
-        }
-
         // Assets are made once per composition of the screens (a new start composes them anew).
         static T RobotAsset<T>(string key, Func<T> make) where T : Object
         {
@@ -422,7 +409,7 @@ namespace Talnotor.Play
             CurrenciesDropdown dropdown = (CurrenciesDropdown)Inspector.Get(screen, field);
             Caption(screen.transform, field + "Label", label);
             dropdown.transform.SetAsLastSibling();
-            Inspector.Set(dropdown, "currenciesSettings", RobotCurrencies());
+            Inspector.Set(dropdown, "currenciesSettings", CurrenciesSettings());
             RectTransform content = (RectTransform)Find(dropdown, "contentRoot");
             Find(dropdown, "contentItemsRoot").gameObject.SetActive(false);
             Inspector.Set(dropdown, "contentItemsRoot", content);
@@ -430,7 +417,7 @@ namespace Talnotor.Play
                 Engine.Build<CurrenciesDropdownItem>(type.ToString(), content, i =>
                 {
                     Inspector.Set(i, "currencyType", type);
-                    Inspector.Set(i, "currenciesSettings", RobotCurrencies());
+                    Inspector.Set(i, "currenciesSettings", CurrenciesSettings());
                     Caption(i.transform, "name", type.ToString()).transform.SetAsFirstSibling();
                 });
             content.gameObject.SetActive(false);
