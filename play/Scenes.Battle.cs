@@ -51,7 +51,7 @@ namespace Talnotor.Play
                 BattleButton(h, selected, Engine.Build<Button>("infoButton", selected.transform), "Info", "OnSkillInfoBtnClick");
                 var categories = (List<BattleSelectedSkillPanel.BattleSkillsCcategorySettings>)Inspector.Get(selected, "skillsCcategoriesSettings");
                 foreach (BattleFieldUI.EBattleSkillsCcategory c in System.Enum.GetValues(typeof(BattleFieldUI.EBattleSkillsCcategory)))
-                    categories.Add(new BattleSelectedSkillPanel.BattleSkillsCcategorySettings { skillsCcategory = c, color = Color.white, icon = BattleSprite() });
+                    categories.Add(new BattleSelectedSkillPanel.BattleSkillsCcategorySettings { skillsCcategory = c, color = Color.white, icon = Blank() });
                 Inspector.Set(selected, "skillsSettings", SkillsSettings());
                 Inspector.Set(selected, "itemsSettings", ItemsSettings());
                 selected.gameObject.SetActive(false);
@@ -141,14 +141,9 @@ namespace Talnotor.Play
             var settings = ScriptableObject.CreateInstance<AfterBattleStatisticSettings>();
             var results = (List<AfterBattleStatisticSettings.BattleResult>)Inspector.Get(settings, "battleResults");
             foreach (AfterBattleStatisticSettings.EBattleResultType type in System.Enum.GetValues(typeof(AfterBattleStatisticSettings.EBattleResultType)))
-                results.Add(new AfterBattleStatisticSettings.BattleResult { resultType = type, background = BattleSprite() });
-            Inspector.Set(settings, "profileIcon", BattleSprite());
+                results.Add(new AfterBattleStatisticSettings.BattleResult { resultType = type, background = Blank() });
+            Inspector.Set(settings, "profileIcon", Blank());
             return settings;
-        }
-
-        static Sprite BattleSprite()
-        {
-            return Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero);
         }
 
         static void BattleIcon(CSSkillIconView icon)

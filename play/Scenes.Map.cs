@@ -163,11 +163,6 @@ namespace Talnotor.Play
             return new MapPanel.PanelButton { tag = tag, button = button };
         }
 
-        static Sprite Blank()
-        {
-            return Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero);
-        }
-
         static NavigationSettings NavSettings()
         {
             var settings = ScriptableObject.CreateInstance<NavigationSettings>();

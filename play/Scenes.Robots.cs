@@ -63,8 +63,8 @@ namespace Talnotor.Play
                 Inspector.Set(list, "itemPrefab", Engine.BuildPrefab<RPListItem>("RPListItem", i => Inspector.Set(i, "itemsSettings", ItemsSettings())).gameObject);
                 RPChangeInfoPanel change = (RPChangeInfoPanel)Inspector.Get(s, "changeInfoPanel");
                 Inspector.Set(change, "itemsSettings", ItemsSettings());
-                Inspector.Set(change, "defaultWeaponSprite", RobotArt());
-                Inspector.Set(change, "defaultPowerupSprite", RobotArt());
+                Inspector.Set(change, "defaultWeaponSprite", Blank());
+                Inspector.Set(change, "defaultPowerupSprite", Blank());
                 RobotButton(change, "installedButton", "Installed", change, "OnLeftSlotClick");
                 RobotButton(change, "chosenButton", "Chosen", change, "OnRightSlotClick");
                 RobotButton(change, "installButton", "Install", change, "OnChangeBtnClick");
@@ -229,7 +229,7 @@ namespace Talnotor.Play
             {
                 var settings = ScriptableObject.CreateInstance<ElementsSettings>();
                 foreach (EElementType element in Enum.GetValues(typeof(EElementType)))
-                    settings.elements.Add(new ElementConfig { element = element, icon = RobotArt() });
+                    settings.elements.Add(new ElementConfig { element = element, icon = Blank() });
                 return settings;
             });
         }
@@ -240,11 +240,11 @@ namespace Talnotor.Play
             {
                 var settings = ScriptableObject.CreateInstance<ItemsSettings>();
                 foreach (string id in Enum.GetNames(typeof(EWeaponId)))
-                    settings.weapons.Add(new IconConfig { id = id, icon = RobotArt() });
+                    settings.weapons.Add(new IconConfig { id = id, icon = Blank() });
                 foreach (string id in new[] { "gun_laser", "gun_plasma", "pwr_shield", "pwr_repair" })
-                    (id.StartsWith("gun") ? settings.weapons : settings.powerups).Add(new IconConfig { id = id, icon = RobotArt() });
+                    (id.StartsWith("gun") ? settings.weapons : settings.powerups).Add(new IconConfig { id = id, icon = Blank() });
                 foreach (string id in new[] { "part_fire_head", "part_fire_body", "part_fire_legs" })
-                    settings.roboParts.Add(new IconConfig { id = id, icon = RobotArt() });
+                    settings.roboParts.Add(new IconConfig { id = id, icon = Blank() });
                 return settings;
             });
         }
@@ -255,7 +255,7 @@ namespace Talnotor.Play
             {
                 var settings = ScriptableObject.CreateInstance<UpgradesSettings>();
                 foreach (string id in Enum.GetNames(typeof(EUpgradeId)))
-                    settings.upgrades.Add(new IconConfig { id = id, icon = RobotArt() });
+                    settings.upgrades.Add(new IconConfig { id = id, icon = Blank() });
                 return settings;
             });
         }
@@ -266,9 +266,9 @@ namespace Talnotor.Play
             {
                 var settings = ScriptableObject.CreateInstance<SkillsSettings>();
                 foreach (string id in Enum.GetNames(typeof(ESkillTreeNodeId)))
-                    settings.skills.Add(new IconConfig { id = id, icon = RobotArt() });
+                    settings.skills.Add(new IconConfig { id = id, icon = Blank() });
                 foreach (string id in Enum.GetNames(typeof(EInstantPowerupId)))
-                    settings.instantPowerups.Add(new IconConfig { id = id, icon = RobotArt() });
+                    settings.instantPowerups.Add(new IconConfig { id = id, icon = Blank() });
                 return settings;
             });
         }
@@ -320,7 +320,7 @@ namespace Talnotor.Play
                 Inspector.Set(c, "elementsSettings", ElementsSettings());
                 Inspector.Set(c, "robotsSettings", BattleRobotData());
                 Inspector.Set(c, "isCanHighlight", true);
-                Inspector.Set(c, "siteImages", Sites(site => new DynamicRobotsListItem.SiteImage { siteType = site, siteTexture = RobotArt() }));
+                Inspector.Set(c, "siteImages", Sites(site => new DynamicRobotsListItem.SiteImage { siteType = site, siteTexture = Blank() }));
                 Under(c, "robotRoot", "robotModelRoot");
             }));
         }
@@ -332,7 +332,7 @@ namespace Talnotor.Play
             {
                 Inspector.Set(c, "elementsSettings", ElementsSettings());
                 Inspector.Set(c, "robotsSettings", BattleRobotData());
-                Inspector.Set(c, "siteImages", Sites(site => new RobotsListItem.SiteImage { siteType = site, siteTexture = RobotArt() }));
+                Inspector.Set(c, "siteImages", Sites(site => new RobotsListItem.SiteImage { siteType = site, siteTexture = Blank() }));
                 Under(c, "robotRoot", "robotModelRoot");
                 if (c is LTRobotsListItem)
                 {
@@ -380,7 +380,7 @@ namespace Talnotor.Play
         {
             Inspector.Set(view, "elementsSettings", ElementsSettings());
             Inspector.Set(view, "robotsSettings", BattleRobotData());
-            Inspector.Set(view, "siteImages", Sites(site => new BigRobotView.SiteImage { siteType = site, siteTexture = RobotArt() }));
+            Inspector.Set(view, "siteImages", Sites(site => new BigRobotView.SiteImage { siteType = site, siteTexture = Blank() }));
             Under(view, "robotNameRoot", "titleText");
             Under(view, "robotLevelRoot", "levelText", "levelValueImage");
             Under(view, "siteIconRoot", "siteImage");
@@ -480,11 +480,6 @@ namespace Talnotor.Play
             go.transform.SetParent(scroll.transform, false);
             scroll.content = go.GetComponent<RectTransform>() ?? go.AddComponent<RectTransform>();
             return scroll;
-        }
-
-        static Sprite RobotArt()
-        {
-            return Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero);
         }
     }
 }

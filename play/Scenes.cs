@@ -135,6 +135,12 @@ namespace Talnotor.Play
             return prefab;
         }
     
+        // Blank art: sprites, like every asset here, are placeholders.
+        static Sprite Blank()
+        {
+            return Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero);
+        }
+
         // Prefab layout: the children named after serialized fields, moved under the panel that holds them.
         static void Under(Component root, string panel, params string[] children)
         {
