@@ -146,15 +146,6 @@ namespace Talnotor.Play
             return string.Concat(System.Array.ConvertAll(label.Split(' '), w => char.ToUpper(w[0]) + w.Substring(1)));
         }
 
-        static Text Text(Transform parent, string name, string value)
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent, false);
-            Text text = go.AddComponent<Text>();
-            text.text = value;
-            return text;
-        }
-
         static MapPanel.PanelButton HudButton(MapPanel panel, EScreenType tag, string name, string label, bool shown = true)
         {
             Button button = Child<Button>(panel, panel.name, name);

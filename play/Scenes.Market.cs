@@ -15,7 +15,7 @@ namespace Talnotor.Play
         {
             Screen<MarketShopScreen>(EScreenType.MarketShopScreen, s =>
             {
-                MarketButton(s.transform, "backButton", "Back", s, "OnBackBtnClick");
+                LabelledButton(s.transform, "backButton", "Back", s, "OnBackBtnClick");
                 var tabs = (MSCategoryTabPanel)Inspector.Get(s, "categoryTabPanel");
                 MarketTab(tabs, EVGType.Weapons, "Weapons");
                 MarketTab(tabs, EVGType.Powerups, "Power-ups");
@@ -51,7 +51,7 @@ namespace Talnotor.Play
 
             Screen<InventoryScreen>(EScreenType.InventoryScreen, s =>
             {
-                MarketButton(s.transform, "backButton", "Back", s, "GoBack");
+                LabelledButton(s.transform, "backButton", "Back", s, "GoBack");
                 var categories = new List<InventoryCategoryItem>
                 {
                     InventoryCategory(s, EItemType.Parts, EPowerUpType.Unknown, "Parts"),
@@ -95,9 +95,9 @@ namespace Talnotor.Play
                         ((Text)Inspector.Get(a, "nameText")).text = name;
                     });
                 }
-                MarketButton(s.transform, "leftButton", "<", s, "OnBtnLeft");
-                MarketButton(s.transform, "rightButton", ">", s, "OnBtnRight");
-                MarketButton(s.transform, "backButton", "Back", s, "GoBack");
+                LabelledButton(s.transform, "leftButton", "<", s, "OnBtnLeft");
+                LabelledButton(s.transform, "rightButton", ">", s, "OnBtnRight");
+                LabelledButton(s.transform, "backButton", "Back", s, "GoBack");
             });
 
             Popup<PricePopup>(EPopupType.PricePopup, p =>
@@ -169,11 +169,5 @@ namespace Talnotor.Play
         }
 
         // A button that only the inspector held: its label and its wired handler.
-        static void MarketButton(Transform parent, string name, string label, Component target, string method)
-        {
-            Button button = Engine.Build<Button>(name, parent);
-            Text(button.transform, "label", label);
-            Wire(target, button, method);
-        }
     }
 }

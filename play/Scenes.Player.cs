@@ -28,20 +28,20 @@ namespace Talnotor.Play
                     lang.isOn = locale == "en";
                     ((List<Toggle>)Inspector.Get(o, "langs")).Add(lang);
                 }
-                PlayerButton(o, null, "changeBaseButton", "Move home base", "OnChangeHomeBaseLocationBtnClick");
-                PlayerButton(o, null, "creditsButton", "Credits", "OnCreditsBtnClick");
-                PlayerButton(o, null, "resetButton", "Reset progress", "OnResetProgressBtnClick");
-                PlayerButton(o, null, "backButton", "Back", "GoBack");
+                ScreenButton(o, null, "changeBaseButton", "Move home base", "OnChangeHomeBaseLocationBtnClick");
+                ScreenButton(o, null, "creditsButton", "Credits", "OnCreditsBtnClick");
+                ScreenButton(o, null, "resetButton", "Reset progress", "OnResetProgressBtnClick");
+                ScreenButton(o, null, "backButton", "Back", "GoBack");
             });
             Screen<CreditsScreen>(EScreenType.CreditsScreen, c =>
             {
                 PlayerText(c, "scroll", "credits", "Talnotor / Credits");
-                PlayerButton(c, null, "backButton", "Back", "GoBack");
+                ScreenButton(c, null, "backButton", "Back", "GoBack");
             });
             Screen<TutorialScreen>(EScreenType.TutorialScreen, t =>
             {
                 PlayerText(t, null, "title", "Tutorial");
-                PlayerButton(t, null, "backButton", "Back", "GoBack");
+                ScreenButton(t, null, "backButton", "Back", "GoBack");
             });
             Screen<ARInstructionsScreen>(EScreenType.ARInstructionsScreen, a =>
             {
@@ -49,7 +49,7 @@ namespace Talnotor.Play
                 var toggle = (Toggle)Inspector.Get(a, "showAgainToggle");
                 PlayerText(a, "showAgainToggle", "label", "Don't show again");
                 Ui.Wire(toggle.onValueChanged, a, "OnShowAgainStateChange");
-                PlayerButton(a, null, "backButton", "Back", "GoBack");
+                ScreenButton(a, null, "backButton", "Back", "GoBack");
             });
             Screen<ChooseAvatarScreen>(EScreenType.ChooseAvatarScreen, c =>
             {
@@ -64,8 +64,8 @@ namespace Talnotor.Play
                 Inspector.Set(item, "selectedSize", new Vector2(409f, 409f));
                 Ui.Wire(((Toggle)Inspector.Get(item, "toggle")).onValueChanged, item, "OnSelectAvatar");
                 PlayerText(item, "toggle", "label", "Avatar");
-                PlayerButton(c, null, "okButton", "OK", "OnOkButtonClick");
-                PlayerButton(c, "backBtn", "backButton", "Back", "GoBack");
+                ScreenButton(c, null, "okButton", "OK", "OnOkButtonClick");
+                ScreenButton(c, "backBtn", "backButton", "Back", "GoBack");
             });
             Screen<ProfileScreen>(EScreenType.ProfileScreen, p =>
             {
@@ -80,16 +80,16 @@ namespace Talnotor.Play
                 Under(p, "headerText", "iconHome", "iconProfile");
                 PlayerCaption(p, "wonValueText", "Won");
                 PlayerCaption(p, "lostValueText", "Lost");
-                PlayerButton(p, null, "robotsButton", "Robots", "OnRobotsLibraryBtnClick");
-                PlayerButton(p, null, "inventoryButton", "Inventory", "OnInventoryBtnClick");
-                PlayerButton(p, null, "shopButton", "Shop", "OnShopBtnClick");
-                PlayerButton(p, null, "duelButton", "Duel", "OnDuelBtnClick");
-                PlayerButton(p, null, "achievementsButton", "Achievements", "OnAchievementsBtnClick");
-                PlayerButton(p, null, "customizeButton", "Customize", "OnPlayerCustomizationBtnClick");
-                PlayerButton(p, null, "partyButton", "Party", "OnPartyModeBtnClick");
-                PlayerButton(p, "leaveTakeRobotsBtnRoot", "leaveTakeButton", "Leave/take robots", "OnLeaveTakeRobotsBtnClick");
-                PlayerButton(p, "regenerateBtnRoot", "regenerateButton", "Regenerate", "OnRegenerateBtnClick");
-                PlayerButton(p, null, "backButton", "Back", "GoBack");
+                ScreenButton(p, null, "robotsButton", "Robots", "OnRobotsLibraryBtnClick");
+                ScreenButton(p, null, "inventoryButton", "Inventory", "OnInventoryBtnClick");
+                ScreenButton(p, null, "shopButton", "Shop", "OnShopBtnClick");
+                ScreenButton(p, null, "duelButton", "Duel", "OnDuelBtnClick");
+                ScreenButton(p, null, "achievementsButton", "Achievements", "OnAchievementsBtnClick");
+                ScreenButton(p, null, "customizeButton", "Customize", "OnPlayerCustomizationBtnClick");
+                ScreenButton(p, null, "partyButton", "Party", "OnPartyModeBtnClick");
+                ScreenButton(p, "leaveTakeRobotsBtnRoot", "leaveTakeButton", "Leave/take robots", "OnLeaveTakeRobotsBtnClick");
+                ScreenButton(p, "regenerateBtnRoot", "regenerateButton", "Regenerate", "OnRegenerateBtnClick");
+                ScreenButton(p, null, "backButton", "Back", "GoBack");
             });
             Screen<FriendProfileScreen>(EScreenType.FriendProfileScreen, f =>
             {
@@ -98,17 +98,17 @@ namespace Talnotor.Play
                 ((Text)Inspector.Get(f, "playerStageText")).text = "Stage 1";
                 PlayerCaption(f, "wonValueText", "Won").text = "0";
                 PlayerCaption(f, "lostValueText", "Lost").text = "0";
-                PlayerButton(f, null, "chatButton", "Chat", "OnChatBtnClick");
-                PlayerButton(f, null, "achievementsButton", "Achievements", "OnAchievementsBtnClick");
-                PlayerButton(f, null, "backButton", "Back", "GoBack");
+                ScreenButton(f, null, "chatButton", "Chat", "OnChatBtnClick");
+                ScreenButton(f, null, "achievementsButton", "Achievements", "OnAchievementsBtnClick");
+                ScreenButton(f, null, "backButton", "Back", "GoBack");
             });
             Popup<PlayerStatisticsPopup>(EPopupType.PlayerStatisticsPopup, p => PlayerStatistics(p));
             Popup<PlayerStatisticsChatPopup>(EPopupType.PlayerStatisticsChatPopup, p =>
             {
                 PlayerStatistics(p);
-                PlayerButton(p, null, "chatButton", "Chat", "OnChatBtnClick");
-                PlayerButton(p, null, "banButton", "Mute", "OnBanBtnClick");
-                PlayerButton(p, null, "blacklistButton", "Blacklist", "OnBlacklistBtnClick");
+                ScreenButton(p, null, "chatButton", "Chat", "OnChatBtnClick");
+                ScreenButton(p, null, "banButton", "Mute", "OnBanBtnClick");
+                ScreenButton(p, null, "blacklistButton", "Blacklist", "OnBlacklistBtnClick");
             });
             Screen<AchievementsScreen>(EScreenType.AchievementsScreen, a =>
             {
@@ -120,7 +120,7 @@ namespace Talnotor.Play
                 Inspector.Set(a, "itemPrefab", Engine.BuildPrefab<AchievementItem>("AchievementItem", i => Inspector.Set(i, "achievementsSettings", achievements)).gameObject);
                 var scroll = (ScrollRect)Inspector.Get(a, "scrollRect");
                 scroll.content = (RectTransform)Child<VerticalLayoutGroup>(a, "scrollRect", "content").transform;
-                PlayerButton(a, null, "backButton", "Back", "GoBack");
+                ScreenButton(a, null, "backButton", "Back", "GoBack");
             });
         }
 
@@ -132,17 +132,10 @@ namespace Talnotor.Play
             PlayerCaption(p, "gameStageValue", "Stage");
             PlayerCaption(p, "wonBattlesValue", "Won");
             PlayerCaption(p, "lostBattlesValue", "Lost");
-            PlayerButton(p, null, "okButton", "OK", "OnOkBtnClick");
+            ScreenButton(p, null, "okButton", "OK", "OnOkBtnClick");
         }
 
         // A button that only the inspector held, with its label and its wired handler, under parent (or the root).
-        static void PlayerButton(Component root, string parent, string name, string label, string method)
-        {
-            Button button = parent == null ? Engine.Build<Button>(name, root.transform) : Child<Button>(root, parent, name);
-            PlayerText(root, name, "label", label);
-            Wire(root, button, method);
-        }
-
         static Text PlayerText(Component root, string parent, string name, string value)
         {
             Text text = parent == null ? Engine.Build<Text>(name, root.transform) : Child<Text>(root, parent, name);

@@ -25,22 +25,22 @@ namespace Talnotor.Play
             {
                 BigView((BigRobotView)Inspector.Get(s, "bigRobotView"));
                 RobotList((DynamicRobotsListPanel)Inspector.Get(s, "robotsListPanel"), ESiteType.Player, ESiteType.Library, ESiteType.Factory);
-                RobotButton(s, "renameButton", "Rename", s, "OnChangeRobotNameClick");
-                RobotButton(s, "profileButton", "Profile", s, "OnProfileBtnClick");
-                RobotButton(s, "constructButton", "Construct", s, "OnConstructRobotBtnClick");
-                RobotButton(s, "customizeButton", "Customize", s, "OnCustomizeBtnClick");
-                RobotButton(s, "backButton", "Back", s, "GoBack");
+                LabelledButton(s, "renameButton", "Rename", s, "OnChangeRobotNameClick");
+                LabelledButton(s, "profileButton", "Profile", s, "OnProfileBtnClick");
+                LabelledButton(s, "constructButton", "Construct", s, "OnConstructRobotBtnClick");
+                LabelledButton(s, "customizeButton", "Customize", s, "OnCustomizeBtnClick");
+                LabelledButton(s, "backButton", "Back", s, "GoBack");
             });
             Popup<RobotNameEditPopup>(EPopupType.RobotNameEditPopup, p =>
             {
                 ((Text)Inspector.Get(p, "titleText")).text = "Robot name";
-                RobotButton(p, "okButton", "OK", p, "OnOkBtnClick");
+                LabelledButton(p, "okButton", "OK", p, "OnOkBtnClick");
             });
             Popup<RobotStatisticsPopup>(EPopupType.RobotStatisticsPopup, p =>
             {
                 Row(p, "statusValue", "Site"); Row(p, "levelValue", "Level"); Row(p, "skillsUnlockedValue", "Skills");
                 Row(p, "hpValue", "Charge"); Row(p, "wonBattlesValue", "Won"); Row(p, "lostBattlesValue", "Lost");
-                RobotButton(p, "okButton", "OK", p, "OnOkBtnClick");
+                LabelledButton(p, "okButton", "OK", p, "OnOkBtnClick");
             });
             Screen<RobotProfileScreen>(EScreenType.RobotProfileScreen, s =>
             {
@@ -51,12 +51,12 @@ namespace Talnotor.Play
                 RobotSkillInfoPanel info = (RobotSkillInfoPanel)Inspector.Get(s, "robotSkillInfoPanelPrefab");
                 Under(info, "upgButton", "upgButtonText");
                 Under(info, "pointsAvaliableRoot", "skillPointsAvailableText");
-                Caption(Find(info, "pointsAvaliableRoot"), "pointsLabel", "Skill points").transform.SetAsFirstSibling();
+                Text(Find(info, "pointsAvaliableRoot"), "pointsLabel", "Skill points").transform.SetAsFirstSibling();
                 Inspector.Set(Inspector.Get(info, "skillIconView"), "skillsSettings", SkillsSettings());
                 Wire(info, "upgButton", "OnPumpBtnClick");
-                RobotButton(info, "skillBackButton", "Back", info, "OnBackBtnClick");
+                LabelledButton(info, "skillBackButton", "Back", info, "OnBackBtnClick");
                 SkillTreeView tree = (SkillTreeView)Inspector.Get(s, "skillTreePrefab");
-                Caption(((Button)Inspector.Get(tree, "nodePrefab")).transform, "label", "");
+                Text(((Button)Inspector.Get(tree, "nodePrefab")).transform, "label", "");
                 Under(s, "listChangePanelsRoot", "listPanel", "changeInfoPanel");
                 RPListPanel list = (RPListPanel)Inspector.Get(s, "listPanel");
                 ScrollContent(list, "scrollRect");
@@ -65,24 +65,24 @@ namespace Talnotor.Play
                 Inspector.Set(change, "itemsSettings", ItemsSettings());
                 Inspector.Set(change, "defaultWeaponSprite", Blank());
                 Inspector.Set(change, "defaultPowerupSprite", Blank());
-                RobotButton(change, "installedButton", "Installed", change, "OnLeftSlotClick");
-                RobotButton(change, "chosenButton", "Chosen", change, "OnRightSlotClick");
-                RobotButton(change, "installButton", "Install", change, "OnChangeBtnClick");
-                RobotButton(s, "backButton", "Back", s, "GoBack");
+                LabelledButton(change, "installedButton", "Installed", change, "OnLeftSlotClick");
+                LabelledButton(change, "chosenButton", "Chosen", change, "OnRightSlotClick");
+                LabelledButton(change, "installButton", "Install", change, "OnChangeBtnClick");
+                LabelledButton(s, "backButton", "Back", s, "GoBack");
             });
             Screen<LeaveTakeRobotsScreen>(EScreenType.LeaveTakeRobotsScreen, s =>
             {
                 Find(s, "slotPrafab").gameObject.SetActive(false);
                 Inspector.Set(s, "slotPrafab", Engine.BuildPrefab<LTRobotSlot>("LTRobotSlot", slot =>
                 {
-                    Caption(Find(slot, "slotRoot"), "emptyLabel", "empty");
+                    Text(Find(slot, "slotRoot"), "emptyLabel", "empty");
                     Inspector.Set(slot, "robotItemPrefab", RobotItem<LTRobotsListItem>().gameObject);
                 }).gameObject);
                 Inspector.Set(s, "elementsSettings", ElementsSettings());
                 ClickList((RobotsListClickPanel)Inspector.Get(s, "robotsListPanel"), RobotItem<LTRobotsListItem>(), ESiteType.Player, ESiteType.Library);
-                RobotButton(s, "clearButton", "Clear", s, "OnClearBtnClick");
-                RobotButton(s, "okButton", "OK", s, "OnOkBtnClick");
-                RobotButton(s, "backButton", "Back", s, "OnBackBtnClick");
+                LabelledButton(s, "clearButton", "Clear", s, "OnClearBtnClick");
+                LabelledButton(s, "okButton", "OK", s, "OnOkBtnClick");
+                LabelledButton(s, "backButton", "Back", s, "OnBackBtnClick");
             });
             Screen<RobotConstructionScreen>(EScreenType.RobotConstructionScreen, s =>
             {
@@ -102,35 +102,35 @@ namespace Talnotor.Play
                 Inspector.Set(s, "partItemPrefab", Engine.BuildPrefab<RobotConstructionPartItem>("RobotConstructionPartItem", i =>
                 {
                     Inspector.Set(i, "itemsSettings", ItemsSettings());
-                    Caption(i.transform, "label", "Part");
+                    Text(i.transform, "label", "Part");
                 }).gameObject);
-                Caption(Find(s, "buildButton"), "label", "Build");
+                Text(Find(s, "buildButton"), "label", "Build");
                 Wire(s, "buildButton", "OnBuildBtnClick");
-                RobotButton(s, "backButton", "Back", s, "GoBack");
+                LabelledButton(s, "backButton", "Back", s, "GoBack");
             });
             Screen<ChargeStationScreen>(EScreenType.ChargeStationScreen, s =>
             {
                 BigView((BigRobotView)Inspector.Get(s, "bigRobotView"));
                 ClickList((RobotsListClickPanel)Inspector.Get(s, "robotsListPanel"), RobotItem<RobotsListItem>(), ESiteType.Player);
                 Dropdown(s, "currencyDropdownForRobot", "Price for the robot");
-                RobotButton(s, "regenerateButton", "Charge", s, "OnRegenerateBtnClick");
+                LabelledButton(s, "regenerateButton", "Charge", s, "OnRegenerateBtnClick");
                 Dropdown(s, "currencyDropdownForAll", "Price for all");
-                RobotButton(s, "regenerateAllButton", "Charge all", s, "OnRegenerateAllBtnClick");
-                RobotButton(s, "backButton", "Back", s, "GoBack");
+                LabelledButton(s, "regenerateAllButton", "Charge all", s, "OnRegenerateAllBtnClick");
+                LabelledButton(s, "backButton", "Back", s, "GoBack");
             });
             Screen<RegenerationScreen>(EScreenType.RegenerationScreen, s =>
             {
                 BigView((BigRobotView)Inspector.Get(s, "bigRobotView"));
                 RobotList((DynamicRobotsListPanel)Inspector.Get(s, "dynamicRobotsListPanel"), ESiteType.Player, ESiteType.Library);
-                RobotButton(s, "regenerateButton", "Regenerate", s, "OnRegenerateBtnClick");
-                RobotButton(s, "regenerateAllButton", "Regenerate all", s, "OnRegenerateAllBtnClick");
-                RobotButton(s, "backButton", "Back", s, "GoBack");
+                LabelledButton(s, "regenerateButton", "Regenerate", s, "OnRegenerateBtnClick");
+                LabelledButton(s, "regenerateAllButton", "Regenerate all", s, "OnRegenerateAllBtnClick");
+                LabelledButton(s, "backButton", "Back", s, "GoBack");
             });
             Screen<RoboticFactoryScreen>(EScreenType.RoboticFactoryScreen, Factory);
             Screen<ChooseSpecializationScreen>(EScreenType.ChooseSpecializationScreen, s =>
             {
                 Transform robots = Find(s, "robotSpecialization"), heroes = Find(s, "heroSpecialization");
-                Caption(robots, "title", "Choose your robots' element");
+                Text(robots, "title", "Choose your robots' element");
                 ToggleGroup robotGroup = robots.gameObject.AddComponent<ToggleGroup>(), heroGroup = heroes.gameObject.AddComponent<ToggleGroup>();
                 foreach (EElementType element in RobotElements)
                     Specialization<RobotSpecializationItem>(robots, robotGroup, element.ToString(), "screen.choosespecialization.robot." + element.ToString().ToLower() + ".description",
@@ -141,13 +141,13 @@ namespace Talnotor.Play
                             Inspector.Set(i, "elementsSettings", ElementsSettings());
                         });
                 Under(s, "robotSpecialization", "robotSpecDescription");
-                RobotButton(robots, "nextButton", "Next", s, "OnNextBtnClick");
-                Caption(heroes, "title", "Choose your auxiliary specialization");
+                LabelledButton(robots, "nextButton", "Next", s, "OnNextBtnClick");
+                Text(heroes, "title", "Choose your auxiliary specialization");
                 foreach (EPlayerSpecializationType kind in new[] { EPlayerSpecializationType.Auxiliary1, EPlayerSpecializationType.Auxiliary2, EPlayerSpecializationType.Auxiliary3 })
                     Specialization<AuxiliarySpecializationItem>(heroes, heroGroup, kind.ToString(), "", s, "OnHeroSpecializationSelected",
                         i => Inspector.Set(i, "specialization", kind));
                 Under(s, "heroSpecialization", "okBtn");
-                Caption(Find(s, "okBtn"), "label", "OK");
+                Text(Find(s, "okBtn"), "label", "OK");
                 Wire(s, "okBtn", "OnOkBtnClick");
             });
         }
@@ -171,7 +171,7 @@ namespace Talnotor.Play
                 ((Text)Inspector.Get(p, "noActiveUpgradesLabel")).text = "No active upgrades";
                 ScrollContent(p, "scrollList");
                 Inspector.Set(p, "upgradeItemPrefab", Engine.BuildPrefab<RFCurrentUpgradeItem>("RFCurrentUpgradeItem").gameObject);
-                RobotButton(p, "newUpgradeButton", "New upgrade", s, "OnNewUpgradeBtnClick");
+                LabelledButton(p, "newUpgradeButton", "New upgrade", s, "OnNewUpgradeBtnClick");
             });
             Add(0, current);
             ListUpgradesPanel list = Engine.Build<ListUpgradesPanel>("listUpgradesPanel", s.transform, p =>
@@ -183,7 +183,7 @@ namespace Talnotor.Play
                     CurrencyPanel price = (CurrencyPanel)Inspector.Get(i, "currencyPanel");
                     Inspector.Set(price, "currenciesSettings", CurrenciesSettings());
                     Inspector.Set(price, "digitsNumber", 4);
-                    RobotButton(i, "chooseButton", "Choose", i, "OnUpgradeItemClick");
+                    LabelledButton(i, "chooseButton", "Choose", i, "OnUpgradeItemClick");
                 }).gameObject);
             });
             Add(1, list);
@@ -196,30 +196,30 @@ namespace Talnotor.Play
                     items.Add(Engine.Build<RFUpgradeCategoryItem>(kind.Item1, categories.transform, c =>
                     {
                         Inspector.Set(c, "categoryType", kind.Item2);
-                        Caption(c.transform, "label", kind.Item1 == "PWR" ? "Power-up" : kind.Item1).transform.SetAsFirstSibling();
-                        Caption(Find(c, "selectedBlurInner"), "selected", "(selected)");
+                        Text(c.transform, "label", kind.Item1 == "PWR" ? "Power-up" : kind.Item1).transform.SetAsFirstSibling();
+                        Text(Find(c, "selectedBlurInner"), "selected", "(selected)");
                     }));
                 Under(p, "targetText", "nextTargetButton");
-                Caption(Find(p, "nextTargetButton"), "label", "Next");
+                Text(Find(p, "nextTargetButton"), "label", "Next");
                 Wire(p, "nextTargetButton", "OnNextTargetBtnClick");
                 var slots = (List<RFUpgradeSlot>)Inspector.Get(p, "slots");
                 for (int i = 1; i <= 3; i++)
                     slots.Add(Engine.Build<RFUpgradeSlot>("slot" + i, p.transform, slot =>
                     {
                         Inspector.Set(slot, "upgradesSettings", UpgradesSettings());
-                        Caption(Find(slot, "emptyRoot"), "label", "empty slot");
+                        Text(Find(slot, "emptyRoot"), "label", "empty slot");
                         Under(slot, "fullRoot", "nameText", "timerLabel");
                         Button button = slot.gameObject.AddComponent<Button>();
                         Wire(slot, button, "OnBtnClick");
                     }));
                 Row(p, "priceText", "Price");
-                Caption(Find(p, "upgradeButton"), "label", "Upgrade");
+                Text(Find(p, "upgradeButton"), "label", "Upgrade");
                 Wire(p, "upgradeButton", "OnUpgradeBtnClick");
-                Caption(Find(p, "endUpgradeButton"), "label", "Take back");
+                Text(Find(p, "endUpgradeButton"), "label", "Take back");
                 Wire(p, "endUpgradeButton", "OnEndUpgradeBtnClick");
             });
             Add(2, upgrade);
-            RobotButton(s, "backButton", "Back", s, "OnBackBtnClick");
+            LabelledButton(s, "backButton", "Back", s, "OnBackBtnClick");
         }
 
         // The settings assets that Unity's project held: blank art, one entry for each id that the game looks up.
@@ -336,7 +336,7 @@ namespace Talnotor.Play
                 Under(c, "robotRoot", "robotModelRoot");
                 if (c is LTRobotsListItem)
                 {
-                    Caption(Find(c, "disableShadowImage"), "label", "(in a slot)");
+                    Text(Find(c, "disableShadowImage"), "label", "(in a slot)");
                     Find(c, "disableShadowImage").gameObject.SetActive(false);
                 }
             }));
@@ -371,8 +371,8 @@ namespace Talnotor.Play
                 {
                     Inspector.Set(e, "elementType", element);
                     Inspector.Set(e, "elementsSettings", ElementsSettings());
-                    Caption(e.transform, "label", element.ToString()).transform.SetAsFirstSibling();
-                    Caption(Find(e, "selectorRoot"), "selected", "(selected)");
+                    Text(e.transform, "label", element.ToString()).transform.SetAsFirstSibling();
+                    Text(Find(e, "selectorRoot"), "selected", "(selected)");
                 });
         }
 
@@ -385,11 +385,11 @@ namespace Talnotor.Play
             Under(view, "robotLevelRoot", "levelText", "levelValueImage");
             Under(view, "siteIconRoot", "siteImage");
             Transform charge = Find(view, "robotChargeRoot"), stats = Find(view, "battleStatsRoot");
-            Caption(charge, "chargeLabel", "Charge");
+            Text(charge, "chargeLabel", "Charge");
             Under(view, "robotChargeRoot", "chargeText", "chargeImage");
-            Caption(stats, "wonLabel", "Won");
+            Text(stats, "wonLabel", "Won");
             Under(view, "battleStatsRoot", "wonValueText");
-            Caption(stats, "lostLabel", "Lost");
+            Text(stats, "lostLabel", "Lost");
             Under(view, "battleStatsRoot", "lostValueText");
         }
 
@@ -399,15 +399,15 @@ namespace Talnotor.Play
             RPPartSlot slot = (RPPartSlot)Inspector.Get(screen, field);
             Inspector.Set(slot, "itemsSettings", ItemsSettings());
             Button button = slot.gameObject.AddComponent<Button>();
-            Caption(slot.transform, "label", label);
-            Caption(Find(slot, "selectedImage"), "selected", "(selected)");
+            Text(slot.transform, "label", label);
+            Text(Find(slot, "selectedImage"), "selected", "(selected)");
             Wire(slot, button, "OnSlotClick");
         }
 
         static void Dropdown(Component screen, string field, string label)
         {
             CurrenciesDropdown dropdown = (CurrenciesDropdown)Inspector.Get(screen, field);
-            Caption(screen.transform, field + "Label", label);
+            Text(screen.transform, field + "Label", label);
             dropdown.transform.SetAsLastSibling();
             Inspector.Set(dropdown, "currenciesSettings", CurrenciesSettings());
             RectTransform content = (RectTransform)Find(dropdown, "contentRoot");
@@ -418,7 +418,7 @@ namespace Talnotor.Play
                 {
                     Inspector.Set(i, "currencyType", type);
                     Inspector.Set(i, "currenciesSettings", CurrenciesSettings());
-                    Caption(i.transform, "name", type.ToString()).transform.SetAsFirstSibling();
+                    Text(i.transform, "name", type.ToString()).transform.SetAsFirstSibling();
                 });
             content.gameObject.SetActive(false);
         }
@@ -444,32 +444,8 @@ namespace Talnotor.Play
         static void Row(Component root, string field, string caption)
         {
             Transform value = Find(root, field);
-            Caption(value.parent, field + "Label", caption);
+            Text(value.parent, field + "Label", caption);
             value.SetAsLastSibling();
-        }
-
-        static Button RobotButton(Component parent, string name, string label, Component target, string method)
-        {
-            return RobotButton(parent.transform, name, label, target, method);
-        }
-
-        static Button RobotButton(Transform parent, string name, string label, Component target, string method)
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent, false);
-            Button button = go.AddComponent<Button>();
-            Caption(go.transform, "label", label);
-            Ui.Wire(button.onClick, target, method);
-            return button;
-        }
-
-        static Text Caption(Transform parent, string name, string value)
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent, false);
-            Text text = go.AddComponent<Text>();
-            text.text = value;
-            return text;
         }
 
         // The content object of a ScrollRect, which the lists fill.

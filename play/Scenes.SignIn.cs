@@ -19,11 +19,11 @@ namespace Talnotor.Play
                 Label(l, "anonymousRegisterButton", "anonymousBtnText", "Play as guest");
                 Label(l, "fbButton", "fbBtnText", "Facebook");
                 Label(l, "fastLoginButton", "fastLoginBtnText", "OK");
-                SetText(Child<Text>(l, "forgotPwdButton", "label"), "Forgot password?");
+                Child<Text>(l, "forgotPwdButton", "label").text = "Forgot password?";
                 Wire(l, "anonymousRegisterButton", "OnQuickRegistrationBtnClick");
                 Wire(l, "forgotPwdButton", "OnForgotPasswordBtnClick");
                 Wire(l, "fastLoginButton", "OnOkFastLoginBtnClick");
-                SignInButton(l, "rootFastLogin", "backButton", "Back", "OnBackFastLoginBtnClick");
+                ScreenButton(l, "rootFastLogin", "backButton", "Back", "OnBackFastLoginBtnClick");
             });
             Screen<UIRegistration>(EScreenType.RegistrationScreen, r =>
             {
@@ -34,26 +34,26 @@ namespace Talnotor.Play
                 Find(r, "credentialsSetPanel").gameObject.SetActive(false);
                 Label(r, "RegistrationBtn", "RegistrationBtnText", "Next");
                 Wire(r, "RegistrationBtn", "Registration");
-                SetText(Child<Text>(r, "fbButton", "label"), "Facebook");
-                SignInButton(r, null, "backButton", "Back", "GoBack");
+                Child<Text>(r, "fbButton", "label").text = "Facebook";
+                ScreenButton(r, null, "backButton", "Back", "GoBack");
             });
             Screen<MainMenuScreen>(EScreenType.MainMenuScreen, m =>
             {
-                SignInButton(m, null, "playButton", "Play", "OnPlayBtnClick");
-                SignInButton(m, null, "profileButton", "Profile", "OnProfilePanelBtnClick");
-                SignInButton(m, null, "trainingButton", "Training", "OnTrainingBtnClick");
-                SignInButton(m, null, "optionsButton", "Options", "OnOptionsBtnClick");
-                SignInButton(m, null, "tutorialButton", "Tutorial", "OnTutorialBtnClick");
-                SignInButton(m, "registerBtnRoot", "registerButton", "Register", "OnRegisterBtnClick");
-                SignInButton(m, "accoountBtnRoot", "accountButton", "Account", "OnAccountBtnClick");
-                SignInButton(m, "logoutBtnRoot", "logoutButton", "Log out", "OnLogoutBtnClick");
+                ScreenButton(m, null, "playButton", "Play", "OnPlayBtnClick");
+                ScreenButton(m, null, "profileButton", "Profile", "OnProfilePanelBtnClick");
+                ScreenButton(m, null, "trainingButton", "Training", "OnTrainingBtnClick");
+                ScreenButton(m, null, "optionsButton", "Options", "OnOptionsBtnClick");
+                ScreenButton(m, null, "tutorialButton", "Tutorial", "OnTutorialBtnClick");
+                ScreenButton(m, "registerBtnRoot", "registerButton", "Register", "OnRegisterBtnClick");
+                ScreenButton(m, "accoountBtnRoot", "accountButton", "Account", "OnAccountBtnClick");
+                ScreenButton(m, "logoutBtnRoot", "logoutButton", "Log out", "OnLogoutBtnClick");
             });
             Screen<AccountScreen>(EScreenType.AccountScreen, a =>
             {
-                SetText(a.gameObject.AddComponent<Text>(), "Account");
-                SignInButton(a, "changePasswordBtn", "changePasswordButton", "Change password", "OnChangePasswordBtnClick");
-                SignInButton(a, null, "logoutButton", "Log out", "OnLogOutBtnClick");
-                SignInButton(a, null, "backButton", "Back", "GoBack");
+                a.gameObject.AddComponent<Text>().text = "Account";
+                ScreenButton(a, "changePasswordBtn", "changePasswordButton", "Change password", "OnChangePasswordBtnClick");
+                ScreenButton(a, null, "logoutButton", "Log out", "OnLogOutBtnClick");
+                ScreenButton(a, null, "backButton", "Back", "GoBack");
             });
             Popup<OneButtonPopup>(EPopupType.OneButtonPopup, p =>
             {
@@ -117,16 +117,5 @@ namespace Talnotor.Play
         }
 
         // A button that only the inspector held, with its label and its wired handler, under parent (or the root).
-        static void SignInButton(Component root, string parent, string name, string label, string method)
-        {
-            var button = parent == null ? Engine.Build<Button>(name, root.transform) : Child<Button>(root, parent, name);
-            SetText(Child<Text>(root, name, "label"), label);
-            Wire(root, button, method);
-        }
-
-        static void SetText(Text text, string value)
-        {
-            text.text = value;
-        }
     }
 }

@@ -107,7 +107,7 @@ namespace Talnotor.Play
             Screen<ComingSoonScreen>(EScreenType.ComingSoonScreen, c =>
             {
                 PlayerText(c, null, "title", "Coming soon");
-                PlayerButton(c, null, "backButton", "Back", "GoBack");
+                ScreenButton(c, null, "backButton", "Back", "GoBack");
             });
             SignInScreens();
             MapScreens();
@@ -139,6 +139,36 @@ namespace Talnotor.Play
         static Sprite Blank()
         {
             return Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero);
+        }
+
+        // A text child that shows a value, as a label or caption in the prefab.
+        static Text Text(Transform parent, string name, string value)
+        {
+            Text text = Engine.Build<Text>(name, parent);
+            text.text = value;
+            return text;
+        }
+
+        // A button with its label, wired to target's method as the inspector wired it.
+        static Button LabelledButton(Transform parent, string name, string label, Component target, string method)
+        {
+            Button button = Engine.Build<Button>(name, parent);
+            Text(button.transform, "label", label);
+            Ui.Wire(button.onClick, target, method);
+            return button;
+        }
+
+        static Button LabelledButton(Component parent, string name, string label, Component target, string method)
+        {
+            return LabelledButton(parent.transform, name, label, target, method);
+        }
+
+        // The same under the prefab's root or under its child named parent, wired to the root.
+        static void ScreenButton(Component root, string parent, string name, string label, string method)
+        {
+            Button button = parent == null ? Engine.Build<Button>(name, root.transform) : Child<Button>(root, parent, name);
+            Text(button.transform, "label", label);
+            Wire(root, button, method);
         }
 
         // Prefab layout: the children named after serialized fields, moved under the panel that holds them.
