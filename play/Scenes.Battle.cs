@@ -75,6 +75,7 @@ namespace Talnotor.Play
                 BattleIcon((CSSkillIconView)Inspector.Get(p, "skillIconView"));
                 BattleIcon((CSSkillIconView)Inspector.Get(p, "weaponIconView"));
                 Inspector.Set(Inspector.Get(p, "instantPowerupIconView"), "skillsSettings", SkillsSettings());
+                Under(p, "statsRoot", "levelText", "typeText");
                 BattleButton(p, p, Engine.Build<Button>("okButton", p.transform), "OK", "OnOkBtnClick");
             });
             Popup<RobotBattleStatisticsPopup>(EPopupType.RobotBattleStatisticsPopup, p =>

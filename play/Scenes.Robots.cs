@@ -60,7 +60,12 @@ namespace Talnotor.Play
                 Under(s, "listChangePanelsRoot", "listPanel", "changeInfoPanel");
                 RPListPanel list = (RPListPanel)Inspector.Get(s, "listPanel");
                 ScrollContent(list, "scrollRect");
-                Inspector.Set(list, "itemPrefab", Engine.BuildPrefab<RPListItem>("RPListItem", i => Inspector.Set(i, "itemsSettings", ItemsSettings())).gameObject);
+                Inspector.Set(list, "itemPrefab", Engine.BuildPrefab<RPListItem>("RPListItem", i =>
+                {
+                    Inspector.Set(i, "itemsSettings", ItemsSettings());
+                    Under(i, "gunIconRoot", "gunIconImage", "gunSelectedRing", "gunItemsNumberText");
+                    Under(i, "pwrIconRoot", "pwrIconImage", "pwrIconMask", "pwrFrame", "pwrSelectedFrame", "pwrItemsNumberText");
+                }).gameObject);
                 RPChangeInfoPanel change = (RPChangeInfoPanel)Inspector.Get(s, "changeInfoPanel");
                 Inspector.Set(change, "itemsSettings", ItemsSettings());
                 Inspector.Set(change, "defaultWeaponSprite", Blank());

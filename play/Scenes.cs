@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Linq;
+using Talnotor.DataTemplates;
 using Talnotor.UI;
 using UnityEngine;
 using UnityEngine.UI;
@@ -25,16 +27,40 @@ namespace Talnotor.Play
                 DebugScene();
             });
             Engine.RegisterScene("BattleSceneNew", () => BattleScene());
-            // The robot statistics popup, which no screen opens, is shown for the first robot of the roster.
-            Game.Open = name => name == "RobotStatisticsPopup" && GameData.Instance.Robots.Count > 0
-                ? Popped(() => ScreensManager.ShowRobotStatisticsPopup(GameData.Instance.Robots[0]))
-                : !System.Enum.TryParse(name, out EScreenType type) ? "no screen type " + name
-                : ScreensManager.ShowScreen(type) == null ? "no screen for " + name : null;
+            // The popups that no screen of the game opens show the data that the game holds: the first robot of the roster,
+            // the player's own profile, the price of the shop's first item.
+            Game.Open = name =>
+            {
+                System.Action popup = Unopened(name);
+                if (popup != null)
+                {
+                    popup();
+                    return null;
+                }
+                return !System.Enum.TryParse(name, out EScreenType type) ? "no screen type " + name
+                    : ScreensManager.ShowScreen(type) == null ? "no screen for " + name : null;
+            };
         }
 
-        static string Popped(System.Action show)
+        static System.Action Unopened(string name)
         {
-            show();
+            var shop = GameData.Instance.MarketItemsList;
+            MarketItem item = shop == null ? null : shop.Values.SelectMany(x => x).FirstOrDefault();
+            switch (name)
+            {
+                case "RobotStatisticsPopup" when GameData.Instance.Robots.Count > 0:
+                    return () => ScreensManager.ShowRobotStatisticsPopup(GameData.Instance.Robots[0]);
+                case "PlayerStatisticsPopup":
+                    return () => ScreensManager.ShowPlayerStatisticsPopup(GameData.MyProfile);
+                case "PlayerStatisticsChatPopup":
+                    return () => ScreensManager.ShowPlayerStatisticsChatPopup(GameData.MyProfile);
+                case "PricePopup" when item != null:
+                    // The popup shows every currency; those that the item does not cost are 0.
+                    return () => ScreensManager.ShowPricePopup(item.ItemId, string.Empty, System.Enum.GetValues(typeof(ECurrencyType)).Cast<ECurrencyType>()
+                        .ToDictionary(c => c, c => item.Price.TryGetValue(c, out int value) ? value : 0));
+                case "ThreeButtonsPopup":
+                    return () => ScreensManager.ShowThreeButtonsPopup(string.Empty, string.Empty);
+            }
             return null;
         }
 

@@ -67,7 +67,7 @@ namespace Talnotor.Tests
         {
             Chat();
             string polled = Run.Do("wait 16");
-            Assert.Single(polled.Split('\n'), x => x == "Hello, pilots!");
+            Assert.Single(polled.Split('\n'), x => x.Trim() == "Hello, pilots!");
             Assert.Equal(1699999500000L, Sent("CHAT_GET_LOG").GetGSData("data").GetLong("date"));
 
             UnityHost.Engine.Find("viewRadius").GetComponent<Dropdown>().value = 7;

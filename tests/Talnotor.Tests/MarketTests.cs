@@ -3,10 +3,7 @@ using System.Linq;
 using GameSparks.Core;
 using GameSparksHost;
 using Talnotor.DataTemplates;
-using Talnotor.Play;
-using UnityEngine;
 using UnityEngine.Purchasing;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Talnotor.Tests
@@ -142,7 +139,7 @@ namespace Talnotor.Tests
             Run.Do("click mapProfileButton");
             Assert.Contains("No items", Run.Do("click inventoryButton"));
             string parts = Run.Do("click Parts");
-            Assert.Contains("Water head\nX1", parts);
+            Assert.Contains("Water head\n  X1", parts);
             Assert.Contains("Head of a fire robot.", parts);
             Assert.DoesNotContain("X2", Run.Do("click Water"));
             Assert.Contains("No items", Run.Do("click Air"));
@@ -168,15 +165,11 @@ namespace Talnotor.Tests
         public void ArtifactsGalleryScrollsWithinItsEnds()
         {
             Run.World();
-            Assert.Contains("Nova crystal", Run.Do("open ArtifactGalleryScreen"));
-            var scroll = (ScrollRect)Inspector.Get(Object.FindObjectOfType<ArtifactsGalleryScreen>(), "sr");
+            Assert.Contains("sr: 0, 1\n  Ancient core", Run.Do("open ArtifactGalleryScreen"));
+            Assert.Contains("sr: 0.375, 1", Run.Do("click rightButton"));
             Run.Do("click rightButton");
-            Assert.Equal(0.375f, scroll.horizontalNormalizedPosition, 3);
-            Run.Do("click rightButton");
-            Run.Do("click rightButton");
-            Assert.Equal(1f, scroll.horizontalNormalizedPosition, 3);
-            Run.Do("click leftButton");
-            Assert.Equal(0.625f, scroll.horizontalNormalizedPosition, 3);
+            Assert.Contains("sr: 1, 1", Run.Do("click rightButton"));
+            Assert.Contains("sr: 0.625, 1", Run.Do("click leftButton"));
         }
     }
 }

@@ -99,11 +99,10 @@ namespace Talnotor.Tests
             Assert.Contains("Stage 1: Newcomer", profile);
             Assert.Contains("Won\n  2\nLost\n  1", profile);
             string achievements = Run.Do("click achievementsButton");
-            Assert.Contains("First win\nDone: win a battle.", achievements);
-            Assert.Contains("Ten wins\nWin 10 battles.", achievements);
+            Assert.Contains("First win\n  Done: win a battle.", achievements);
+            Assert.Contains("Ten wins\n  Win 10 battles.", achievements);
 
-            ScreensManager.ShowPlayerStatisticsPopup(GameData.MyProfile);
-            string popup = Run.Do("screen");
+            string popup = Run.Do("open PlayerStatisticsPopup");
             Assert.Contains("Status\n  Avaliable\nLevel\n  3\nRobots\n  1\nStage\n  1\nWon\n  2\nLost\n  1", popup);
             Assert.Contains("Friend", Run.Do("open FriendProfileScreen"));
         }

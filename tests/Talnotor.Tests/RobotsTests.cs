@@ -114,11 +114,11 @@ namespace Talnotor.Tests
         {
             AtBaseProfile();
             string screen = Run.Do("click leaveTakeButton");
-            Assert.Contains("3\nempty", screen.Replace("\r", ""));
+            Assert.Contains("3\n  empty", screen.Replace("\r", ""));
             Run.Do("click FireUni(Clone)");
-            Assert.Contains("3\nempty", Run.Do("click slotRoot").Replace("\r", ""));
+            Assert.Contains("3\n  empty", Run.Do("click slotRoot").Replace("\r", ""));
             Run.Do("click WaterUni(Clone)");
-            Assert.Contains("4\nempty", Run.Do("click slotRoot").Replace("\r", ""));
+            Assert.Contains("4\n  empty", Run.Do("click slotRoot").Replace("\r", ""));
             Run.Do("click okButton");
             GSData move = Last("MOVE_ROBOT_TO");
             Assert.Equal(0, move.GetInt("siteType"));

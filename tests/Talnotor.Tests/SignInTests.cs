@@ -282,14 +282,16 @@ namespace Talnotor.Tests
         }
 
         [Fact]
-        public void LostServerShowsTheNoInternetPopupUntilItIsBack()
+        public void LostNetworkShowsTheNoInternetPopupAndFailsRequestsUntilItIsBack()
         {
             Run.Begin();
             Run.Do("wait 5");
-            Server.SetAvailable(false);
-            Assert.Contains("No internet connection. Please check your network and try again.", Run.Do("screen"));
-            Server.SetAvailable(true);
-            Assert.DoesNotContain("No internet connection. Please check your network and try again.", Run.Do("screen"));
+            Assert.Contains("No internet connection. Please check your network and try again.", Run.Do("net off"));
+            Run.Do("type usrField/inputField player@example.com");
+            Run.Do("type pwdField/inputField secret1");
+            Assert.Contains("Server error. Please try again later.", Run.Do("click loginButton"));
+            Assert.DoesNotContain(Server.Received, r => r.Kind == "Authentication");
+            Assert.DoesNotContain("No internet connection. Please check your network and try again.", Run.Do("net on"));
         }
 
         [Fact]

@@ -43,6 +43,7 @@ namespace GameSparksHost
         static string directory;
         static int requestCount;
         static GameSparksRTUnity rt;
+        static bool offline;
         static int rtGeneration;
         static List<GSData> matchPeers = new List<GSData>();
 
@@ -72,6 +73,7 @@ namespace GameSparksHost
             requestCount = 0;
             rt = null;
             rtGeneration++;
+            offline = false;
             GS.Available = false;
             GS.Authenticated = false;
             GS.GameSparksAvailable = null;
@@ -106,6 +108,7 @@ namespace GameSparksHost
 
         public static void SetAvailable(bool available)
         {
+            offline = !available;
             GS.Available = available;
             GS.GameSparksAvailable?.Invoke(available);
         }
@@ -160,6 +163,16 @@ namespace GameSparksHost
 
         internal static void Send(string kind, string key, string responseClass, GSData request, Action<GSData> deliver)
         {
+            // Without the server nothing is sent: the request ends, on a later frame, in the SDK's time-out error.
+            if (offline)
+            {
+                Enqueue(() => deliver(new GSData(new Dictionary<string, object>
+                {
+                    { "@class", responseClass },
+                    { "error", new Dictionary<string, object> { { "error", "timeout" } } },
+                })));
+                return;
+            }
             string json = request.JSON;
             var body = (IDictionary<string, object>)GSJson.From(json);
             received.Add(new Received(kind, key, json));

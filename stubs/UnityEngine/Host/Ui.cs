@@ -76,7 +76,7 @@ namespace UnityHost
         // Typing into a slider moves it to the typed value.
         public static bool Type(string path, string text)
         {
-            GameObject go = Engine.Find(path);
+            GameObject go = Resolve(path);
             Slider slider = go != null ? go.GetComponent<Slider>() : null;
             if (slider != null && slider.isActiveAndEnabled && slider.IsInteractable() && float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out float value))
             {
@@ -109,24 +109,24 @@ namespace UnityHost
             var sb = new StringBuilder();
             var labels = new HashSet<Text>();
             names.Clear();
-            var byName = new Dictionary<string, List<Selectable>>();
-            foreach (Selectable c in Controls())
+            var byName = new Dictionary<string, List<GameObject>>();
+            foreach (GameObject c in Controls())
             {
-                if (!byName.TryGetValue(c.name, out List<Selectable> same))
+                if (!byName.TryGetValue(c.name, out List<GameObject> same))
                 {
-                    byName[c.name] = same = new List<Selectable>();
+                    byName[c.name] = same = new List<GameObject>();
                 }
                 same.Add(c);
             }
-            foreach (List<Selectable> same in byName.Values)
+            foreach (List<GameObject> same in byName.Values)
             {
                 for (int i = 0; i < same.Count; i++)
                 {
-                    GameObject go = same[i].gameObject;
+                    GameObject go = same[i];
                     string withParent = go.transform.parent != null ? go.transform.parent.name + "/" + go.name : null;
                     names[go] = same.Count == 1 ? go.name
-                        : withParent != null && same.FindAll(x => x.transform.parent != null && x.transform.parent.name == go.transform.parent.name).Count == 1 ? withParent
-                        : go.name + "[" + (i + 1) + "]";
+                        : TapName(go) ?? (withParent != null && same.FindAll(x => x.transform.parent != null && x.transform.parent.name == go.transform.parent.name).Count == 1 ? withParent
+                        : go.name + "[" + (i + 1) + "]");
                 }
             }
             foreach (GameObject root in Engine.Roots)
@@ -138,21 +138,61 @@ namespace UnityHost
 
         private static readonly Dictionary<GameObject, string> names = new Dictionary<GameObject, string>();
 
-        // A control's name as `click` and `type` take it: with its parent's name where the name alone is not unique,
-        // else with its place among the controls of that name ("name[2]").
+        // A control's name as `click` and `type` take it: where the name alone is not unique, a tapped object's label name,
+        // else with its parent's name, else with its place among the controls of that name ("name[2]").
         private static string Name(GameObject go)
         {
             return names.TryGetValue(go, out string name) ? name : go.name;
         }
 
-        private static List<Selectable> Controls()
+        // A tapped object that is not a UI control (a map object's click catcher) goes by its label's name where the label
+        // is named after what it shows, the name is unique and a click on it reaches the object: "RobotPart" for "Robot part".
+        private static string TapName(GameObject go)
         {
-            var all = new List<Selectable>();
+            if (go.GetComponent<Selectable>() != null)
+            {
+                return null;
+            }
+            Text label = System.Array.Find(go.GetComponentsInChildren<Text>(), t => t.isActiveAndEnabled);
+            if (label == null || !label.name.Equals(label.text.Replace(" ", ""), System.StringComparison.OrdinalIgnoreCase))
+            {
+                return null;
+            }
+            for (Transform t = label.transform; t != go.transform; t = t.parent)
+            {
+                if (Clickable(t.gameObject))
+                {
+                    return null;
+                }
+            }
+            int count = 0;
             foreach (GameObject root in Engine.Roots)
             {
-                all.AddRange(root.GetComponentsInChildren<Selectable>());
+                count += System.Array.FindAll(root.GetComponentsInChildren<Transform>(), t => t.name == label.name).Length;
+            }
+            return count == 1 ? label.name : null;
+        }
+
+        // What click reaches, in the order the screen shows it: a UI control, or an object that takes a pointer click.
+        private static List<GameObject> Controls()
+        {
+            var all = new List<GameObject>();
+            foreach (GameObject root in Engine.Roots)
+            {
+                foreach (Transform t in root.GetComponentsInChildren<Transform>())
+                {
+                    if (Clickable(t.gameObject))
+                    {
+                        all.Add(t.gameObject);
+                    }
+                }
             }
             return all;
+        }
+
+        private static bool Clickable(GameObject go)
+        {
+            return go.GetComponent<Selectable>() != null || Live<IPointerClickHandler>(go).Count > 0;
         }
 
         // "name[N]": the N-th active control of that name, in the order the screen shows them.
@@ -161,8 +201,8 @@ namespace UnityHost
             int open = path.LastIndexOf('[');
             if (open > 0 && path.EndsWith("]") && int.TryParse(path.Substring(open + 1, path.Length - open - 2), out int n))
             {
-                List<Selectable> same = Controls().FindAll(x => x.name == path.Substring(0, open));
-                return n >= 1 && n <= same.Count ? same[n - 1].gameObject : null;
+                List<GameObject> same = Controls().FindAll(x => x.name == path.Substring(0, open));
+                return n >= 1 && n <= same.Count ? same[n - 1] : null;
             }
             return Engine.Find(path);
         }
@@ -254,6 +294,16 @@ namespace UnityHost
                     labels.Add(dropdown.captionText);
                 }
                 return Name(go) + ": " + (dropdown.value < dropdown.options.Count ? dropdown.options[dropdown.value].text : "");
+            }
+            // A scroll view shows where it is scrolled: 0 at the left or bottom end, 1 at the right or top end.
+            ScrollRect scroll = Shown<ScrollRect>(go);
+            if (scroll != null)
+            {
+                return Name(go) + ": " + scroll.horizontalNormalizedPosition.ToString(CultureInfo.InvariantCulture) + ", " + scroll.verticalNormalizedPosition.ToString(CultureInfo.InvariantCulture);
+            }
+            if (Live<IPointerClickHandler>(go).Count > 0)
+            {
+                return "[" + Name(go) + "]" + Label(go, labels);
             }
             Text text = Shown<Text>(go);
             if (text != null && text.text.Length > 0 && !labels.Contains(text))
