@@ -32,6 +32,8 @@ namespace Talnotor.Play
                 ScreenButton(o, null, "creditsButton", "Credits", "OnCreditsBtnClick");
                 ScreenButton(o, null, "resetButton", "Reset progress", "OnResetProgressBtnClick");
                 ScreenButton(o, null, "backButton", "Back", "GoBack");
+                Localized(o, "title", "screen.settings.title", "changeBaseButton", "screen.settings.button.changebase",
+                    "creditsButton", "screen.settings.button.credits", "resetButton", "screen.settings.button.reset", "backButton", "screen.settings.button.back");
             });
             Screen<CreditsScreen>(EScreenType.CreditsScreen, c =>
             {

@@ -47,6 +47,10 @@ namespace Talnotor.Play
                 ScreenButton(m, "registerBtnRoot", "registerButton", "Register", "OnRegisterBtnClick");
                 ScreenButton(m, "accoountBtnRoot", "accountButton", "Account", "OnAccountBtnClick");
                 ScreenButton(m, "logoutBtnRoot", "logoutButton", "Log out", "OnLogoutBtnClick");
+                Localized(m, "playButton", "screen.mainmenu.button.play", "profileButton", "screen.mainmenu.button.profile",
+                    "trainingButton", "screen.mainmenu.button.training", "optionsButton", "screen.mainmenu.button.options",
+                    "tutorialButton", "screen.mainmenu.button.tutorial", "registerButton", "screen.mainmenu.button.register",
+                    "accountButton", "screen.mainmenu.button.account", "logoutButton", "screen.mainmenu.button.logout");
             });
             Screen<AccountScreen>(EScreenType.AccountScreen, a =>
             {

@@ -197,6 +197,17 @@ namespace Talnotor.Play
             Wire(root, button, method);
         }
 
+        // Labels that the prefab localized: each shows the string table's text for its key in the chosen language.
+        static void Localized(Component root, params string[] namesAndKeys)
+        {
+            for (int i = 0; i < namesAndKeys.Length; i += 2)
+            {
+                Transform named = Find(root, namesAndKeys[i]);
+                Transform label = named.GetComponent<Text>() != null ? named : named.Find("label");
+                Inspector.Set(label.gameObject.AddComponent<LocalizedUIText>(), "key", namesAndKeys[i + 1]);
+            }
+        }
+
         // Prefab layout: the children named after serialized fields, moved under the panel that holds them.
         static void Under(Component root, string panel, params string[] children)
         {

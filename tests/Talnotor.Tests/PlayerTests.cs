@@ -42,13 +42,15 @@ namespace Talnotor.Tests
         public void MenuOptionsSwitchPushAndLanguageAndShowCredits()
         {
             Run.World();
+            Server.Answer("LOCALIZATION_CHECK", "{\"scriptData\":{\"response\":{\"data\":{\"version\":2,\"strings\":{\"screen.mainmenu.button.play\":{\"en\":\"Play\",\"ru\":\"Играть\"}}}}}}");
+            Server.Push("{\"@class\":\".ScriptMessage\",\"extCode\":\"LOCALIZATION_UPDATED_MESSAGE\"}");
             Run.Do("click mainMenuButton");
             Run.Do("click optionsButton");
             Run.Do("click notification");
             Run.Do("click ru");
             Assert.Equal("true", Sent("PUSH_TOGGLE", "value"));
             Assert.Equal("ru", LocalizationManager.Instance.SelectedLanguage);
-            Run.Do("click backButton");
+            Assert.Contains("[playButton] Играть", Run.Do("click backButton"));
             Assert.Contains("notification: 1", Run.Do("click optionsButton"));
             Assert.Contains("Talnotor / Credits", Run.Do("click creditsButton"));
         }

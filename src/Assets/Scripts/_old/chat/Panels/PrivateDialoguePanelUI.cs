@@ -100,7 +100,7 @@ public class PrivateDialoguePanelUI : IngameChatUI
 
     protected void OnCloseTab(ChatTabUI tab, System.Action onClose)
     {
-        ScreensManager.ShowTwoButtonsPopup("screen.privatechat.tabclose.prompt.title", "screen.privatechat.tabclose.prompt.text", 
+        ScreensManager.ShowTwoButtonsPopup(LocalizationManager.GetLocalizedString("screen.privatechat.tabclose.prompt.title"), LocalizationManager.GetLocalizedString("screen.privatechat.tabclose.prompt.text"), 
             (x)=> 
             {
                 if (x)
