@@ -118,6 +118,15 @@ namespace UnityHost
                 }
                 same.Add(c);
             }
+            // How many active objects carry each name: a label's name names a tapped object only where it is unique.
+            var counts = new Dictionary<string, int>();
+            foreach (GameObject root in Engine.Roots)
+            {
+                foreach (Transform t in root.GetComponentsInChildren<Transform>())
+                {
+                    counts[t.name] = counts.TryGetValue(t.name, out int count) ? count + 1 : 1;
+                }
+            }
             foreach (List<GameObject> same in byName.Values)
             {
                 for (int i = 0; i < same.Count; i++)
@@ -125,7 +134,7 @@ namespace UnityHost
                     GameObject go = same[i];
                     string withParent = go.transform.parent != null ? go.transform.parent.name + "/" + go.name : null;
                     names[go] = same.Count == 1 ? go.name
-                        : TapName(go) ?? (withParent != null && same.FindAll(x => x.transform.parent != null && x.transform.parent.name == go.transform.parent.name).Count == 1 ? withParent
+                        : TapName(go, counts) ?? (withParent != null && same.FindAll(x => x.transform.parent != null && x.transform.parent.name == go.transform.parent.name).Count == 1 ? withParent
                         : go.name + "[" + (i + 1) + "]");
                 }
             }
@@ -147,7 +156,7 @@ namespace UnityHost
 
         // A tapped object that is not a UI control (a map object's click catcher) goes by its label's name where the label
         // is named after what it shows, the name is unique and a click on it reaches the object: "RobotPart" for "Robot part".
-        private static string TapName(GameObject go)
+        private static string TapName(GameObject go, Dictionary<string, int> counts)
         {
             if (go.GetComponent<Selectable>() != null)
             {
@@ -165,12 +174,7 @@ namespace UnityHost
                     return null;
                 }
             }
-            int count = 0;
-            foreach (GameObject root in Engine.Roots)
-            {
-                count += System.Array.FindAll(root.GetComponentsInChildren<Transform>(), t => t.name == label.name).Length;
-            }
-            return count == 1 ? label.name : null;
+            return counts[label.name] == 1 ? label.name : null;
         }
 
         // What click reaches, in the order the screen shows it: a UI control, or an object that takes a pointer click.
