@@ -113,6 +113,16 @@ namespace Talnotor.Tests
         }
 
         [Fact]
+        public void FriendsAndRequestsAreDatedByTheServersClock()
+        {
+            Chat("FriendListPanel");
+            var friend = UnityHost.Engine.Find("friend(Clone)").GetComponent<ChatMessageUI>();
+            Assert.Equal(GameSparksManager.ServerTime.Date, friend.Message.Date.Date);
+            Assert.Equal((int)(GameSparksManager.ServerTime - new System.DateTime(1970, 1, 1)).TotalSeconds,
+                Talnotor.Extensions.DateTimeHelpers.GetEpochSeconds(GameSparksManager.ServerTime));
+        }
+
+        [Fact]
         public void SearchLeavesOutThePlayerAndLocksTheInviteOfFriends()
         {
             Chat("PlayerListPanel");

@@ -7,7 +7,7 @@ namespace Talnotor.Extensions
     {
         public static int GetEpochSeconds(this DateTime date)
         {
-            return (int)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds;
+            return (int)(date - new DateTime(1970, 1, 1)).TotalSeconds;
         }
 
         public static DateTime FromEpochSeconds(this DateTime date, long EpochSeconds)
@@ -17,7 +17,7 @@ namespace Talnotor.Extensions
 
         public static long GetEpochMilliseconds(this DateTime date)
         {
-            return (long)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalMilliseconds;
+            return (long)(date - new DateTime(1970, 1, 1)).TotalMilliseconds;
         }
 
         public static DateTime FromEpochMilliseconds(this DateTime date, long EpochMilliseconds)
