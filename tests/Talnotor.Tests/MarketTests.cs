@@ -62,6 +62,22 @@ namespace Talnotor.Tests
         }
 
         [Fact]
+        public void ShownPricesAreTheNovaPricesThatTheBuyPays()
+        {
+            PlayerTests.World("GET_SHOP_ITEMS", "{\"scriptData\":{\"response\":{\"data\":["
+                + "{\"itemId\":\"Laser\",\"name\":\"Laser\",\"vgType\":5,\"dmgWeapon\":[10,14],\"price\":[{\"key\":1,\"value\":135},{\"key\":6,\"value\":97}]},"
+                + "{\"itemId\":\"fire_body\",\"name\":\"Fire body\",\"vgType\":1,\"element\":1,\"price\":[{\"key\":1,\"value\":210},{\"key\":6,\"value\":170}]}]}}}");
+            string[] weapons = Run.Do("click shopButton").Split('\n').Select(l => l.Trim()).ToArray();
+            Assert.Contains("135", weapons);
+            Assert.DoesNotContain("97", weapons);
+            string[] part = Run.Do("click Parts").Split('\n').Select(l => l.Trim()).ToArray();
+            Assert.Contains("210", part);
+            Assert.DoesNotContain("170", part);
+            Run.Do("click btn");
+            Assert.Equal((int)ECurrencyType.Nova, Last("BUY_MARKET_ITEM").GetInt("currency"));
+        }
+
+        [Fact]
         public void RefusedOrFailedPartPurchaseShowsTheFailPopup()
         {
             Shop("Parts");

@@ -13,7 +13,7 @@ namespace Talnotor.DataTemplates
         Default = 7
     }
 
-    // The server keys balances and prices by the number as a string; SilverNova is shown in the market only.
+    // The server keys balances and prices by the number as a string; prices also carry SilverNova, which the market neither shows nor pays.
     public enum ECurrencyType
     {
         Unknown = 0,

@@ -103,7 +103,7 @@ public class MSBottomListPanel : MonoBehaviour
 
         this.selectedMarketItem.UpdateByData(listItemData.ItemData);
         this.descriptionText.text = LocalizationManager.GetLocalizedString(string.Format("robopart.{0}.description", listItemData.ItemData.ItemId.ToLower()));
-        this.priceText.text = listItemData.ItemData.Price[ECurrencyType.SilverNova].ToString();
+        this.priceText.text = listItemData.ItemData.Price[ECurrencyType.Nova].ToString();
     }
     #endregion
 }

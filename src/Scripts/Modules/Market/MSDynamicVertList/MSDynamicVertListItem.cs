@@ -140,7 +140,7 @@ public class MSDynamicVertListItem : EnhancedScrollerCellView, IPointerClickHand
             this.descriptionText.text = string.Format("{0}\n{1}", dmgText, extraDmgText);
         }
         
-        this.priceValueText.text = listItemData.ItemData.Price[ECurrencyType.SilverNova].ToString();
+        this.priceValueText.text = listItemData.ItemData.Price[ECurrencyType.Nova].ToString();
     }
 
     private void SetupIcon()
@@ -162,7 +162,7 @@ public class MSDynamicVertListItem : EnhancedScrollerCellView, IPointerClickHand
             descriptionText.text = LocalizationManager.GetLocalizedString(string.Format("inpwr.{0}.description", listItemData.ItemData.ItemId.ToLower()));
         }
 
-        this.priceValueText.text = listItemData.ItemData.Price[ECurrencyType.SilverNova].ToString();
+        this.priceValueText.text = listItemData.ItemData.Price[ECurrencyType.Nova].ToString();
     }
 
     public override void RefreshCellView()
