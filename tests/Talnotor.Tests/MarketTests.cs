@@ -3,6 +3,7 @@ using System.Linq;
 using GameSparks.Core;
 using GameSparksHost;
 using Talnotor.DataTemplates;
+using Talnotor.Play;
 using UnityEngine.Purchasing;
 using Xunit;
 
@@ -75,6 +76,19 @@ namespace Talnotor.Tests
             Assert.DoesNotContain("170", part);
             Run.Do("click btn");
             Assert.Equal((int)ECurrencyType.Nova, Last("BUY_MARKET_ITEM").GetInt("currency"));
+        }
+
+        [Fact]
+        public void PartsListWithoutAnElementFilterListsEveryPart()
+        {
+            Shop();
+            var bottom = Inspector.Get(UnityEngine.Object.FindObjectOfType<MarketShopScreen>(), "bottomListPanel");
+            var parts = (MSDynamicHorizListPanel)Inspector.Get(bottom, "dynamicHorizListPanel");
+            UnityEngine.Object.Destroy(((ElementsPanel)Inspector.Get(parts, "elementsPanel")).gameObject);
+            Inspector.Set(parts, "elementsPanel", null);
+            string list = Run.Do("click Parts");
+            Assert.Contains("[Cell 3] Space core", list);
+            Assert.DoesNotContain("No items", list);
         }
 
         [Fact]

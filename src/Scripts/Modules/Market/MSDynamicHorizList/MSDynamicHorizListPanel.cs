@@ -76,7 +76,8 @@ public class MSDynamicHorizListPanel : MonoBehaviour, IEnhancedScrollerDelegate
             }
         }
 
-        this.OnChangeElement(elementsPanel.SelectedElement, elementsPanel.SelectedElement);
+        EElementType element = elementsPanel != null ? elementsPanel.SelectedElement : EElementType.Unknown;
+        this.OnChangeElement(element, element);
 
         if (selectFirst && curItemsData.Count > 0)
         {
