@@ -180,6 +180,18 @@ namespace Talnotor.Tests
         }
 
         [Fact]
+        public void InventoryListWithoutCommonItemsHidesCommonParts()
+        {
+            Run.World();
+            Run.Do("open InventoryScreen");
+            Inspector.Set(UnityEngine.Object.FindObjectOfType<DynamicInventoryListPanel>(), "showCommon", false);
+            string parts = Run.Do("click Parts");
+            Assert.Contains("No items", parts);
+            Assert.DoesNotContain("Water head", parts);
+            Assert.DoesNotContain("Water head", Run.Do("click Water"));
+        }
+
+        [Fact]
         public void InventoryReopensOnItsPowerUpTab()
         {
             Run.World();

@@ -199,6 +199,11 @@ public class DynamicInventoryListPanel : MonoBehaviour, IEnhancedScrollerDelegat
                     continue;
                 }
 
+                if ((partsInfo.Rarity == ERarityType.Common ? !showCommon : !showNotCommon) || (partsInfo.OnFactory && !showOnRoboFactory))
+                {
+                    continue;
+                }
+
                 if (partsInfo.Element == elementType || elementType == EElementType.Unknown)
                 {
                     curItemsData.Add(typedItemData);
