@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using System.Reflection;
 using GameSparks.Core;
 using GameSparksHost;
 using Talnotor.DataTemplates;
@@ -53,6 +55,18 @@ namespace Talnotor.Tests
             Assert.Contains("[playButton] Играть", Run.Do("click backButton"));
             Assert.Contains("notification: 1", Run.Do("click optionsButton"));
             Assert.Contains("Talnotor / Credits", Run.Do("click creditsButton"));
+        }
+
+        [Fact]
+        public void LabelsOfADestroyedScreenLeaveTheLanguageUpdates()
+        {
+            DebugTests.Debugger();
+            Run.Do("click optionsButton");
+            Run.Do("type ScreenType MainMenuScreen");
+            Run.Do("click Destroy");
+            Assert.DoesNotContain("[playButton]", Run.Do("click RemoveScreen"));
+            var update = (Delegate)typeof(LocalizationManager).GetField("onUpdate", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            Assert.DoesNotContain(update.GetInvocationList(), d => d.Target is LocalizationObject label && label == null);
         }
 
         [Fact]

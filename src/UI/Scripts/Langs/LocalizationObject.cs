@@ -33,6 +33,12 @@ public class LocalizationObject : MonoBehaviour
         }
     }
 
+    protected virtual void OnDestroy()
+    {
+        LocalizationManager.onReady -= Init;
+        LocalizationManager.onUpdate -= OnUpdate;
+    }
+
     protected virtual void OnUpdate()
     {
 
