@@ -66,6 +66,22 @@ namespace Talnotor.Tests
         }
 
         [Fact]
+        public void EmptyProductAndQuestListsLeaveNoProductOrQuest()
+        {
+            Debugger();
+            Run.Do("click GetIAPs");
+            Assert.Contains("ProductId: \"com.talnotor.nova1200\"", Run.Do("type ProductIdIndex 1"));
+            Assert.Contains("QuestId: \"quest-portal\"", Run.Do("type QuestIndex 0"));
+
+            Server.Answer("MARKET_GET_IAPS", "{\"scriptData\":{\"response\":{\"data\":[]}}}");
+            Server.Answer("QUEST_GET_ACTIVE_QUESTS", "{\"scriptData\":{\"response\":{\"data\":[]}}}");
+            Run.Do("click GetIAPs");
+            Run.Do("click GetActiveQuests");
+            Assert.Contains("ProductId: \"\"", Run.Do("type ProductIdIndex 1"));
+            Assert.Contains("QuestId: \"\"", Run.Do("type QuestIndex 0"));
+        }
+
+        [Fact]
         public void CheatModeMovesThePlayerOnTheCheatMap()
         {
             Debugger();

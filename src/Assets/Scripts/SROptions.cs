@@ -206,7 +206,7 @@ public class SROptions
         set
         {
             this.productIdIndex = value < 0 ? 0 : value >= AvailablePoductsIdx.Length ? AvailablePoductsIdx.Length - 1 : value;
-            ProductId = AvailablePoductsIdx[productIdIndex];
+            ProductId = AvailablePoductsIdx.ElementAtOrDefault(productIdIndex);
             OnPropertyChanged("ProductId");
             OnPropertyChanged("ProductIdIndex");
         }
@@ -255,7 +255,7 @@ public class SROptions
         });
     }
 
-    private string[] AvailablePoductsIdx;
+    private string[] AvailablePoductsIdx = new string[0];
 
     [Category(MarketCategory)]
     [Sort(10000)]
@@ -515,7 +515,7 @@ public class SROptions
     {
         get
         {
-            if (string.IsNullOrEmpty(ActiveQuests))
+            if (ActiveQuests == null)
             {
                 this.OnQuestsListReceived(QuestManager.Instance.ActiveQuests);
             }
@@ -525,7 +525,7 @@ public class SROptions
         {
             value = Math.Min(Math.Max(value, 0), QuestManager.Instance.ActiveQuests.Count - 1);
             this.qIndex = value;
-            this.QuestId = QuestManager.Instance.ActiveQuests[qIndex].Id;
+            this.QuestId = qIndex < 0 ? null : QuestManager.Instance.ActiveQuests[qIndex].Id;
         }
     }
 
