@@ -183,7 +183,7 @@ public class SROptions
     void OnAddItemResult(LogEventResponse rsp)
     {
         var data = GetResponseData(rsp);
-        if (data.GetBoolean("result", false))
+        if (data != null && data.GetBoolean("result", false))
         {
             GameData.Instance.UpdatePlayerData();
             GameData.Instance.GetPlayerData(x => { });
@@ -352,7 +352,8 @@ public class SROptions
                 .Send((x) =>
                 {
                     PrintResponse(x);
-                    if (GetResponseData(x).GetBoolean("result", false))
+                    var responseData = GetResponseData(x);
+                    if (responseData != null && responseData.GetBoolean("result", false))
                     {
                         MapObjectManager.Instance.UpdateMapObjects();
                     }
@@ -767,7 +768,11 @@ public class SROptions
         skills.Clear();
         SkillId = string.Empty;
         SkillsList = string.Empty;
-        skills = GetResponseData(rsp).GetGSDataList("result").Select(x => x.GetString("id")).ToList();
+        var data = GetResponseData(rsp);
+        if (data != null)
+        {
+            skills = data.GetGSDataList("result").Select(x => x.GetString("id")).ToList();
+        }
         skills.Sort();
         for (int i = 0; i < skills.Count; i++)
         {
@@ -804,7 +809,11 @@ public class SROptions
             new LogEventRequest().SetEventKey(DebugPLayerEventKey).SetEventAttribute("action", "robots").SetEventAttribute("data", new GSRequestData(data)).Send((x) =>
             {
                 PrintResponse(x);
-                robot.UpdateXPStats(GetResponseData(x).GetGSData("result"));
+                var responseData = GetResponseData(x);
+                if (responseData != null)
+                {
+                    robot.UpdateXPStats(responseData.GetGSData("result"));
+                }
             });
         }
     }
@@ -827,7 +836,11 @@ public class SROptions
             new LogEventRequest().SetEventKey(DebugPLayerEventKey).SetEventAttribute("action", "robots").SetEventAttribute("data", new GSRequestData(data)).Send((x) =>
             {
                 PrintResponse(x);
-                robot.UpdateXPStats(GetResponseData(x).GetGSData("result"));
+                var responseData = GetResponseData(x);
+                if (responseData != null)
+                {
+                    robot.UpdateXPStats(responseData.GetGSData("result"));
+                }
             });
         }
     }
@@ -866,7 +879,7 @@ public class SROptions
 
     private GSData GetResponseData(LogEventResponse rsp)
     {
-        var transactionData = rsp.ScriptData.GetGSData("response");
+        var transactionData = rsp.ScriptData != null ? rsp.ScriptData.GetGSData("response") : null;
 
         if (transactionData != null)
         {
