@@ -256,5 +256,15 @@ namespace Talnotor.Tests
             Run.Do("drag 0 300");
             Assert.NotEqual(before, GPSManager.Instance.CurrentLocation);
         }
+
+        [Fact]
+        public void CubicSmoothingOfFivePointsWrapsToTheFirstPoints()
+        {
+            var points = Enumerable.Range(0, 5).Select(i => new UnityEngine.Vector3(i, 0, i * i)).ToList();
+            var curve = Talnotor.Helpers.MeshUtils.SmoothCurveCubic(points, 4);
+            Assert.Equal(8, curve.Count);
+            Assert.Equal(points[3], curve[4]);
+            Assert.Equal(points[1], curve[7]);
+        }
     }
 }

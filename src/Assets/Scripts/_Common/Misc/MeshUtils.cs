@@ -86,7 +86,7 @@ namespace Talnotor.Helpers
                 int point0 = i;
                 int point1 = i != (points.Count - 1) ? i + 1 : i % (points.Count - 1);
                 int point2 = (i + 1) != (points.Count - 1) ? i + 2 : (i + 1) % (points.Count - 1);
-                int point3 = (i + 2) != (points.Count - 1) ? i + 3 : (i + 2) % (points.Count - 1);
+                int point3 = (i + 2) < (points.Count - 1) ? i + 3 : (i + 2) % (points.Count - 1);
                 for (int seg = 0; seg < segmentsCount; seg++)
                 {
                     float time = seg / (float)(segmentsCount - 1);
