@@ -34,6 +34,7 @@ namespace Talnotor.Helpers
                 combineInstances[i].transform = Matrix4x4.TRS(places[i].position, Quaternion.Euler(places[i].rotationEuler), places[i].scale);
             }
             var compiledMeshObj = new GameObject("Combined " + reference.name + " mesh");
+            compiledMeshObj.transform.position = position;
             var filter = compiledMeshObj.AddComponent<MeshFilter>();
             filter.mesh.CombineMeshes(combineInstances);
             var refMeshRenderer = reference.GetComponent<MeshRenderer>();
