@@ -92,6 +92,17 @@ namespace Talnotor.Tests
         }
 
         [Fact]
+        public void BuyWithNoPartOnSaleBuysNothingAndLeavesTheShopUsable()
+        {
+            PlayerTests.World("GET_SHOP_ITEMS", "{\"scriptData\":{\"response\":{\"data\":["
+                + "{\"itemId\":\"Laser\",\"name\":\"Laser\",\"vgType\":5,\"dmgWeapon\":[10,14],\"price\":[{\"key\":1,\"value\":120}]}]}}}");
+            Run.Do("click shopButton");
+            Assert.Contains("No items", Run.Do("click Parts"));
+            Assert.DoesNotContain("Please wait...", Run.Do("click btn"));
+            Assert.DoesNotContain(Server.Received, r => r.Key == "BUY_MARKET_ITEM");
+        }
+
+        [Fact]
         public void RefusedOrFailedPartPurchaseShowsTheFailPopup()
         {
             Shop("Parts");

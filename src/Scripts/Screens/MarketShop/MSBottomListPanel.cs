@@ -83,6 +83,11 @@ public class MSBottomListPanel : MonoBehaviour
 
     public void OnBuyBtnClick()
     {
+        if (this.selectedMarketItem.MarketItemData == null)
+        {
+            return;
+        }
+
         WaitingScreenManager.ShowGlobal();
         GameSparksManager.Instance.GetBuyMarketItem(this.selectedMarketItem.MarketItemData.ItemId, 1, ECurrencyType.Nova, OnBuyMarketItem);
     }
