@@ -161,6 +161,22 @@ namespace Talnotor.Tests
             Assert.DoesNotContain("[FightButton]", Run.Do("wait 3"));
         }
 
+        // A second matchmaking starts from empty plates: the opponent of the first is shown again once found.
+        [Fact]
+        public void MatchmakingAgainShowsTheFoundOpponentAgain()
+        {
+            Team("battleOnlineBtn");
+            Run.Do("click FightButton");
+            Assert.Contains("Rival", Push("match_updated"));
+            Run.Do("click backBtn");
+            string again = Run.Do("click FightButton");
+            Assert.DoesNotContain("Rival", again);
+            Assert.Contains("waiting...", again);
+            string found = Push("match_found");
+            Assert.Contains("Rival", found);
+            Assert.DoesNotContain("waiting...", found);
+        }
+
         [Fact]
         public void PreparationEndsOnMatchEndOrLostConnection()
         {

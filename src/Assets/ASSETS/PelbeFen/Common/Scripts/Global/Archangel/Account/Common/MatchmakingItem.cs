@@ -30,6 +30,7 @@ public class MatchmakingItem : PlayerPlateUI
         if (sps != null)
             base.Set(sps);
         else {
+            playerObject = null;
             displayNameText.text = LocalizationManager.GetLocalizedString("screen.afterbattlerewards.playerxp.title");
         }
     }

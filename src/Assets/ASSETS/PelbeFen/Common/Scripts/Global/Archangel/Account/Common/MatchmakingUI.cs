@@ -108,6 +108,8 @@ public class MatchmakingUI : IngameScreen
 		}
         for (int i = 1; i < participants.Count; i++)
         {
+            participants[i].Set(null);
+            participants[i].SetReady(false);
 			if (i < participantsCount)
             {
                 participants[i].transform.parent.gameObject.SetActive(true);
