@@ -177,6 +177,39 @@ namespace Talnotor.Tests
             Assert.DoesNotContain("waiting...", found);
         }
 
+        // The server refuses the ready state: the wait ends and the player may press fight again.
+        [Fact]
+        public void RejectedReadyLetsThePlayerFightAgain()
+        {
+            Run.World();
+            Server.Answer("RT_12", "{\"opCode\":13,\"data\":{\"3\":0}}");
+            Run.Do("gps 51.5006 31.2836");
+            Run.Do("wait 3");
+            Run.Do("click firstBtn");
+            Push("match_found");
+            Push("br_state_pve");
+            Run.Do("click Cell 0");
+            Run.Do("click our1");
+            string screen = Run.Do("click FightButton");
+            Assert.Equal(1, Sent("RT_12").GetInt("3"));
+            Assert.DoesNotContain("Please wait...", screen);
+            Assert.Contains("[FightButton] Fight\n", screen);
+        }
+
+        // A player who has no robots entry yet is read as a player without robots.
+        [Fact]
+        public void BriefingPlayerWithoutRobotsEntryIsShown()
+        {
+            Run.World();
+            Run.Do("gps 51.5006 31.2836");
+            Run.Do("wait 3");
+            Run.Do("click firstBtn");
+            Push("match_found");
+            string screen = Push("br_state_pve_no_robots");
+            Assert.Contains("[enemy1] Wild robot", screen);
+            Assert.DoesNotContain("Please wait...", screen);
+        }
+
         [Fact]
         public void PreparationEndsOnMatchEndOrLostConnection()
         {

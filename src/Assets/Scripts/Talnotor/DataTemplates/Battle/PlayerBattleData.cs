@@ -61,7 +61,7 @@ namespace Talnotor.DataTemplates.Battle
                             .ToDictionary(o2 => (ECurrencyType)Convert.ToInt32(o2.Key), o2 => Convert.ToInt32(o2.Value));
                     }
                     
-                    var robots = new List<object>((data.ContainsKey("robots") ? data["robots"] : null) as IEnumerable<object>);
+                    var robots = new List<object>((data.ContainsKey("robots") ? data["robots"] : null) as IEnumerable<object> ?? new List<object>());
                     foreach (var robot in robots)
                     {
                         var robotData = robot as Dictionary<string, object>;

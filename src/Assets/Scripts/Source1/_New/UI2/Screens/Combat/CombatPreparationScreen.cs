@@ -234,6 +234,10 @@ public class CombatPreparationScreen : IngameScreen, IParentCombatScreen
             commonCombatScreen.SetEnableFightBtn(false);
             WaitingScreenManager.ShowGlobal();
         }
+        else
+        {
+            WaitingScreenManager.HideGlobal();
+        }
 
         Debug.Log(string.Format("Server {0} ready state", accepted ? "accepted" : "rejected"));
     }
