@@ -1,9 +1,14 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using GameSparks.Api.Messages;
 using GameSparksHost;
+using Talnotor.DataTemplates;
 using Talnotor.DataTemplates.Battle;
+using Talnotor.Play;
+using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -12,8 +17,8 @@ namespace Talnotor.Tests
     public class BattleTests
     {
         // The match starts as the combat preparation starts it: the real-time session of the match found, then the battle scene;
-        // the server then sends the delay, the begin and my first turn.
-        static string Fight()
+        // the server then sends the delay, the begin and my first turn (edit, if given, changes their data).
+        static string Fight(Func<string, string> edit = null)
         {
             Run.World();
             MatchFoundMessage match = null;
@@ -21,14 +26,20 @@ namespace Talnotor.Tests
             Push("match_found");
             GameSparksManager.RTManager.OpenRTSession(match);
             SceneManager.LoadScene("BattleSceneNew");
-            Push("start");
+            Push("start", edit);
             return Run.Do("screen");
         }
 
-        static void Push(string file, [CallerFilePath] string here = "")
+        static void Push(string file, Func<string, string> edit = null)
         {
-            Server.Push(File.ReadAllText(Path.Combine(Path.GetDirectoryName(here), "Data", "battle", file + ".json")));
+            string json = Data("battle/" + file);
+            Server.Push(edit == null ? json : edit(json));
             Run.Do("wait 0.1");
+        }
+
+        static string Data(string file, [CallerFilePath] string here = "")
+        {
+            return File.ReadAllText(Path.Combine(Path.GetDirectoryName(here), "Data", file + ".json"));
         }
 
         static string[] Sent(int opCode)
@@ -130,6 +141,63 @@ namespace Talnotor.Tests
             Assert.Contains("HP 100/100", screen);
             Assert.Contains("Level 3", screen);
             Assert.Contains("• Might: attack", screen);
+        }
+
+        // An effect aimed at several robots plays on each of them.
+        [Fact]
+        public void EffectOnSeveralTargetsPlaysOnEachOfThem()
+        {
+            Fight();
+            var effects = (Transform)Inspector.Get(AnimationBattleController.Instance, "effectsPoolTransform");
+            int before = effects.GetComponentsInChildren<EffectController>().Length;
+            BattleRobot[] targets = { BattleFieldManager.Instance.GetBattleRobot("robot-a"), BattleFieldManager.Instance.GetBattleRobot("robot-b") };
+            AnimationBattleController.Instance.PlayEffect("INPWR_Repair", EUpgradeType.heal, null, targets);
+            Assert.Equal(before + 2, effects.GetComponentsInChildren<EffectController>().Length);
+        }
+
+        // A robot of the battle data without a name takes the default name of its own element and type.
+        [Fact]
+        public void RobotWithoutNameTakesTheDefaultNameOfItsElement()
+        {
+            Fight();
+            var data = new RobotBattleData { RobotId = "robot-n", Name = "", Element = EElementType.Air, RobotType = ERobotType.Uni };
+            Assert.Equal(data.GetDefaultRobotName(), new Robot(data).Name);
+        }
+
+        // An enemy under a swap buff keeps the swap state of the turn.
+        [Fact]
+        public void EnemySwapBuffIsKeptForTheTurn()
+        {
+            Fight();
+            Server.Answer("RT_2", Data("RT_2").Replace("robot-r\\\",\\\"charge\\\":100,\\\"dmgRobot\\\":[0],\\\"buffs\\\":[",
+                "robot-r\\\",\\\"charge\\\":100,\\\"dmgRobot\\\":[0],\\\"buffs\\\":[{\\\"id\\\":\\\"SK_Swap\\\",\\\"type\\\":\\\"swap\\\",\\\"value\\\":{\\\"targets\\\":[\\\"robot-a\\\",\\\"robot-b\\\"]},\\\"lasts\\\":1}"));
+            Run.Do("click skipButton");
+            Assert.True(BattleController.Instance.CurrentBattleData.IsSwap);
+        }
+
+        // The acting robot's element has no row in the vulnerability table: the opponents' bars show all the same.
+        [Fact]
+        public void VulnerabilityShowsWhenTheActingElementIsNotInTheTable()
+        {
+            string screen = Fight(start => start.Replace("\\\"element\\\":\\\"fire\\\"", "\\\"element\\\":\\\"nature\\\""));
+            Assert.Equal(EElementType.Nature, BattleController.Instance.CurrentRobot.Element);
+            Assert.Contains("vulnerability rank", screen);
+        }
+
+        // The robot whose turn begins colours its own marker sprites with the acting colour, not the target ones.
+        [Fact]
+        public void ActingRobotColoursItsOwnMarkerSprites()
+        {
+            Fight();
+            var marker = (SelectionMarker)Inspector.Get(BattleFieldManager.Instance.GetBattleRobot("robot-b"), "selection");
+            SpriteRenderer target = new GameObject("target").AddComponent<SpriteRenderer>();
+            SpriteRenderer own = new GameObject("own").AddComponent<SpriteRenderer>();
+            ((List<SpriteRenderer>)Inspector.Get(marker, "selectionPics")).Add(target);
+            ((List<SpriteRenderer>)Inspector.Get(marker, "selfSelectionPics")).Add(own);
+            Inspector.Set(marker, "ActiveColor", Color.red);
+            Run.Do("click skipButton");
+            Assert.Equal(Color.red, own.color);
+            Assert.Equal(Color.white, target.color);
         }
     }
 }

@@ -154,10 +154,10 @@ namespace Talnotor.DataTemplates
         {
             this.Id = data.RobotId;
             this.UserId = data.UserId;
-            this.Name = !string.IsNullOrEmpty(data.Name) ? data.Name : this.GetDefaultRobotName();
             this.Level = data.Level;
             this.Element = data.Element;
             this.Type = data.RobotType;
+            this.Name = !string.IsNullOrEmpty(data.Name) ? data.Name : this.GetDefaultRobotName();
 
             this.Weapon = null;
             this.Mods = null;

@@ -43,9 +43,9 @@ public class SelectionMarker : MonoBehaviour
 		if (selection)
 		{
 			Show ();
+			isActive = selection;
 			SetAllColors (ActiveColor, ActiveBgColor);
 			activeIcon.SetActive (selection);
-			isActive = selection;
 		}
 		else
 		{

@@ -79,6 +79,7 @@ namespace Talnotor.DataTemplates.Battle
 			CurTurnTeamId = curTurnTeamId;
 			CurRobotId = curRobotId;
 			IsDisable = false;
+			IsSwap = false;
 
 			var jsonData = lastBattleData = (IDictionary<string, object>)GSJson.From(data);
 			if (MyTeamId == ETeamId.Unknown && jsonData.ContainsKey("robots"))
@@ -122,7 +123,6 @@ namespace Talnotor.DataTemplates.Battle
 			CountAssist = Convert.ToInt32(curRobot["countAss"]);
 			CountSpell = Convert.ToInt32(curRobot["countSpl"]);
 			TimeNextTurn = Convert.ToSingle(jsonData["timeNextTurn"]) / 1000f; //ms to sec
-			IsSwap = false;
 
 			AttackedRobots = jsonData.ContainsKey("attackedRobots") ?
 				((IList<object>)jsonData["attackedRobots"]).Select(Convert.ToString).ToArray() : null;

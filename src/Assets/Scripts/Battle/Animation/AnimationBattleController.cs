@@ -96,6 +96,10 @@ public class AnimationBattleController : MonoBehaviour
             foreach (var robot in targetRobots)
             {
                 count++;
+                if (count > 1)
+                {
+                    effect = EffectsPool != null ? EffectsPool.Spawn(prefab, effectsPoolTransform).gameObject : Instantiate(prefab, effectsPoolTransform);
+                }
                 PlayEffectOnRobot(effect, robot);
                 Debug.LogFormat("<color=white>{2}.Effect started!</color> Skill ID: <color=white>{0}</color>. Effect Type: <color=white>{1}</color>Robot ID:<color=white>{3}</color>",
                     skillId, effectType, count, robot.RobotData.RobotId);

@@ -191,8 +191,11 @@ public class BattleFieldManager : MonoBehaviour
 			while (enumerator.MoveNext())
 			{
 				BattleRobot robot = enumerator.Current;
-				KeyValuePair<EVulnIndexType, float> keyValuePair;
-				dictionary.TryGetValue(robot.RobotData.Element, out keyValuePair);
+				KeyValuePair<EVulnIndexType, float> keyValuePair = default(KeyValuePair<EVulnIndexType, float>);
+				if (dictionary != null)
+				{
+					dictionary.TryGetValue(robot.RobotData.Element, out keyValuePair);
+				}
 				robot.ShowVulnerability(isVisible, keyValuePair.Key);
 			}
 		}
