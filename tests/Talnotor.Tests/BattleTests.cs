@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using GameSparks.Api.Messages;
 using GameSparksHost;
@@ -173,6 +174,22 @@ namespace Talnotor.Tests
                 "robot-r\\\",\\\"charge\\\":100,\\\"dmgRobot\\\":[0],\\\"buffs\\\":[{\\\"id\\\":\\\"SK_Swap\\\",\\\"type\\\":\\\"swap\\\",\\\"value\\\":{\\\"targets\\\":[\\\"robot-a\\\",\\\"robot-b\\\"]},\\\"lasts\\\":1}"));
             Run.Do("click skipButton");
             Assert.True(BattleController.Instance.CurrentBattleData.IsSwap);
+        }
+
+        // Back in the app mid-fight, the turns and the end that follow without a synchro packet stop the wait for it:
+        // a minute later the match is not ended once more.
+        [Fact]
+        public void ResumedFightIsNotEndedAgainWhenPacketsComeWithoutSynchro()
+        {
+            Fight();
+            typeof(BattleController).GetMethod("OnApplicationPause", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(BattleController.Instance, new object[] { false });
+            Assert.Contains("Please wait...", Run.Do("wait 1"));
+            Run.Do("click attackButton");
+            Assert.DoesNotContain("Please wait...", Run.Do("click Enemy2/Robot(Clone)"));
+            Run.Do("click attackButton");
+            Assert.Contains("Victory!", Run.Do("click Enemy2/Robot(Clone)"));
+            Assert.Contains("Victory!", Run.Do("wait 61"));
+            Assert.Equal("Breeze", BattleController.Instance.BattleStatisticData.CaughtRobot.Name);
         }
 
         // The acting robot's element has no row in the vulnerability table: the opponents' bars show all the same.

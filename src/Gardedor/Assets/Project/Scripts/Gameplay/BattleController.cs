@@ -88,6 +88,11 @@ public class BattleController : MonoBehaviour, IBattle
         cameraAnimator.enabled = true;
     }
 
+    private void OnDestroy()
+    {
+        GameSparksManager.RTPacketListner -= OnRTPacket;
+    }
+
     #region Performing Actions
     public void ApplySelectedSkill(RobotBattleData myRobot, RobotBattleData[] enemyRobots)
     {
@@ -221,6 +226,13 @@ public class BattleController : MonoBehaviour, IBattle
         else
         {
             countBRState = 0;
+        }
+
+        if (cRecheckSynchro != null)
+        {
+            StopCoroutine(cRecheckSynchro);
+            cRecheckSynchro = null;
+            WaitingScreenManager.HideGlobal();
         }
 
         switch (opCode)
