@@ -95,9 +95,10 @@ public class RTManager : MonoBehaviour
 
     public void OpenRTSession(MatchFoundMessage message)
     {
-        InvokeRepeating("SendOnline", 0f, FREQUENCY_SEND_ONLINE_SECONDS);
         if (message != null && message.Port != null)
         {
+            CancelInvoke();
+            InvokeRepeating("SendOnline", 0f, FREQUENCY_SEND_ONLINE_SECONDS);
             SaveConnectionData(message.MatchId, message.Host, message.Port.Value, message.AccessToken);
             Debug.Log("OpenRTSession");
             OpenRTSession(message.Host, message.Port.Value, message.AccessToken);

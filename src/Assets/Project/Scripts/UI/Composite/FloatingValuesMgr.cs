@@ -121,7 +121,7 @@ public class FloatingValuesMgr:MonoBehaviour
             yield return new WaitForEndOfFrame();
 
             vColor = obj.color;
-            vAlpha = Mathf.MoveTowards(vColor.a, 0f, valueHideTime * Time.deltaTime);
+            vAlpha = Mathf.MoveTowards(vColor.a, 0f, Time.deltaTime / valueHideTime);
 
             obj.color = new Color(obj.color.r, obj.color.g, obj.color.b, vAlpha);
 		}

@@ -24,7 +24,7 @@ namespace Talnotor.Responses
             TileId = dt.GetString("tileId");
             ObjectId = dt.GetString("objectId");
 
-            foreach (var robot in dt.GetGSDataList("robots"))
+            foreach (var robot in dt.GetGSDataList("robots") ?? new List<GSData>())
             {
                 if (robot != null)
                 {
