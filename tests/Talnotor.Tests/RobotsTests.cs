@@ -61,6 +61,19 @@ namespace Talnotor.Tests
         }
 
         [Fact]
+        public void EmptyLibraryComesBackFromConstruction()
+        {
+            Run.World();
+            Server.Answer("GET_ALL_ROBOTS", "{\"scriptData\":{\"response\":{\"data\":[]}}}");
+            GameData.Instance.UpdateRobotsData();
+            Run.Do("click mapProfileButton");
+            Run.Do("click robotsButton");
+            Run.Do("click constructButton");
+            Assert.DoesNotContain("Please wait...", Run.Do("click backButton"));
+            Assert.Equal(EScreenType.RobotsLibraryScreen, ScreensManager.Instance.GetCurrentOpenedScreenType());
+        }
+
+        [Fact]
         public void RenameSendsTheNewNameAndUnchangedJustCloses()
         {
             Library();
@@ -107,6 +120,18 @@ namespace Talnotor.Tests
             Assert.Contains("Might 2", Run.Do("click upgButton"));
             Assert.Equal("SK_Might", Last("ROBOT_UPGRADE_SKILL").GetString("skillId"));
             Assert.Equal("full", Last("ROBOT_GET_SKILLS").GetString("type"));
+        }
+
+        [Fact]
+        public void SkillPanelShownWithoutASkillClosesOnItsButton()
+        {
+            Library();
+            Run.Do("click profileButton");
+            var info = (RobotSkillInfoPanel)Talnotor.Play.Inspector.Get(ScreensManager.Instance.TopScreen, "skillInfo");
+            info.Show(GameData.Instance.Robots[0]);
+            Run.Do("click upgButton");
+            Assert.False(info.gameObject.activeSelf);
+            Assert.Equal(0, Count("ROBOT_UPGRADE_SKILL"));
         }
 
         [Fact]

@@ -167,7 +167,7 @@ public class RobotSkillInfoPanel : MonoBehaviour
 
     protected bool IsCanUpgrade()
     {
-        return skill.State == ESkillState.opened;
+        return skill != null && skill.State == ESkillState.opened;
     }
 
     protected void OnSkillUpgraded(string skillId, Talnotor.DataTemplates.Robot owner)

@@ -80,7 +80,11 @@ public class RobotsLibraryScreen : IngameScreen
     {
         robotsDataList = robotsList;
         robotsListPanel.UpdateList(robotsList);
-        robotsListPanel.SelectItem(bigRobotView.GetRobotData().Id);
+        var robotData = bigRobotView.GetRobotData();
+        if (robotData != null)
+        {
+            robotsListPanel.SelectItem(robotData.Id);
+        }
 
         WaitingScreenManager.HideGlobal();
     }
