@@ -243,6 +243,34 @@ namespace Talnotor.Tests
         }
 
         [Fact]
+        public void QuestRulesCollapseAnimated()
+        {
+            Run.World();
+            Run.Do("open QuestsScreen");
+            Run.Do("click expanderButton");
+            var quest = ((System.Collections.Generic.List<QuestsElementUI>)Talnotor.Play.Inspector.Get(ScreensManager.Instance.TopScreen, "quests"))[0];
+            var rules = (UnityEngine.RectTransform)Talnotor.Play.Inspector.Get(quest, "rulesContainer");
+            Assert.True(rules.sizeDelta.y > 0);
+            quest.SetExpanded(false);
+            Run.Do("wait 1");
+            Assert.Equal(0f, rules.sizeDelta.y);
+        }
+
+        [Fact]
+        public void RemovedQuestRowsLeaveNoLocaleHandler()
+        {
+            Run.World();
+            Run.Do("open QuestsScreen");
+            Run.Do("click backButton");
+            Server.Answer("QUEST_GET_ACTIVE_QUESTS", "{\"scriptData\":{\"response\":{\"data\":[],\"serverTime\":1700000000000}}}");
+            QuestManager.Instance.GetActiveQuests();
+            Run.Do("wait 1");
+            Assert.DoesNotContain("Open the portal", Run.Do("open QuestsScreen"));
+            var handlers = (System.Delegate)typeof(LocalizationManager).GetField("onUpdate", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+            Assert.DoesNotContain(handlers.GetInvocationList(), d => d.Target is UnityEngine.Object o && o == null);
+        }
+
+        [Fact]
         public void PinchTurnsTheCameraAndCheatDragMovesThePlayer()
         {
             DebugTests.Debugger();

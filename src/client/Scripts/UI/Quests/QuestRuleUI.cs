@@ -41,4 +41,8 @@ public class QuestRuleUI : MonoBehaviour
 	private void Start() {
         LocalizationManager.onUpdate += OnLocleChanged;
 	}
+
+	private void OnDestroy() {
+        LocalizationManager.onUpdate -= OnLocleChanged;
+	}
 }

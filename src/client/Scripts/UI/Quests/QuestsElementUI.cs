@@ -53,6 +53,10 @@ public class QuestsElementUI : MonoBehaviour
         LocalizationManager.onUpdate += OnLocaleChanged;
 	}
 
+	private void OnDestroy() {
+        LocalizationManager.onUpdate -= OnLocaleChanged;
+	}
+
     public virtual void Init(QuestsScreen owner)
     {
         this.owner = owner;
@@ -140,9 +144,10 @@ public class QuestsElementUI : MonoBehaviour
     {
 		float x = rulesContainer.sizeDelta.x;
 		float y = rulesContainer.sizeDelta.y;
+		float step = Mathf.Abs(height - y) / time;
 		while (y != height) {
 			yield return new WaitForEndOfFrame();
-			y = Mathf.MoveTowards(y, height, height / time);
+			y = Mathf.MoveTowards(y, height, step);
 			rulesContainer.sizeDelta = new Vector2(x, y);
 		}
 		expandAnim = null;
