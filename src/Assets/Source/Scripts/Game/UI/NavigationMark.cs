@@ -105,7 +105,7 @@ public class NavigationMark : MonoBehaviour
 			if (ang > 120)
 			{
 				newPos.y = 0;
-				newPos.x *= -1;
+				newPos.x = maxPos.x - newPos.x;
 			}
 
 			float halfW = myRect.sizeDelta.x * 0.5f, halfH = myRect.sizeDelta.y * 0.5f;
