@@ -51,6 +51,11 @@ public class RobotConstractionListPanel : MonoBehaviour
             }
             ++i;
         }
+        while (robotConstractionItemsList.Count > i)
+        {
+            Destroy(robotConstractionItemsList[i].gameObject);
+            robotConstractionItemsList.RemoveAt(i);
+        }
     }
 
     private void OnChangeElement(EElementType prevElementType, EElementType elementType)
