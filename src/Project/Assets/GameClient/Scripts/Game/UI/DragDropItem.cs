@@ -34,6 +34,12 @@ public class DragDropItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
         parentScrollRect = scrollRect;
     }
 
+    // false while the drag is passed on to the parent scroll rect
+    public bool IsItemDrag
+    {
+        get { return parentScrollRect == null || isItemDrag; }
+    }
+
     #region DragDrop
 
     public void OnBeginDrag(PointerEventData eventData)

@@ -35,7 +35,7 @@ public class DragDropSlot : MonoBehaviour, IDropHandler {
 		if (!canSwap && selfData != null)
 			return;
 		
-		if(draggedItem != null && draggedItemData != null)
+		if(draggedItem != null && draggedItemData != null && draggedItemData.IsItemDrag)
 		{
 			bool	updResult				= selfDragSlot.UpdateByData(draggedItem.GetData());
 			if (updResult)
