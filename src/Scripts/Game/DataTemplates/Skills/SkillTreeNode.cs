@@ -95,6 +95,7 @@ namespace Talnotor.DataTemplates.Skills
                 RequiredLevel = data.RequiredLevel;
                 State = data.State;
                 Requires = data.Requires;
+                requirements = data.requirements;
             }
         }
 
