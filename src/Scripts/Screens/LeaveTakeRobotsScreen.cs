@@ -270,7 +270,7 @@ public class LeaveTakeRobotsScreen : IngameScreen
                 RobotsListItem listItem = robotsListPanel.GetItem(robot);
                 if (listItem.IsEnabled == true)
                 {
-                    robotsToLibraryList.Add(robot.Id, robot);
+                    robotsToLibraryList[robot.Id] = robot;
                 }
             }
             else if (robot.Site.SiteType == ESiteType.Library)
@@ -278,7 +278,7 @@ public class LeaveTakeRobotsScreen : IngameScreen
                 RobotsListItem listItem = robotsListPanel.GetItem(robot);
                 if (listItem.IsEnabled == false)
                 {
-                    robotsToPlayerList.Add(robot.Id, robot);
+                    robotsToPlayerList[robot.Id] = robot;
                 }
             }
         }
