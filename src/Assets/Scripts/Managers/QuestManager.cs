@@ -43,6 +43,7 @@ public class QuestManager : MonoBehaviour
         {
             GameSparksManager.Instance.MessageListener -= OnMessage;
         }
+        GameSparksManager.OnLogin -= OnLogin;
     }
 
     protected void Init()
@@ -55,8 +56,13 @@ public class QuestManager : MonoBehaviour
         }
         else
         {
-            GameSparksManager.OnLogin += () => GetActiveQuests();
+            GameSparksManager.OnLogin += OnLogin;
         }
+    }
+
+    private void OnLogin()
+    {
+        GetActiveQuests();
     }
 
     public void GetActiveQuests(Action<List<Quest>> onGet = null)
@@ -117,12 +123,12 @@ public class QuestManager : MonoBehaviour
                     case "QUEST_UPDATED_MESSAGE":
                         if (current != null) current.Parse(msg.Data);
 
-                        onQuestUpdated.SafeInvoke(new List<Quest> { current });
+                        onQuestUpdated.SafeInvoke(new List<Quest> { current ?? quest });
                         break;
                     case "QUEST_DONE_MESSAGE":
                         if (current != null) current.Parse(msg.Data);
 
-                        onQuestCompleted.SafeInvoke(new List<Quest> { current });
+                        onQuestCompleted.SafeInvoke(new List<Quest> { current ?? quest });
                         break;
                     case "QUEST_ADDED_MESSAGE":
                         if (current == null) ActiveQuests.Add(quest);
