@@ -176,6 +176,24 @@ namespace Talnotor.Tests
         }
 
         [Fact]
+        public void ChargeStationChargesNothingWhosePriceDidNotCome()
+        {
+            Run.World();
+            Run.Do(AtStation);
+            Run.Do("wait 1");
+            Run.Do("click ChargeStation");
+            Run.Do("click FireUni(Clone)");
+            Server.Answer("STATION_GET_PRICE", "{\"error\":{\"price\":\"FAILED\"}}");
+            Run.Do("click regenerateButton");
+            Run.Do("click OneButtonPopup(Clone)/button");
+            Run.Do("click NatureUni(Clone)");
+            Run.Do("click regenerateButton");
+            Assert.Equal(1, Count("STATION_CHARGE_ROBOTS"));
+            Run.Do("click regenerateAllButton");
+            Assert.Equal(1, Count("STATION_CHARGE_ROBOTS"));
+        }
+
+        [Fact]
         public void FactoryStartsAnUpgradeAndTakesBackAFinishedOne()
         {
             Run.World();

@@ -74,7 +74,7 @@ public class ChargeStationScreen : IngameScreen
 		SoundManager.Instance.PlayUiAudio(AudioSettings.EAudioUIType.Click);
 
 		Robot robot = bigRobotView.GetRobotData();
-		if (robot == null || robot.Charge >= robot.MaxCharge)
+		if (robot == null || robot.Charge >= robot.MaxCharge || currentPrices == null)
 		{
 			return;
 		}
@@ -163,7 +163,7 @@ public class ChargeStationScreen : IngameScreen
 		SoundManager.Instance.PlayUiAudio(AudioSettings.EAudioUIType.Click);
 
 		List<string> listOfRobots = GetAllRobotsForCharge();
-		if (listOfRobots.Count == 0) 
+		if (listOfRobots.Count == 0 || currentPricesForAll == null) 
 		{
 			return;
 		}
@@ -272,6 +272,7 @@ public class ChargeStationScreen : IngameScreen
 
 	private void UpdateCurrencyDropdownForRobot()
 	{
+		currentPrices = null;
 		Robot robot = bigRobotView.GetRobotData();
 		if (robot == null)
 		{
@@ -300,6 +301,7 @@ public class ChargeStationScreen : IngameScreen
 
 	private void UpdateCurrencyDropdownForAll()
 	{
+		currentPricesForAll = null;
 		List<string> robots = GetAllRobotsForCharge();
 		if (robots.Count > 0) 
 		{
