@@ -1,4 +1,6 @@
+using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using GameSparks.Core;
 using GameSparksHost;
 using Xunit;
@@ -19,6 +21,11 @@ namespace Talnotor.Tests
         static int Count(string key)
         {
             return Server.Received.Count(r => r.Key == key);
+        }
+
+        static string DataFile(string name, [CallerFilePath] string here = "")
+        {
+            return Path.Combine(Path.GetDirectoryName(here), "Data", name);
         }
 
         static string Library()
@@ -191,6 +198,33 @@ namespace Talnotor.Tests
             Assert.Equal(1, Count("STATION_CHARGE_ROBOTS"));
             Run.Do("click regenerateAllButton");
             Assert.Equal(1, Count("STATION_CHARGE_ROBOTS"));
+        }
+
+        [Fact]
+        public void ChargeAllLeavesRobotsElsewhereAsTheyAre()
+        {
+            Run.World();
+            Server.Answer("GET_ALL_ROBOTS", File.ReadAllText(DataFile("GET_ALL_ROBOTS.json"))
+                .Replace("\"site\":{\"siteType\":1},\"element\":4,\"type\":4,\"charge\":10", "\"site\":{\"siteType\":1},\"element\":4,\"type\":4,\"charge\":3")
+                .Replace("\"site\":{\"siteType\":3},\"element\":2,\"type\":4,\"charge\":10", "\"site\":{\"siteType\":3},\"element\":2,\"type\":4,\"charge\":2"));
+            GameData.Instance.UpdateRobotsData();
+            Run.Do(AtStation);
+            Run.Do("wait 1");
+            Run.Do("click ChargeStation");
+            Run.Do("click regenerateAllButton");
+            Run.Do("click OneButtonPopup(Clone)/button");
+            Assert.Equal(new[] { "r1", "r4" }, Last("STATION_CHARGE_ROBOTS").GetStringList("robotsList"));
+            Assert.Equal(3, GameData.Instance.Robots.Find(x => x.Id == "r2").Charge);
+
+            Run.Do("click backButton");
+            Run.Do(AtBase);
+            Run.Do("wait 3");
+            Run.Do("click profileButton");
+            Run.Do("click regenerateButton");
+            Run.Do("click regenerateAllButton");
+            Run.Do("click OneButtonPopup(Clone)/button");
+            Assert.Equal(new[] { "r2" }, Last("STATION_CHARGE_ROBOTS").GetStringList("robotsList"));
+            Assert.Equal(2, GameData.Instance.Robots.Find(x => x.Id == "r3").Charge);
         }
 
         [Fact]

@@ -236,7 +236,7 @@ public class ChargeStationScreen : IngameScreen
 
 		foreach(Robot robot in robotsDataList)
 		{
-			if (robot.Charge < robot.MaxCharge)
+			if (robot.Site.SiteType == ESiteType.Player && robot.Charge < robot.MaxCharge)
 			{
 				robot.Charge = robot.MaxCharge;
 			}

@@ -158,7 +158,7 @@ public class RegenerationScreen : IngameScreen
 	{
 		foreach(Robot robot in robotsDataList)
 		{
-			if (robot.Charge < robot.MaxCharge)
+			if (robot.Site.SiteType != ESiteType.Factory && robot.Charge < robot.MaxCharge)
 			{
 				robot.Charge = robot.MaxCharge;
 			}
