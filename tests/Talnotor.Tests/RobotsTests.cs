@@ -201,6 +201,22 @@ namespace Talnotor.Tests
         }
 
         [Fact]
+        public void ChargeStationListKeepsNoSelectionOfARobotThatLeft()
+        {
+            Run.World();
+            Run.Do(AtStation);
+            Run.Do("wait 1");
+            Run.Do("click ChargeStation");
+            Run.Do("click NatureUni(Clone)");
+            Server.Answer("GET_ALL_ROBOTS", "{\"scriptData\":{\"response\":{\"data\":[{\"_id\":{\"$oid\":\"r1\"},\"name\":\"Blaze\",\"site\":{\"siteType\":0},"
+                + "\"element\":1,\"type\":4,\"charge\":5,\"maxCharge\":10,\"level\":2,\"skills\":[]}]}}}");
+            GameData.Instance.UpdateRobotsData();
+            Run.Do("click backButton");
+            Run.Do("click ChargeStation");
+            Assert.Contains("Blaze\nCharge\n5/10", Run.Do("click FireUni(Clone)").Replace("\r", ""));
+        }
+
+        [Fact]
         public void ChargeAllLeavesRobotsElsewhereAsTheyAre()
         {
             Run.World();

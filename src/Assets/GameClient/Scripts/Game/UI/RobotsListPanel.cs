@@ -116,6 +116,7 @@ public class RobotsListPanel : MonoBehaviour
     {
         // Убираем всех ненужных дронов, которые не доступны для расположения
         robotsDataList = robotsDataList.FindAll(x => x != null && allowedSites.Contains(x.Site.SiteType));
+        string selectedId = selectedItem != null ? selectedItem.GetRobotData().Id : null;
 
         // убрали лишнее
         while (robotItems.Count > robotsDataList.Count)
@@ -136,6 +137,7 @@ public class RobotsListPanel : MonoBehaviour
                 AddItem(robotsDataList[i]);
             }
         }
+        SelectItem(selectedId, selectedId != null);
         OnSelectedElementChanged(selectedElement);
     }
 
