@@ -162,6 +162,14 @@ namespace Talnotor.Tests
         }
 
         [Fact]
+        public void HomeBaseWithoutAPositionIsNotPlaced()
+        {
+            World(() => Server.Answer("GET_BASE_LOCATION", "{\"scriptData\":{\"response\":{\"data\":[{\"type\":0}]}}}"));
+            Server.Answer("SAVE_BASE_POSITION", "{\"scriptData\":{\"response\":{\"data\":{\"success\":true,\"type\":0,\"baseRadius\":30,\"movesLeft\":1,\"moveCost\":100}}}}");
+            Assert.DoesNotContain("Home base", Run.Do("click OneButtonPopup(Clone)/button"));
+        }
+
+        [Fact]
         public void NeutralRobotWalksUpAndTheFirstRobotIsCaught()
         {
             string world = World(() => Server.Answer("GET_PLAYERS_INFO",

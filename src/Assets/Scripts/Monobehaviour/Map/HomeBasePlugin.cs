@@ -43,7 +43,7 @@ namespace MapzenGo.Models.Plugins
 
         public void PlaceBaseObject(HomeBaseData data)
         {
-            if (data == null)
+            if (data == null || !data.IsValid)
             {
                 return;
             }
