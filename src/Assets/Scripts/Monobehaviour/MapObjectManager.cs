@@ -553,7 +553,7 @@ public class MapObjectManager : MonoBehaviour
     {
         if (mapNeutralRobotView != null)
         {
-            GameObject.DestroyObject(mapNeutralRobotView.gameObject);
+            MapObjectsPool.Despawn(mapNeutralRobotView.transform, MapObjectsPool.transform);
             mapNeutralRobotView = null;
         }
     }

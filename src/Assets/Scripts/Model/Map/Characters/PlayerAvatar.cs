@@ -66,7 +66,7 @@ public class PlayerAvatar : MapAvatar
 
         if (isNeedMove)
         {
-            transform.position = Vector3.MoveTowards(positionFrom, positionTo, speed * Time.deltaTime);
+            transform.position = Vector3.MoveTowards(transform.position, positionTo, speed * Time.deltaTime);
 
             if (Vector3.Distance(transform.position, positionTo) <= 0.001)
             {
