@@ -1493,6 +1493,7 @@ public class GameSparksManager : MonoBehaviour
                     }
                     catch (Exception)
                     {
+                        callback.SafeInvoke(false, LocalizationManager.GetLocalizedString(string.Format(LocStringBase, EServerErrCodes.undefined.ToString())));
                         return;
                     }
 
@@ -1532,6 +1533,7 @@ public class GameSparksManager : MonoBehaviour
                     }
                     catch (Exception)
                     {
+                        callback.SafeInvoke(false, LocalizationManager.GetLocalizedString(string.Format(LocStringBase, EServerErrCodes.undefined.ToString())));
                         return;
                     }
 

@@ -170,6 +170,36 @@ namespace Talnotor.Tests
             Assert.Contains(message, popup);
         }
 
+        [Fact]
+        public void PasswordRecoveryMailReplyWithAnUnknownCodeShowsAnError()
+        {
+            Run.Begin();
+            Run.Do("wait 5");
+            Server.Answer("Authentication", "{\"error\":{\"response\":{\"data\":\"mail_blocked\"}}}");
+            Run.Do("click forgotPwdButton");
+            Run.Do("type emailInputField/inputField player@example.com");
+            Run.Do("click okBtn");
+            string popup = Run.Do("wait 1");
+            Assert.Contains("Something went wrong. Please try again.", popup);
+            Assert.DoesNotContain("emailInputField/inputField: \"player@example.com\" (disabled)", popup);
+        }
+
+        [Fact]
+        public void NewPasswordReplyWithAnUnknownCodeShowsAnError()
+        {
+            Run.Begin();
+            Run.Do("wait 5");
+            Run.Do("click forgotPwdButton");
+            Run.Do("type emailInputField/inputField player@example.com");
+            Run.Do("click okBtn");
+            Server.Answer("Authentication", "{\"error\":{\"response\":{\"data\":\"code_expired\"}}}");
+            Run.Do("type codeConfirmation/inputField 1234");
+            Run.Do("type newPassword/inputField secret2");
+            Run.Do("type passwordConfirmation/inputField secret2");
+            Run.Do("click okBtn");
+            Assert.Contains("Something went wrong. Please try again.", Run.Do("wait 1"));
+        }
+
         static string Register(string mail, string code)
         {
             Run.Begin();
