@@ -77,6 +77,17 @@ namespace Talnotor.Tests
         }
 
         [Fact]
+        public void GlobalLogShownAgainKeepsTheChosenRadius()
+        {
+            Chat();
+            Run.Do("type viewRadius 500");
+            Run.Do("click FriendListPanel");
+            string shown = Run.Do("click GlobalChatPanel");
+            Assert.Contains("viewRadius: 500", shown);
+            Assert.Equal(500, Sent("CHAT_GET_LOG").GetGSData("data").GetInt("radius"));
+        }
+
+        [Fact]
         public void PrivateChatShowsOnlyItsInterlocutorsMessagesAndSendsToHim()
         {
             Chat("FriendListPanel");

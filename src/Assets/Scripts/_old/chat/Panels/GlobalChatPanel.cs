@@ -16,8 +16,8 @@ public class GlobalChatPanelUI : IngameChatUI
 
     public override void Show()
     {
-        base.Show();
         SetViewRadiuses();
+        base.Show();
         ChatManager.onNewGlobalMessage += OnNewMessages;
     }
 
