@@ -77,6 +77,34 @@ namespace Talnotor.Tests
         }
 
         [Fact]
+        public void GlobalLogAcrossNewYearShowsADateForEachDay()
+        {
+            Chat();
+            Server.Answer("CHAT_GET_LOG", "{\"scriptData\":{\"response\":{\"data\":["
+                + "{\"id\":\"y1\",\"sender\":{\"id\":\"player-2\",\"displayName\":\"Rival\"},\"message\":\"Last of the year\",\"date\":1704024000000},"
+                + "{\"id\":\"y2\",\"sender\":{\"id\":\"player-2\",\"displayName\":\"Rival\"},\"message\":\"Happy new year\",\"date\":1704110400000}],"
+                + "\"serverTime\":1704120000000}}}");
+            Run.Do("type viewRadius 500");
+            string chat = Run.Do("wait 0.5");
+            Assert.InRange(chat.IndexOf("12/31/2023"), 0, chat.IndexOf("Last of the year"));
+            Assert.True(chat.IndexOf("Last of the year") < chat.IndexOf("01/01/2024") && chat.IndexOf("01/01/2024") < chat.IndexOf("Happy new year"));
+        }
+
+        [Fact]
+        public void PrivateChatAcrossNewYearShowsADateForEachDay()
+        {
+            Chat("FriendListPanel");
+            Server.Answer("CHAT_GET_LOG", "{\"scriptData\":{\"response\":{\"data\":["
+                + "{\"id\":\"y1\",\"sender\":{\"id\":\"player-2\",\"displayName\":\"Rival\"},\"message\":\"Last of the year\",\"date\":1704024000000},"
+                + "{\"id\":\"y2\",\"sender\":{\"id\":\"player-2\",\"displayName\":\"Rival\"},\"message\":\"Happy new year\",\"date\":1704110400000}],"
+                + "\"serverTime\":1704120000000}}}");
+            Run.Do("click friend(Clone)/chatBtn");
+            string chat = Run.Do("wait 0.5");
+            Assert.InRange(chat.IndexOf("12/31/2023"), 0, chat.IndexOf("Last of the year"));
+            Assert.True(chat.IndexOf("Last of the year") < chat.IndexOf("01/01/2024") && chat.IndexOf("01/01/2024") < chat.IndexOf("Happy new year"));
+        }
+
+        [Fact]
         public void GlobalLogShownAgainKeepsTheChosenRadius()
         {
             Chat();

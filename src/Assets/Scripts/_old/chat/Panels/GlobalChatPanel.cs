@@ -87,7 +87,7 @@ public class GlobalChatPanelUI : IngameChatUI
         if (msg != null)
         {
             var d = msg.Date;
-            if (d.DayOfYear > lastMsgDate.DayOfYear)
+            if (d.Date > lastMsgDate.Date)
             {
                 lastMsgDate = d;
                 var spacerPrf = spacerPrefabs.Find(x => x is ChatMessageDateSpacer);

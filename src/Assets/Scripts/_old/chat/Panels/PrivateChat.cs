@@ -70,7 +70,7 @@ public class PrivateChatUI : IngameChatUI
         if (msg != null)
         {
             var d = msg.Date;
-            if (d.DayOfYear > lastMsgDate.DayOfYear)
+            if (d.Date > lastMsgDate.Date)
             {
                 lastMsgDate = d;
                 var spacerPrf = spacerPrefabs.Find(x => x is ChatMessageDateSpacer);
