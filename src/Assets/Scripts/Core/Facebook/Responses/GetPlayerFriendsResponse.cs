@@ -17,7 +17,7 @@ namespace Talnotor.Responses
       {
          base.ParseInner(data);
 
-         RawList = data.GetGSDataList("data");
+         RawList = data.GetGSDataList("data") ?? new List<GSData>();
 
          return this;
       }
