@@ -53,7 +53,7 @@ public class SearchPlayersPanelUI : IngameChatUI
 				{
 					list[i].Level
 				});
-				this.AddMessage(new ChatMessage(list[i].Id, list[i], levelText, (long)GameSparksManager.ServerTime.Millisecond));
+				this.AddMessage(new ChatMessage(list[i].Id, list[i], levelText, (long)(GameSparksManager.ServerTime - new DateTime(1970, 1, 1)).TotalMilliseconds));
 			}
 		}
 	}
