@@ -47,7 +47,7 @@ public class PlayerListUI : IngamePanel
         PlayerPlateUI item = items.Find(x => x.playerObject.Id == p.Id);
         if(item == null)
         {
-            item = Instantiate(itemPrefab, sr.content);
+            item = Instantiate(itemPrefab, parent);
             if (item != null)
             {
                 item.transform.localScale = Vector3.one;
