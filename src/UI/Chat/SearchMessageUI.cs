@@ -82,7 +82,7 @@ public class SearchMessageUI : ChatMessageUI {
             onInvite.SafeInvoke(Message.Sender);
         });
         backBtn.onClick.AddListener(() => {
-            SetMoreOptions(false);
+            ShownMoreOptions = false;
         });
         backBtn.gameObject.SetActive(false);
 	}
