@@ -54,7 +54,7 @@ public class ChangePasswordPopup : IngamePopup
         var newpwd = Encryption.GetMD5Hash(NewPasswordField.Text);
 
         SoundManager.Instance.PlayUiAudio(AudioSettings.EAudioUIType.Click, 1f, 1f, false);
-        if (!oldpwd.Equals(oldpwdstored))
+        if (!OldPasswordField.IsEmpty && !oldpwd.Equals(oldpwdstored))
         {
             sb.AppendLine(LocalizationManager.GetLocalizedString("client.errorcodes.oldpwdNotMatch"));
             OldPasswordField.ShowWrongIco();
