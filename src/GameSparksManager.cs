@@ -204,7 +204,7 @@ public class GameSparksManager : MonoBehaviour
                     byte[] avatar = Convert.FromBase64String(sAvatar);
                     Texture2D texture = new Texture2D(128, 128);
                     ImageConversion.LoadImage(texture, avatar);
-                    callBack.Invoke(Sprite.Create(texture, new Rect(0.0f, 0.0f, 128f, 128f), new Vector2(0.5f, 0.5f)));
+                    callBack.Invoke(Sprite.Create(texture, new Rect(0.0f, 0.0f, texture.width, texture.height), new Vector2(0.5f, 0.5f)));
                 }
             });
     }
