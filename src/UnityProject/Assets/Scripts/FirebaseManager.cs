@@ -10,6 +10,12 @@ public class FirebaseManager : MonoBehaviour
         FirebaseMessaging.MessageReceived += OnMessageReceived;
     }
 
+    private void OnDestroy()
+    {
+        FirebaseMessaging.TokenReceived -= OnTokenReceived;
+        FirebaseMessaging.MessageReceived -= OnMessageReceived;
+    }
+
     public void OnTokenReceived(object sender, TokenReceivedEventArgs token)
     {
         Debug.Log("Received Registration Token");
