@@ -22,7 +22,7 @@ public class SwitchMaterial : MonoBehaviour
 
         for (int i = 0; i < targetModelMesheRenderers.Length; i++)
         {
-            Material[] sharedMaterials = targetModelMesheRenderers[i].materials;
+            Material[] sharedMaterials = targetModelMesheRenderers[i].sharedMaterials;
             if (sharedMaterials.Length == 0)
                 continue;
 
@@ -119,10 +119,13 @@ public class SwitchMaterial : MonoBehaviour
         for (int i = 0; i < targetModelMesheRenderers.Length; i++)
         {
             int id = targetModelMesheRenderers[i].GetInstanceID();
-            Dictionary<int, Material> entry = sourceMaterials[id];
-            foreach (var material in entry)
+            Dictionary<int, Material> entry;
+            if (sourceMaterials.TryGetValue(id, out entry))
             {
-                Destroy(material.Value);
+                foreach (var material in entry)
+                {
+                    Destroy(material.Value);
+                }
             }
             Destroy(targetModelMesheRenderers[i]);
         }
