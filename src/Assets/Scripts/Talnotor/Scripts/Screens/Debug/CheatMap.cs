@@ -1,3 +1,4 @@
+using System.Globalization;
 using MapzenGo.Models;
 using UnityEngine;
 using UnityEngine.UI;
@@ -27,9 +28,12 @@ public class CheatMap : MonoBehaviour
 
 	public void OnShowPosBtnClick()
 	{
-		double lng = (double)float.Parse(this.longInputField.text);
-		double lat = (double)float.Parse(this.latInputField.text);
-		this.map.SetPosition(lng, lat);
+		float lng, lat;
+		if (float.TryParse(this.longInputField.text, NumberStyles.Float, CultureInfo.InvariantCulture, out lng)
+			&& float.TryParse(this.latInputField.text, NumberStyles.Float, CultureInfo.InvariantCulture, out lat))
+		{
+			this.map.SetPosition((double)lng, (double)lat);
+		}
 	}
 
 	public void OnSetPositionBtnClick()
