@@ -71,6 +71,17 @@ public class CurrencyPanel : MapPanel
         GameData.MyProfile.Balance.onChanged += OnBalanceChanged;
     }
 
+    public override void Hide()
+    {
+        GameData.MyProfile.Balance.onChanged -= OnBalanceChanged;
+        base.Hide();
+    }
+
+    private void OnDestroy()
+    {
+        GameData.MyProfile.Balance.onChanged -= OnBalanceChanged;
+    }
+
     protected void OnBalanceChanged(AccountBalance balance)
     {
         UpdateResourceAnimated(ECurrencyType.Nova, balance.Novas - GetValueOf(ECurrencyType.Nova));
