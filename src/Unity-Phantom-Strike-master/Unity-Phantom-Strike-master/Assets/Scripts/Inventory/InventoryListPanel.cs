@@ -125,6 +125,7 @@ public class InventoryListPanel : MonoBehaviour
             return;
         }
 
+        int shown = 0;
         foreach (var inventoryItem in inventoryItemsList)
         {
             PartsInfo partInfo = inventoryItem.ItemData as PartsInfo;
@@ -137,12 +138,15 @@ public class InventoryListPanel : MonoBehaviour
             if (partInfo.Element == elementType || elementType == EElementType.Unknown)
             {
                 inventoryItem.gameObject.SetActive(true);
+                shown++;
             }
             else
             {
                 inventoryItem.gameObject.SetActive(false);
             }
         }
+
+        noItemsLabel.gameObject.SetActive(shown <= 0);
     }
 
     private void UpdateItemsList()
