@@ -41,6 +41,11 @@ public class ScreenHeader : MonoBehaviour
 		}
 		else
 		{
+			if (this.instIcon != null)
+			{
+				Destroy(instIcon);
+				this.instIcon = null;
+			}
 			SetIcon(defaultIcon);
 		}
 	}
