@@ -19,7 +19,7 @@ public class LayoutElementFitter : MonoBehaviour {
         var layoutElement = GetComponent<LayoutElement>();
 
         if (layoutElement != null) {
-            var preferredSize = new Vector2(layoutElement.minWidth, layoutElement.minHeight);
+            var preferredSize = Vector2.zero;
             for (var i = 0; i < transform.childCount; i++) {
                 if (transform.GetChild(i).transform is RectTransform child) {
                     preferredSize.x = child.rect.size.x > preferredSize.x ? child.rect.size.x : preferredSize.x;
