@@ -584,7 +584,7 @@ public class ScreensManager : MonoBehaviour {
 			else
 			{
 				popup = ScreensManager.Instance.CreatePopup( EPopupType.PricePopup, 
-					EPopupLayer.UI, 
+					popupLayer, 
 					false);
 			}
 
