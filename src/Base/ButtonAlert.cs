@@ -17,6 +17,7 @@ public class ButtonAlert : MonoBehaviour
 
 	public virtual void SetAlert(bool alerted)
 	{
+		Alerted = alerted;
 		indImages.ForEach(x => x.gameObject.SetActive(alerted));
 	}
 }
