@@ -109,7 +109,6 @@ public class CurrenciesDropdown : MonoBehaviour, IPointerClickHandler
         }
 
         item.SetIsSelected(true);
-        SoundManager.Instance.PlayUiAudio(AudioSettings.EAudioUIType.Click);
     }
 
     public void OnPointerClick(PointerEventData eventData)

@@ -66,6 +66,7 @@ public class CurrenciesDropdownItem : MonoBehaviour, IPointerClickHandler
         if (selectCallback != null)
         {
             selectCallback(this);
+            SoundManager.Instance.PlayUiAudio(AudioSettings.EAudioUIType.Click);
         }
     }
 
