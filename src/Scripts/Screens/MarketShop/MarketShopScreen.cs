@@ -73,7 +73,6 @@ public class MarketShopScreen : IngameScreen
         {
             this.ShowPanel(prevPanelType);
             SoundManager.Instance.PlayUiAudio(AudioSettings.EAudioUIType.BackBtn);
-            SoundManager.Instance.PlayUiAudio();
         }
         else
         {
