@@ -76,32 +76,34 @@ namespace Talnotor.Tests
             Assert.Equal(polled.Replace("viewRadius: 1", "viewRadius: ∞"), reloaded);
         }
 
+        // Two messages a day apart across New Year.
+        const string NewYearLog = "{\"scriptData\":{\"response\":{\"data\":["
+            + "{\"id\":\"y1\",\"sender\":{\"id\":\"player-2\",\"displayName\":\"Rival\"},\"message\":\"Last of the year\",\"date\":1704024000000},"
+            + "{\"id\":\"y2\",\"sender\":{\"id\":\"player-2\",\"displayName\":\"Rival\"},\"message\":\"Happy new year\",\"date\":1704110400000}],"
+            + "\"serverTime\":1704120000000}}}";
+
+        static void AssertADateForEachDay(string chat)
+        {
+            Assert.InRange(chat.IndexOf("12/31/2023"), 0, chat.IndexOf("Last of the year"));
+            Assert.True(chat.IndexOf("Last of the year") < chat.IndexOf("01/01/2024") && chat.IndexOf("01/01/2024") < chat.IndexOf("Happy new year"));
+        }
+
         [Fact]
         public void GlobalLogAcrossNewYearShowsADateForEachDay()
         {
             Chat();
-            Server.Answer("CHAT_GET_LOG", "{\"scriptData\":{\"response\":{\"data\":["
-                + "{\"id\":\"y1\",\"sender\":{\"id\":\"player-2\",\"displayName\":\"Rival\"},\"message\":\"Last of the year\",\"date\":1704024000000},"
-                + "{\"id\":\"y2\",\"sender\":{\"id\":\"player-2\",\"displayName\":\"Rival\"},\"message\":\"Happy new year\",\"date\":1704110400000}],"
-                + "\"serverTime\":1704120000000}}}");
+            Server.Answer("CHAT_GET_LOG", NewYearLog);
             Run.Do("type viewRadius 500");
-            string chat = Run.Do("wait 0.5");
-            Assert.InRange(chat.IndexOf("12/31/2023"), 0, chat.IndexOf("Last of the year"));
-            Assert.True(chat.IndexOf("Last of the year") < chat.IndexOf("01/01/2024") && chat.IndexOf("01/01/2024") < chat.IndexOf("Happy new year"));
+            AssertADateForEachDay(Run.Do("wait 0.5"));
         }
 
         [Fact]
         public void PrivateChatAcrossNewYearShowsADateForEachDay()
         {
             Chat("FriendListPanel");
-            Server.Answer("CHAT_GET_LOG", "{\"scriptData\":{\"response\":{\"data\":["
-                + "{\"id\":\"y1\",\"sender\":{\"id\":\"player-2\",\"displayName\":\"Rival\"},\"message\":\"Last of the year\",\"date\":1704024000000},"
-                + "{\"id\":\"y2\",\"sender\":{\"id\":\"player-2\",\"displayName\":\"Rival\"},\"message\":\"Happy new year\",\"date\":1704110400000}],"
-                + "\"serverTime\":1704120000000}}}");
+            Server.Answer("CHAT_GET_LOG", NewYearLog);
             Run.Do("click friend(Clone)/chatBtn");
-            string chat = Run.Do("wait 0.5");
-            Assert.InRange(chat.IndexOf("12/31/2023"), 0, chat.IndexOf("Last of the year"));
-            Assert.True(chat.IndexOf("Last of the year") < chat.IndexOf("01/01/2024") && chat.IndexOf("01/01/2024") < chat.IndexOf("Happy new year"));
+            AssertADateForEachDay(Run.Do("wait 0.5"));
         }
 
         [Fact]
