@@ -274,8 +274,7 @@ namespace Talnotor.Tests
             QuestManager.Instance.GetActiveQuests();
             Run.Do("wait 1");
             Assert.DoesNotContain("Open the portal", Run.Do("open QuestsScreen"));
-            var handlers = (System.Delegate)typeof(LocalizationManager).GetField("onUpdate", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
-            Assert.DoesNotContain(handlers.GetInvocationList(), d => d.Target is UnityEngine.Object o && o == null);
+            Assert.DoesNotContain(PlayerTests.LanguageUpdateHandlers(), d => d.Target is UnityEngine.Object o && o == null);
         }
 
         [Fact]

@@ -57,6 +57,12 @@ namespace Talnotor.Tests
             Assert.Contains("Talnotor / Credits", Run.Do("click creditsButton"));
         }
 
+        // What the localization manager calls when the language changes.
+        public static Delegate[] LanguageUpdateHandlers()
+        {
+            return ((Delegate)typeof(LocalizationManager).GetField("onUpdate", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).GetInvocationList();
+        }
+
         [Fact]
         public void LabelsOfADestroyedScreenLeaveTheLanguageUpdates()
         {
@@ -65,8 +71,7 @@ namespace Talnotor.Tests
             Run.Do("type ScreenType MainMenuScreen");
             Run.Do("click Destroy");
             Assert.DoesNotContain("[playButton]", Run.Do("click RemoveScreen"));
-            var update = (Delegate)typeof(LocalizationManager).GetField("onUpdate", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            Assert.DoesNotContain(update.GetInvocationList(), d => d.Target is LocalizationObject label && label == null);
+            Assert.DoesNotContain(LanguageUpdateHandlers(), d => d.Target is UnityEngine.Object o && o == null);
         }
 
         [Fact]

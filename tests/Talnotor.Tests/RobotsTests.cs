@@ -28,6 +28,14 @@ namespace Talnotor.Tests
             return Path.Combine(Path.GetDirectoryName(here), "Data", name);
         }
 
+        // Walks to the charge station and opens it.
+        static string Station()
+        {
+            Run.Do(AtStation);
+            Run.Do("wait 1");
+            return Run.Do("click ChargeStation");
+        }
+
         static string Library()
         {
             Run.World();
@@ -176,9 +184,7 @@ namespace Talnotor.Tests
         public void ChargeStationChargesForTheChosenCurrencyOrOffersTheShop()
         {
             Run.World();
-            Run.Do(AtStation);
-            Run.Do("wait 1");
-            Run.Do("click ChargeStation");
+            Station();
             Run.Do("click FireUni(Clone)");
             Run.Do("click currencyDropdownForRobot");
             Run.Do("click currencyDropdownForRobot/contentRoot/Utri");
@@ -211,9 +217,7 @@ namespace Talnotor.Tests
         public void ChargeStationChargesNothingWhosePriceDidNotCome()
         {
             Run.World();
-            Run.Do(AtStation);
-            Run.Do("wait 1");
-            Run.Do("click ChargeStation");
+            Station();
             Run.Do("click FireUni(Clone)");
             Server.Answer("STATION_GET_PRICE", "{\"error\":{\"price\":\"FAILED\"}}");
             Run.Do("click regenerateButton");
@@ -229,9 +233,7 @@ namespace Talnotor.Tests
         public void ChargeStationListKeepsNoSelectionOfARobotThatLeft()
         {
             Run.World();
-            Run.Do(AtStation);
-            Run.Do("wait 1");
-            Run.Do("click ChargeStation");
+            Station();
             Run.Do("click NatureUni(Clone)");
             Server.Answer("GET_ALL_ROBOTS", "{\"scriptData\":{\"response\":{\"data\":[{\"_id\":{\"$oid\":\"r1\"},\"name\":\"Blaze\",\"site\":{\"siteType\":0},"
                 + "\"element\":1,\"type\":4,\"charge\":5,\"maxCharge\":10,\"level\":2,\"skills\":[]}]}}}");
@@ -249,9 +251,7 @@ namespace Talnotor.Tests
                 .Replace("\"site\":{\"siteType\":1},\"element\":4,\"type\":4,\"charge\":10", "\"site\":{\"siteType\":1},\"element\":4,\"type\":4,\"charge\":3")
                 .Replace("\"site\":{\"siteType\":3},\"element\":2,\"type\":4,\"charge\":10", "\"site\":{\"siteType\":3},\"element\":2,\"type\":4,\"charge\":2"));
             GameData.Instance.UpdateRobotsData();
-            Run.Do(AtStation);
-            Run.Do("wait 1");
-            Run.Do("click ChargeStation");
+            Station();
             Run.Do("click regenerateAllButton");
             Run.Do("click OneButtonPopup(Clone)/button");
             Assert.Equal(new[] { "r1", "r4" }, Last("STATION_CHARGE_ROBOTS").GetStringList("robotsList"));
