@@ -225,7 +225,7 @@ public class UpgradePanel : RoboticFactoryPanel
         nextTargetButton.gameObject.SetActive(false);
         upgradeButton.gameObject.SetActive(!IsCurrentUpgradeInfo);
         upgradeButton.interactable = false;
-        endUpgradeButton.gameObject.SetActive(IsCurrentUpgradeInfo);
+        endUpgradeButton.gameObject.SetActive(IsCurrentUpgradeInfo && SelectedItemType != RoboticFactoryScreen.ERFUpgradeItemType.Player);
     }
 
     private void ShowUpgrades(SUpgrades upgrades)
