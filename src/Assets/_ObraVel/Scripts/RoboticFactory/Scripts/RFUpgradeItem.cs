@@ -38,6 +38,8 @@ public class RFUpgradeItem : MonoBehaviour
 		{
 			this.upgradeData = null;
 
+			currencyPanel.Hide();
+			upgradeIcon.sprite = null;
 			nameText.text = string.Empty;
 			descriptionText.text = string.Empty;
 			return;
