@@ -590,6 +590,8 @@ public class BattleController : MonoBehaviour, IBattle
         ScreensManager.ShowScreen(EScreenType.AfterBattleStatisticsScreen, true);        
 
         TalnotorManager.UnlockScreenDim();
+
+        GameSparksManager.RTManager.CloseRTSession();
     }
     #endregion
 
