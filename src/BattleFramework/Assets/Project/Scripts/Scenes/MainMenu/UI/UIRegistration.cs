@@ -88,6 +88,7 @@ public class UIRegistration : IngameScreen
 		{
 			if (!ScreensManager.CheckAndShowNoInternetConnectionPopup())
 			{
+				ScreensManager.ShowOneButtonPopup(string.Empty, "screen.login.servererror.popup.message", null, ScreensManager.EPopupLayer.UI, "screen.all.button.ok");
 			}
 
 			WaitingScreenManager.HideGlobal();
