@@ -1,6 +1,7 @@
 using Talnotor.DataTemplates;
 using Talnotor.DataTemplates.Chat;
 using Talnotor.Responses;
+using Talnotor.Extensions;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -53,7 +54,7 @@ public class SearchPlayersPanelUI : IngameChatUI
 				{
 					list[i].Level
 				});
-				this.AddMessage(new ChatMessage(list[i].Id, list[i], levelText, (long)(GameSparksManager.ServerTime - new DateTime(1970, 1, 1)).TotalMilliseconds));
+				this.AddMessage(new ChatMessage(list[i].Id, list[i], levelText, GameSparksManager.ServerTime.GetEpochMilliseconds()));
 			}
 		}
 	}
