@@ -301,53 +301,53 @@ public class UIRegistration : IngameScreen
 
 	private void FinishRegistration()
 	{
-		bool Few = true;
+		bool isValid = true;
 		StringBuilder sb = new StringBuilder();
 
 		if (EMail.IsEmpty)
 		{
 			sb.AppendLine(LocalizationManager.GetLocalizedString("server.errorcodes.emptymail"));
 			EMail.ShowWrongIco();
-			Few = false;
+			isValid = false;
 		}
 		else if (UserName.IsEmpty)
 		{
 			sb.AppendLine(LocalizationManager.GetLocalizedString("server.errorcodes.emptyname"));
 			UserName.ShowWrongIco();
-			Few = false;
+			isValid = false;
 		}
 		else if (!UserName.IsValidDisplayName())
 		{
 			sb.AppendLine(LocalizationManager.GetLocalizedString("client.errorcodes.notadisplayname"));
 			UserName.ShowWrongIco();
-			Few = false;
+			isValid = false;
 		}
 		else if (Password.IsEmpty)
 		{
 			sb.AppendLine(LocalizationManager.GetLocalizedString("server.errorcodes.empty_pwd"));
 			Password.ShowWrongIco();
-			Few = false;
+			isValid = false;
 		}
 		else if (Password.Text.Length < 4)
 		{
 			sb.AppendLine(LocalizationManager.GetLocalizedString("client.errorcodes.pwdTooShort"));
 			Password.ShowWrongIco();
-			Few = false;
+			isValid = false;
 		}
 		else if (!Password.IsValidPassword())
 		{
 			sb.AppendLine(LocalizationManager.GetLocalizedString("client.errorcodes.notapwd"));
 			Password.ShowWrongIco();
-			Few = false;
+			isValid = false;
 		}
 		else if (Password.Text != PasswordConfirm.Text)
 		{
 			sb.AppendLine(LocalizationManager.GetLocalizedString("client.errorcodes.pwdNotMatch"));
 			PasswordConfirm.ShowWrongIco();
-			Few = false;
+			isValid = false;
 		}
 
-		if (!Few)
+		if (!isValid)
 		{
 			ScreensManager.ShowOneButtonPopup(string.Empty, sb.ToString(), null, ScreensManager.EPopupLayer.UI, "screen.all.button.ok");
 			isActive = false;
