@@ -58,7 +58,7 @@ public class CreateSquad : IngameScreen
                 item.PlayerData = new FriendProfile();
                 item.SetButtonTitle(itemsButtonTitle);
 
-                item.clickEvent.AddListener(OnFriendItemPrefab);
+                item.clickEvent.AddListener(OnFriendItemClick);
                 Items.Add(item);
             }
         }
@@ -85,7 +85,7 @@ public class CreateSquad : IngameScreen
 
     //
     // events
-    protected virtual void OnFriendItemPrefab(SquadListItem item)
+    protected virtual void OnFriendItemClick(SquadListItem item)
     {
         List<string> ids    = new List<string>();
         ids.Add(item.PlayerData.Id);
