@@ -143,10 +143,10 @@ public class ChooseAvatarScreen : IngameScreen, IEnhancedScrollerDelegate
         this.cellSize = prefabSize;
         this.PrepareIconsScroll();
         this.scroller.Delegate = this;
-        HorizontalLayoutGroup component = this.scroller.ScrollRect.content.GetComponent<HorizontalLayoutGroup>();
-        component.childForceExpandHeight = false;
-        component.childForceExpandWidth = false;
-        component.childAlignment = TextAnchor.MiddleLeft;
+        HorizontalLayoutGroup contentLayout = this.scroller.ScrollRect.content.GetComponent<HorizontalLayoutGroup>();
+        contentLayout.childForceExpandHeight = false;
+        contentLayout.childForceExpandWidth = false;
+        contentLayout.childAlignment = TextAnchor.MiddleLeft;
     }
 
     public void MoveToSelectedAvatar(string iconId)
