@@ -58,8 +58,7 @@ public class ChooseAvatarScreen : IngameScreen, IEnhancedScrollerDelegate
     {
         this.currentSelectedAvatar.sprite = selectedAvatar;
         this.currentSelectedAvatarId = iconId;
-        float scrollPosition = this.scroller.NormalizedScrollPosition;
-        this.scroller.ReloadData(scrollPosition);
+        this.scroller.ReloadData(this.scroller.NormalizedScrollPosition);
     }
 
     private void InitAvatarsScroll()
@@ -244,7 +243,6 @@ public class ChooseAvatarScreen : IngameScreen, IEnhancedScrollerDelegate
 
     private void OnJumpCompleteCallback()
     {
-        float scrollPosition = this.scroller.NormalizedScrollPosition;
-        this.scroller.ReloadData(scrollPosition);
+        this.scroller.ReloadData(this.scroller.NormalizedScrollPosition);
     }
 }
