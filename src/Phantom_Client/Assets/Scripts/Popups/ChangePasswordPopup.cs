@@ -72,7 +72,7 @@ public class ChangePasswordPopup : IngamePopup
             NewPasswordField.ShowWrongIco();
             result = false;
         }
-        else if (NewPasswordField.Text.Length < 4)
+        else if (NewPasswordField.Text.Length < Constants.UI_MIN_PASSWORD_LENGTH)
         {
             sb.AppendLine(LocalizationManager.GetLocalizedString("client.errorcodes.pwdTooShort"));
             NewPasswordField.ShowWrongIco();

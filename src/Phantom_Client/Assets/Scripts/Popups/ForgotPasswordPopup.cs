@@ -155,7 +155,7 @@ public class ForgotPasswordPopup : IngamePopup
             sb.AppendLine(LocalizationManager.GetLocalizedString("server.errorcodes.empty_pwd"));
             result = false;
         }
-        else if (newPassword.Text.Length < 4)
+        else if (newPassword.Text.Length < Constants.UI_MIN_PASSWORD_LENGTH)
         {
             newPassword.ShowWrongIco();
             sb.AppendLine(LocalizationManager.GetLocalizedString("client.errorcodes.pwdTooShort"));

@@ -328,7 +328,7 @@ public class UIRegistration : IngameScreen
 			Password.ShowWrongIco();
 			isValid = false;
 		}
-		else if (Password.Text.Length < 4)
+		else if (Password.Text.Length < Constants.UI_MIN_PASSWORD_LENGTH)
 		{
 			sb.AppendLine(LocalizationManager.GetLocalizedString("client.errorcodes.pwdTooShort"));
 			Password.ShowWrongIco();
