@@ -438,7 +438,7 @@ public class Login : IngameScreen
 				null,
 				ScreensManager.EPopupLayer.UI, "screen.all.button.ok");
 		}
-		else if (usernameFastLoginField.Text.Length < 2)
+		else if (usernameFastLoginField.Text.Length < Constants.UI_MIN_LENGTH_DISPLAY_NAME)
 		{
 			usernameFastLoginField.ShowWrongIco();
 			ScreensManager.ShowOneButtonPopup(string.Empty,
