@@ -465,7 +465,7 @@ public class GameSparksManager : MonoBehaviour
 
 	public void StartCheckGSAuth()
 	{
-		waitAndExecRoutine = StartCoroutine(WaitAndExecute(5f, CheckAuthCallback));
+		waitAndExecRoutine = StartCoroutine(WaitAndExecute(Constants.GS_WAIT_TIME_BEFORE_CHECK, CheckAuthCallback));
 	}
 
     public void StopCheckGSAuth()
