@@ -4,7 +4,7 @@ using UnityEngine;
 public class IngameChatSettings
 {
 	[SerializeField]
-	protected float antispamDelay = 2f;
+	protected float antispamDelay = Constants.UI_CHAT_ANTISPAM_SECONDS;
 	public float AntispamDelay { get { return antispamDelay; } }
 
 	[SerializeField]

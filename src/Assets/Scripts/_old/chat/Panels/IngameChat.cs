@@ -21,7 +21,7 @@ public class IngameChatUI : IngamePanel
     protected List<ChatMessageUI> messages = new List<ChatMessageUI>();
     protected List<ChatMessageSpacer> spacers = new List<ChatMessageSpacer>();
     [SerializeField]
-    protected float antiSpamDelay = 2f;
+    protected float antiSpamDelay = Constants.UI_CHAT_ANTISPAM_SECONDS;
     protected Coroutine scrollRoutne;
     protected Coroutine antispamRoutine;
 
