@@ -996,13 +996,12 @@ public class GameSparksManager : MonoBehaviour
 
     public void Flee(bool fleeFree = false)
     {
-        int opCode = (int)ERTCodes.req_flee;
         Dictionary<int, object> data = new Dictionary<int, object>
         {
             { 3, fleeFree ? 1 : 0 }
         };
 
-        SendRTData((Talnotor.DataTemplates.ERTCodes)opCode, data);
+        SendRTData(ERTCodes.req_flee, data);
     }
 
 	public void CancelPvPBattle(ERTBattleMode mode)
