@@ -553,8 +553,7 @@ public class GameSparksManager : MonoBehaviour
 
     private void OnInvitateIntoBattleWithFriendsIsAccepted(ERTBattleMode mode)
     {
-        IUIScreen screen = ScreensManager.ShowScreen(EScreenType.ChoosingTeamScreen, true);
-        ChoosingTeamScreen cts = (screen as ChoosingTeamScreen);
+        ChoosingTeamScreen cts = ScreensManager.ShowScreen(EScreenType.ChoosingTeamScreen, true) as ChoosingTeamScreen;
 
         GameData.Instance.selectedDuelType = GameData.EDuelType.WithFriend;
 
@@ -603,8 +602,7 @@ public class GameSparksManager : MonoBehaviour
                 break;
             case "PRECOMBAT_TEAM_CHANGE_MESSAGE":
                 {
-                    ERTBattleMode mod = (ERTBattleMode)msg.Data.GetInt("mode");
-                    GameData.Instance.selectedDuelMode = mod;
+                    GameData.Instance.selectedDuelMode = (ERTBattleMode)msg.Data.GetInt("mode");
 
                     ChoosingTeamScreen cts = ScreensManager.ShowScreen(EScreenType.ChoosingTeamScreen, true) as ChoosingTeamScreen;
                     cts.OnRobotsChoosed = (x) =>
