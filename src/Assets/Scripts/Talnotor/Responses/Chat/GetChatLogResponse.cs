@@ -20,8 +20,7 @@ namespace Talnotor.Responses.Chat {
             foreach (GSData x in data_list) {
                 if (x == null)
                     continue;
-                ChatMessage msg = new ChatMessage(x);
-                Messages.Add(msg);
+                Messages.Add(new ChatMessage(x));
             }
 
             
