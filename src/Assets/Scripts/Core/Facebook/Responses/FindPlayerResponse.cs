@@ -23,8 +23,7 @@ namespace Talnotor.Responses
             {
                 if (gsData != null)
                 {
-                    BasePlayerProfile entity = new BasePlayerProfile(gsData);
-                    List.Add(entity);
+                    List.Add(new BasePlayerProfile(gsData));
                 }
             }
 
