@@ -22,7 +22,6 @@ public class ARInstructionsScreen : IngameScreen
 
     public void OnShowAgainStateChange()
     {
-        bool isOn = showAgainToggle.isOn;
-        GameData.Instance.IsDontShowAgainARInstructions = isOn;
+        GameData.Instance.IsDontShowAgainARInstructions = showAgainToggle.isOn;
     }
 }
