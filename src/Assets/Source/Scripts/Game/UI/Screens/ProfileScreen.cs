@@ -75,8 +75,7 @@ public class ProfileScreen : IngameScreen
 	{
 		WaitingScreenManager.HideGlobal();
 
-		string playerName = GameData.MyProfile.VisibleName;
-		playerNameText.text = playerName;
+		playerNameText.text = GameData.MyProfile.VisibleName;
 
 		playerLevelView.SetLevel(GameData.MyProfile.Level, 
 			GameData.MyProfile.XPPrevLevel, 
