@@ -118,10 +118,7 @@ namespace Talnotor.Responses {
         }
 
         public static PlayerDataResponse Parse( AccountDetailsResponse response ) {
-            var Me = new PlayerDataResponse();
-
-
-            return Me.ParseInner( response );
+            return new PlayerDataResponse().ParseInner( response );
 			
         }
 	}
