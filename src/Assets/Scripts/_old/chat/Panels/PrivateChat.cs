@@ -44,8 +44,7 @@ public class PrivateChatUI : IngameChatUI
 
         if (ChatUser != null)
         {
-            var data = ChatManager.GetPrivateMessages(ChatUser.Id);
-            OnNewMessages(data);
+            OnNewMessages(ChatManager.GetPrivateMessages(ChatUser.Id));
         }
     }
 
