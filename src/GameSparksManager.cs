@@ -465,7 +465,7 @@ public class GameSparksManager : MonoBehaviour
 
 	public void StartCheckGSAuth()
 	{
-		waitAndExecRoutine = StartCoroutine(WaitAndExecute(5f, CheckAuthCallback));
+		waitAndExecRoutine = StartCoroutine(WaitAndExecute(Constants.GS_WAIT_TIME_BEFORE_CHECK, CheckAuthCallback));
 	}
 
     public void StopCheckGSAuth()
@@ -553,8 +553,7 @@ public class GameSparksManager : MonoBehaviour
 
     private void OnInvitateIntoBattleWithFriendsIsAccepted(ERTBattleMode mode)
     {
-        IUIScreen screen = ScreensManager.ShowScreen(EScreenType.ChoosingTeamScreen, true);
-        ChoosingTeamScreen cts = (screen as ChoosingTeamScreen);
+        ChoosingTeamScreen cts = ScreensManager.ShowScreen(EScreenType.ChoosingTeamScreen, true) as ChoosingTeamScreen;
 
         GameData.Instance.selectedDuelType = GameData.EDuelType.WithFriend;
 
@@ -603,8 +602,7 @@ public class GameSparksManager : MonoBehaviour
                 break;
             case "PRECOMBAT_TEAM_CHANGE_MESSAGE":
                 {
-                    ERTBattleMode mod = (ERTBattleMode)msg.Data.GetInt("mode");
-                    GameData.Instance.selectedDuelMode = mod;
+                    GameData.Instance.selectedDuelMode = (ERTBattleMode)msg.Data.GetInt("mode");
 
                     ChoosingTeamScreen cts = ScreensManager.ShowScreen(EScreenType.ChoosingTeamScreen, true) as ChoosingTeamScreen;
                     cts.OnRobotsChoosed = (x) =>
@@ -996,13 +994,12 @@ public class GameSparksManager : MonoBehaviour
 
     public void Flee(bool fleeFree = false)
     {
-        int opCode = (int)ERTCodes.req_flee;
         Dictionary<int, object> data = new Dictionary<int, object>
         {
             { 3, fleeFree ? 1 : 0 }
         };
 
-        SendRTData((Talnotor.DataTemplates.ERTCodes)opCode, data);
+        SendRTData(ERTCodes.req_flee, data);
     }
 
 	public void CancelPvPBattle(ERTBattleMode mode)

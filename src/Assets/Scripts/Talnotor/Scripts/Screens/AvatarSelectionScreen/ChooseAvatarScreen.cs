@@ -58,8 +58,7 @@ public class ChooseAvatarScreen : IngameScreen, IEnhancedScrollerDelegate
     {
         this.currentSelectedAvatar.sprite = selectedAvatar;
         this.currentSelectedAvatarId = iconId;
-        float scrollPosition = this.scroller.NormalizedScrollPosition;
-        this.scroller.ReloadData(scrollPosition);
+        this.scroller.ReloadData(this.scroller.NormalizedScrollPosition);
     }
 
     private void InitAvatarsScroll()
@@ -143,10 +142,10 @@ public class ChooseAvatarScreen : IngameScreen, IEnhancedScrollerDelegate
         this.cellSize = prefabSize;
         this.PrepareIconsScroll();
         this.scroller.Delegate = this;
-        HorizontalLayoutGroup component = this.scroller.ScrollRect.content.GetComponent<HorizontalLayoutGroup>();
-        component.childForceExpandHeight = false;
-        component.childForceExpandWidth = false;
-        component.childAlignment = TextAnchor.MiddleLeft;
+        HorizontalLayoutGroup contentLayout = this.scroller.ScrollRect.content.GetComponent<HorizontalLayoutGroup>();
+        contentLayout.childForceExpandHeight = false;
+        contentLayout.childForceExpandWidth = false;
+        contentLayout.childAlignment = TextAnchor.MiddleLeft;
     }
 
     public void MoveToSelectedAvatar(string iconId)
@@ -244,7 +243,6 @@ public class ChooseAvatarScreen : IngameScreen, IEnhancedScrollerDelegate
 
     private void OnJumpCompleteCallback()
     {
-        float scrollPosition = this.scroller.NormalizedScrollPosition;
-        this.scroller.ReloadData(scrollPosition);
+        this.scroller.ReloadData(this.scroller.NormalizedScrollPosition);
     }
 }
