@@ -176,10 +176,9 @@ public class RTManager : MonoBehaviour
     {
         Debug.Log(string.Format(logFmtString, string.Format("Sending acknowledge packet for:\n{0}", packet.ToString(true))));
 
-        const int ERTCodes_ClientAck = 300;
         Dictionary<int, object> data = new Dictionary<int, object>();
         data.Add(3, packet.OpCode);
-        SendPacket((ERTCodes)ERTCodes_ClientAck, data);
+        SendPacket(ERTCodes.ClientAck, data);
     }
 
     protected void SendOnline()
