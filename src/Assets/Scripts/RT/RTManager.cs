@@ -225,8 +225,7 @@ public class RTManager : MonoBehaviour
             }
             else if (val.Value is Dictionary<int, object>)
             {
-                var val2 = val.Value as Dictionary<int, object>;
-                rtData.SetData((uint)val.Key, PrepareData(val2));
+                rtData.SetData((uint)val.Key, PrepareData(val.Value as Dictionary<int, object>));
             }
         }
 
