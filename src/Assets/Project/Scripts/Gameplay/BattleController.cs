@@ -327,7 +327,7 @@ public class BattleController : MonoBehaviour, IBattle
         int turnPeerId = (int)packet.Data.GetInt(2);
 
         // STEP 2. Shows Countdown to turn
-        CountdownScreen countdown = (object)WaitingScreenManager.ShowLocal(typeof(CountdownScreen), null) as CountdownScreen;
+        CountdownScreen countdown = WaitingScreenManager.ShowLocal(typeof(CountdownScreen), null) as CountdownScreen;
         countdown.RunCountdown(timeDelay, GameSparksManager.RTManager.PeerId == turnPeerId);
     }
 
@@ -497,7 +497,7 @@ public class BattleController : MonoBehaviour, IBattle
     {
         var matchEndPacket = packet.Data.GetString(4);
 
-        battleStatistic = matchEndPacket == null ? (BattleStatistic)null : BattleStatistic.ParseBattleStatisticPacket(matchEndPacket, GameSparksManager.RTManager.PeerId);
+        battleStatistic = matchEndPacket == null ? null : BattleStatistic.ParseBattleStatisticPacket(matchEndPacket, GameSparksManager.RTManager.PeerId);
 
         battleCompleted = true;
 
