@@ -61,11 +61,10 @@ namespace Talnotor.DataTemplates.Battle
 			{
 				var map = (IDictionary<string, object>) data;
 				
-				var roodtId = Convert.ToString(map["_id"]);
 				var result =
 					new RobotBattleData
 						{
-                            RobotId = roodtId,
+                            RobotId = Convert.ToString(map["_id"]),
                             TeamId = (ETeamId)(map.ContainsKey("teamId") ? Convert.ToInt32(map["teamId"]) : -1),
                             PeerId = map.ContainsKey("peerId") ? Convert.ToInt32(map["peerId"]) : -1,
                             UserId = Convert.ToString(map["userId"]),
