@@ -20,7 +20,7 @@ namespace Talnotor.DataTemplates.Battle
 			{
 				var map = (IDictionary<string, object>) data;
 				var skill = !map.ContainsKey("skill") ? null : (IDictionary<string, object>)map["skill"];
-				var result =
+				return
 					new ActionBattleData
 						{
 							RobotId = Convert.ToString(map["robotId"]),
@@ -30,7 +30,6 @@ namespace Talnotor.DataTemplates.Battle
 							Effects =
 								((IList<object>) map["effects"]).Select(EffectActionBattleData.Parse).ToArray()
 						};
-				return result;
 			}
 			catch (Exception e)
 			{
