@@ -16,15 +16,13 @@ namespace Talnotor.DataTemplates.Battle
 			try
 			{
 				var map = (IDictionary<string, object>) data;
-				var result =
+				return
 					new BuffsBattleData
 						{
 							SkillId = Convert.ToString(map["id"]),
 							SkillName = Convert.ToString(!map.ContainsKey("name") ? map["id"] :  map["name"]),
 							Effect = EffectActionBattleData.Parse(map)
 						};
-				
-				return result;
 			}
 			catch (Exception e)
 			{
