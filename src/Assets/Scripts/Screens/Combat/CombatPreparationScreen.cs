@@ -364,7 +364,6 @@ public class CombatPreparationScreen : IngameScreen, IParentCombatScreen
     public override void Hide()
     {
         base.Hide();
-        var instance = GameSparksManager.Instance;
         GameSparksManager.RTPacketListner -= OnRTPacket;
         GameSparksManager.RTSessionStateListener -= OnRTSessionEstablished;
 
