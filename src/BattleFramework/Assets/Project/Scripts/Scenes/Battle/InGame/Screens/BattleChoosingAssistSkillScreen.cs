@@ -43,8 +43,7 @@ public class BattleChoosingAssistSkillScreen : IngameScreen
             robotData = BattleFieldManager.Instance.GetOpponentRobotData(robotId);
         }
 
-        List<SkillBattleData> dataList = new List<SkillBattleData>(robotData.Skills.Values);
-        InitItems(dataList);
+        InitItems(new List<SkillBattleData>(robotData.Skills.Values));
     }
 
     private void InitItems(List<SkillBattleData> dataList)
