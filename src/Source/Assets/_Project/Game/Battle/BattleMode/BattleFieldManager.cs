@@ -85,7 +85,6 @@ public class BattleFieldManager : MonoBehaviour
 		{
 			return;
 		}
-		BattleData currentBattleData = BattleController.Instance.CurrentBattleData;
 		this.targetsLeft--;
 		this.selectedRobots.Add(robot);
 		robot.SetIsSelectedTargetRobot(true);
@@ -235,8 +234,7 @@ public class BattleFieldManager : MonoBehaviour
 		{
 			battleRobot.RestoryParrent();
 			battleRobot.OnTurn();
-			GameObject gameObject = battleRobot.gameObject;
-			if (gameObject.activeSelf && battleRobot.RobotData.IsFlee)
+			if (battleRobot.gameObject.activeSelf && battleRobot.RobotData.IsFlee)
 			{
 				battleRobot.gameObject.SetActive(false);
 			}
@@ -244,8 +242,7 @@ public class BattleFieldManager : MonoBehaviour
 		foreach (BattleRobot battleRobot2 in this.opponentRobots)
 		{
 			battleRobot2.OnTurn();
-			GameObject gameObject2 = battleRobot2.gameObject;
-			if (gameObject2.activeSelf && battleRobot2.RobotData.IsFlee)
+			if (battleRobot2.gameObject.activeSelf && battleRobot2.RobotData.IsFlee)
 			{
 				battleRobot2.gameObject.SetActive(false);
 			}
@@ -297,7 +294,6 @@ public class BattleFieldManager : MonoBehaviour
 		}
 		if (skillBattleData != null)
 		{
-			BattleData currentBattleData = BattleController.Instance.CurrentBattleData;
 			string currentRobotId = BattleController.Instance.CurrentRobotId;
 			EEffectTarget?[] arrAbility = new EEffectTarget?[3];
 			foreach (EffectBattleData effectBattleData in skillBattleData.Effects)
