@@ -408,7 +408,7 @@ public class BattleFieldManager : MonoBehaviour
 			{
 				return list2[idx];
 			}
-			return list2[Mathf.FloorToInt((float)(list2.Count / 2))];
+			return list2[Mathf.FloorToInt(list2.Count / 2)];
 		}
 	}
 }
