@@ -61,7 +61,7 @@ public class BattleRobot : MonoBehaviour, IPointerClickHandler, IPointerDownHand
 
 	private void UpdateHealthBar()
 	{
-		float num = (float)this.robotData.Charge / (float)this.robotData.MaxCharge;
+		float num = (float)this.robotData.Charge / this.robotData.MaxCharge;
 		num = Mathf.Clamp(num, 0f, 1f);
 		Vector3 localScale = this.healthBar.transform.localScale;
 		if (!this.allhealthBar.gameObject.activeSelf && num > 0f && (!BattleController.Instance.CurrentBattleData.IsSwap || this.robotData.TeamId == BattleController.Instance.CurrentBattleData.MyTeamId))
