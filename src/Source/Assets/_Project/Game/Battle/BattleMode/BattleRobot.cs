@@ -61,10 +61,10 @@ public class BattleRobot : MonoBehaviour, IPointerClickHandler, IPointerDownHand
 
 	private void UpdateHealthBar()
 	{
-		float num = (float)this.robotData.Charge / this.robotData.MaxCharge;
-		num = Mathf.Clamp(num, 0f, 1f);
+		float lineScale = (float)this.robotData.Charge / this.robotData.MaxCharge;
+		lineScale = Mathf.Clamp(lineScale, 0f, 1f);
 		Vector3 localScale = this.healthBar.transform.localScale;
-		if (!this.allhealthBar.gameObject.activeSelf && num > 0f && (!BattleController.Instance.CurrentBattleData.IsSwap || this.robotData.TeamId == BattleController.Instance.CurrentBattleData.MyTeamId))
+		if (!this.allhealthBar.gameObject.activeSelf && lineScale > 0f && (!BattleController.Instance.CurrentBattleData.IsSwap || this.robotData.TeamId == BattleController.Instance.CurrentBattleData.MyTeamId))
 		{
 			this.allhealthBar.gameObject.SetActive(true);
 			this.DoUnDeath();
@@ -73,17 +73,17 @@ public class BattleRobot : MonoBehaviour, IPointerClickHandler, IPointerDownHand
 		{
 			this.allhealthBar.gameObject.SetActive(false);
 		}
-		if (localScale.x > num)
+		if (localScale.x > lineScale)
 		{
 			Debug.Log("scale.x > lineScale");
 			this.DoDamage();
-			if (num <= 0f)
+			if (lineScale <= 0f)
 			{
 				this.allhealthBar.gameObject.SetActive(false);
 				this.DoDeath();
 			}
 		}
-		localScale.x = num;
+		localScale.x = lineScale;
 		this.healthBar.transform.localScale = localScale;
 	}
 
