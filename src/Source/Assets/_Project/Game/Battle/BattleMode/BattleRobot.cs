@@ -52,11 +52,11 @@ public class BattleRobot : MonoBehaviour, IPointerClickHandler, IPointerDownHand
 				this.OnLongClick();
 			}
 		}
-		Vector3 vector = ScreensManager.Instance.uiCamera.ViewportToScreenPoint(Camera.main.WorldToViewportPoint(this.modelRoot.position));
-		vector.z = 0f;
-		Vector2 vector2;
-		RectTransformUtility.ScreenPointToLocalPointInRectangle(ScreensManager.Instance.WorkingCanvas.transform as RectTransform, vector, ScreensManager.Instance.uiCamera, out vector2);
-		this.rootUI.localPosition = vector2;
+		Vector3 screenPoint = ScreensManager.Instance.uiCamera.ViewportToScreenPoint(Camera.main.WorldToViewportPoint(this.modelRoot.position));
+		screenPoint.z = 0f;
+		Vector2 localPoint;
+		RectTransformUtility.ScreenPointToLocalPointInRectangle(ScreensManager.Instance.WorkingCanvas.transform as RectTransform, screenPoint, ScreensManager.Instance.uiCamera, out localPoint);
+		this.rootUI.localPosition = localPoint;
 	}
 
 	private void UpdateHealthBar()
