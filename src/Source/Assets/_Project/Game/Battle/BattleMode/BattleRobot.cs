@@ -221,9 +221,9 @@ public class BattleRobot : MonoBehaviour, IPointerClickHandler, IPointerDownHand
 			}
 			if (actionBattleData.EffectTypes != null)
 			{
-				foreach (EUpgradeType eupgradeType in actionBattleData.EffectTypes)
+				foreach (EUpgradeType effectType in actionBattleData.EffectTypes)
 				{
-					AnimationBattleController.Instance.PlayEffect(actionBattleData.SkillId, eupgradeType, null, new BattleRobot[]
+					AnimationBattleController.Instance.PlayEffect(actionBattleData.SkillId, effectType, null, new BattleRobot[]
 					{
 						this
 					});
