@@ -392,23 +392,23 @@ public class BattleFieldManager : MonoBehaviour
 
 	protected Transform GetPlacePoint(int idx, int count, ETeamId team)
 	{
-		List<Transform> list = (team == ETeamId.TeamA) ? this.ourRobotEvenPoints : this.enemyRobotEvenPoints;
-		List<Transform> list2 = (team == ETeamId.TeamA) ? this.ourRobotOddPoints : this.enemyRobotOddPoints;
+		List<Transform> evenPoints = (team == ETeamId.TeamA) ? this.ourRobotEvenPoints : this.enemyRobotEvenPoints;
+		List<Transform> oddPoints = (team == ETeamId.TeamA) ? this.ourRobotOddPoints : this.enemyRobotOddPoints;
 		if (count % 2 == 0)
 		{
 			if (count > 2)
 			{
-				return list[idx];
+				return evenPoints[idx];
 			}
-			return list[idx + (list.Count - count) / 2];
+			return evenPoints[idx + (evenPoints.Count - count) / 2];
 		}
 		else
 		{
 			if (count > 1)
 			{
-				return list2[idx];
+				return oddPoints[idx];
 			}
-			return list2[Mathf.FloorToInt(list2.Count / 2)];
+			return oddPoints[Mathf.FloorToInt(oddPoints.Count / 2)];
 		}
 	}
 }
