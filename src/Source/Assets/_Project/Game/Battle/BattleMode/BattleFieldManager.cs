@@ -268,7 +268,7 @@ public class BattleFieldManager : MonoBehaviour
 	{
 		this.selectedRobots.Clear();
 		this.targetsLeft = 1;
-		int num = 0;
+		int markedCount = 0;
 		foreach (BattleRobot robot in this.ourRobots)
 		{
 			robot.MarkAsAllyTarget(false);
@@ -320,7 +320,7 @@ public class BattleFieldManager : MonoBehaviour
 							if (battleRobot.RobotData.Charge > 0 && !battleRobot.IsInteractible)
 							{
 								battleRobot.MarkAsAllyTarget(true);
-								num++;
+								markedCount++;
 							}
 						}
 						break;
@@ -331,7 +331,7 @@ public class BattleFieldManager : MonoBehaviour
 							if ((battleRobot2.RobotData.Charge > 0 && !battleRobot2.IsInteractible) && (enumerator3.Current != EEffectTarget.trgSuperNova || battleRobot2.RobotData.Element == EElementType.Nature || battleRobot2.RobotData.Element == EElementType.Water || battleRobot2.RobotData.Element == EElementType.Underground))
 							{
 								battleRobot2.MarkAsEnemyTarget(true);
-								num++;
+								markedCount++;
 							}
 						}
 						break;
@@ -341,7 +341,7 @@ public class BattleFieldManager : MonoBehaviour
 							if (battleRobot3.RobotData.Charge <= 0 && !battleRobot3.IsInteractible)
 							{
 								battleRobot3.MarkAsAllyTarget(true);
-								num++;
+								markedCount++;
 							}
 						}
 						break;
@@ -351,7 +351,7 @@ public class BattleFieldManager : MonoBehaviour
 							if (battleRobot4.RobotData.Charge <= 0 && !battleRobot4.IsInteractible)
 							{
 								battleRobot4.MarkAsEnemyTarget(true);
-								num++;
+								markedCount++;
 							}
 						}
 						break;
@@ -361,7 +361,7 @@ public class BattleFieldManager : MonoBehaviour
 							if (battleRobot5.RobotData.Charge > 0 && !battleRobot5.IsInteractible)
 							{
 								battleRobot5.MarkAsAllyTarget(true);
-								num++;
+								markedCount++;
 							}
 						}
 						foreach (BattleRobot battleRobot6 in this.opponentRobots)
@@ -369,7 +369,7 @@ public class BattleFieldManager : MonoBehaviour
 							if (battleRobot6.RobotData.Charge > 0 && !battleRobot6.IsInteractible)
 							{
 								battleRobot6.MarkAsEnemyTarget(true);
-								num++;
+								markedCount++;
 							}
 						}
 						break;
@@ -379,9 +379,9 @@ public class BattleFieldManager : MonoBehaviour
 			this.targetsLeft = Enumerable.Count<EEffectTarget?>(from x in arrAbility
 			where x != null && (x == EEffectTarget.enemy || x == EEffectTarget.trgSuperNova || x == EEffectTarget.any || x == EEffectTarget.deadAlly || x == EEffectTarget.deadEnemy || x == EEffectTarget.self || x == EEffectTarget.ally)
 			select x);
-			if (this.targetsLeft > num)
+			if (this.targetsLeft > markedCount)
 			{
-				this.targetsLeft = num;
+				this.targetsLeft = markedCount;
 			}
 			if (this.targetsLeft == 0)
 			{
