@@ -108,10 +108,10 @@ public class BattleRobot : MonoBehaviour, IPointerClickHandler, IPointerDownHand
 	private GameObject CreateModel()
 	{
 		GameObject robotModel = this.robotSettings.GetRobotModel(this.robotData.Element, this.robotData.RobotType);
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(robotModel);
-		gameObject.transform.SetParent(this.modelRoot, false);
-		gameObject.transform.localScale = Vector3.one;
-		return gameObject;
+		GameObject model = UnityEngine.Object.Instantiate<GameObject>(robotModel);
+		model.transform.SetParent(this.modelRoot, false);
+		model.transform.localScale = Vector3.one;
+		return model;
 	}
 
 	public void OnPointerClick(PointerEventData eventData)
