@@ -176,10 +176,9 @@ public class RTManager : MonoBehaviour
     {
         Debug.Log(string.Format(logFmtString, string.Format("Sending acknowledge packet for:\n{0}", packet.ToString(true))));
 
-        const int ERTCodes_ClientAck = 300;
         Dictionary<int, object> data = new Dictionary<int, object>();
         data.Add(3, packet.OpCode);
-        SendPacket((ERTCodes)ERTCodes_ClientAck, data);
+        SendPacket(ERTCodes.ClientAck, data);
     }
 
     protected void SendOnline()
@@ -226,8 +225,7 @@ public class RTManager : MonoBehaviour
             }
             else if (val.Value is Dictionary<int, object>)
             {
-                var val2 = val.Value as Dictionary<int, object>;
-                rtData.SetData((uint)val.Key, PrepareData(val2));
+                rtData.SetData((uint)val.Key, PrepareData(val.Value as Dictionary<int, object>));
             }
         }
 

@@ -85,7 +85,6 @@ public class BattleFieldManager : MonoBehaviour
 		{
 			return;
 		}
-		BattleData currentBattleData = BattleController.Instance.CurrentBattleData;
 		this.targetsLeft--;
 		this.selectedRobots.Add(robot);
 		robot.SetIsSelectedTargetRobot(true);
@@ -235,8 +234,7 @@ public class BattleFieldManager : MonoBehaviour
 		{
 			battleRobot.RestoryParrent();
 			battleRobot.OnTurn();
-			GameObject gameObject = battleRobot.gameObject;
-			if (gameObject.activeSelf && battleRobot.RobotData.IsFlee)
+			if (battleRobot.gameObject.activeSelf && battleRobot.RobotData.IsFlee)
 			{
 				battleRobot.gameObject.SetActive(false);
 			}
@@ -244,8 +242,7 @@ public class BattleFieldManager : MonoBehaviour
 		foreach (BattleRobot battleRobot2 in this.opponentRobots)
 		{
 			battleRobot2.OnTurn();
-			GameObject gameObject2 = battleRobot2.gameObject;
-			if (gameObject2.activeSelf && battleRobot2.RobotData.IsFlee)
+			if (battleRobot2.gameObject.activeSelf && battleRobot2.RobotData.IsFlee)
 			{
 				battleRobot2.gameObject.SetActive(false);
 			}
@@ -271,7 +268,7 @@ public class BattleFieldManager : MonoBehaviour
 	{
 		this.selectedRobots.Clear();
 		this.targetsLeft = 1;
-		int num = 0;
+		int markedCount = 0;
 		foreach (BattleRobot robot in this.ourRobots)
 		{
 			robot.MarkAsAllyTarget(false);
@@ -297,7 +294,6 @@ public class BattleFieldManager : MonoBehaviour
 		}
 		if (skillBattleData != null)
 		{
-			BattleData currentBattleData = BattleController.Instance.CurrentBattleData;
 			string currentRobotId = BattleController.Instance.CurrentRobotId;
 			EEffectTarget?[] arrAbility = new EEffectTarget?[3];
 			foreach (EffectBattleData effectBattleData in skillBattleData.Effects)
@@ -324,7 +320,7 @@ public class BattleFieldManager : MonoBehaviour
 							if (battleRobot.RobotData.Charge > 0 && !battleRobot.IsInteractible)
 							{
 								battleRobot.MarkAsAllyTarget(true);
-								num++;
+								markedCount++;
 							}
 						}
 						break;
@@ -335,7 +331,7 @@ public class BattleFieldManager : MonoBehaviour
 							if ((battleRobot2.RobotData.Charge > 0 && !battleRobot2.IsInteractible) && (enumerator3.Current != EEffectTarget.trgSuperNova || battleRobot2.RobotData.Element == EElementType.Nature || battleRobot2.RobotData.Element == EElementType.Water || battleRobot2.RobotData.Element == EElementType.Underground))
 							{
 								battleRobot2.MarkAsEnemyTarget(true);
-								num++;
+								markedCount++;
 							}
 						}
 						break;
@@ -345,7 +341,7 @@ public class BattleFieldManager : MonoBehaviour
 							if (battleRobot3.RobotData.Charge <= 0 && !battleRobot3.IsInteractible)
 							{
 								battleRobot3.MarkAsAllyTarget(true);
-								num++;
+								markedCount++;
 							}
 						}
 						break;
@@ -355,7 +351,7 @@ public class BattleFieldManager : MonoBehaviour
 							if (battleRobot4.RobotData.Charge <= 0 && !battleRobot4.IsInteractible)
 							{
 								battleRobot4.MarkAsEnemyTarget(true);
-								num++;
+								markedCount++;
 							}
 						}
 						break;
@@ -365,7 +361,7 @@ public class BattleFieldManager : MonoBehaviour
 							if (battleRobot5.RobotData.Charge > 0 && !battleRobot5.IsInteractible)
 							{
 								battleRobot5.MarkAsAllyTarget(true);
-								num++;
+								markedCount++;
 							}
 						}
 						foreach (BattleRobot battleRobot6 in this.opponentRobots)
@@ -373,7 +369,7 @@ public class BattleFieldManager : MonoBehaviour
 							if (battleRobot6.RobotData.Charge > 0 && !battleRobot6.IsInteractible)
 							{
 								battleRobot6.MarkAsEnemyTarget(true);
-								num++;
+								markedCount++;
 							}
 						}
 						break;
@@ -383,9 +379,9 @@ public class BattleFieldManager : MonoBehaviour
 			this.targetsLeft = Enumerable.Count<EEffectTarget?>(from x in arrAbility
 			where x != null && (x == EEffectTarget.enemy || x == EEffectTarget.trgSuperNova || x == EEffectTarget.any || x == EEffectTarget.deadAlly || x == EEffectTarget.deadEnemy || x == EEffectTarget.self || x == EEffectTarget.ally)
 			select x);
-			if (this.targetsLeft > num)
+			if (this.targetsLeft > markedCount)
 			{
-				this.targetsLeft = num;
+				this.targetsLeft = markedCount;
 			}
 			if (this.targetsLeft == 0)
 			{
@@ -396,23 +392,23 @@ public class BattleFieldManager : MonoBehaviour
 
 	protected Transform GetPlacePoint(int idx, int count, ETeamId team)
 	{
-		List<Transform> list = (team == ETeamId.TeamA) ? this.ourRobotEvenPoints : this.enemyRobotEvenPoints;
-		List<Transform> list2 = (team == ETeamId.TeamA) ? this.ourRobotOddPoints : this.enemyRobotOddPoints;
+		List<Transform> evenPoints = (team == ETeamId.TeamA) ? this.ourRobotEvenPoints : this.enemyRobotEvenPoints;
+		List<Transform> oddPoints = (team == ETeamId.TeamA) ? this.ourRobotOddPoints : this.enemyRobotOddPoints;
 		if (count % 2 == 0)
 		{
 			if (count > 2)
 			{
-				return list[idx];
+				return evenPoints[idx];
 			}
-			return list[idx + (list.Count - count) / 2];
+			return evenPoints[idx + (evenPoints.Count - count) / 2];
 		}
 		else
 		{
 			if (count > 1)
 			{
-				return list2[idx];
+				return oddPoints[idx];
 			}
-			return list2[Mathf.FloorToInt((float)(list2.Count / 2))];
+			return oddPoints[Mathf.FloorToInt(oddPoints.Count / 2)];
 		}
 	}
 }

@@ -52,19 +52,19 @@ public class BattleRobot : MonoBehaviour, IPointerClickHandler, IPointerDownHand
 				this.OnLongClick();
 			}
 		}
-		Vector3 vector = ScreensManager.Instance.uiCamera.ViewportToScreenPoint(Camera.main.WorldToViewportPoint(this.modelRoot.position));
-		vector.z = 0f;
-		Vector2 vector2;
-		RectTransformUtility.ScreenPointToLocalPointInRectangle(ScreensManager.Instance.WorkingCanvas.transform as RectTransform, vector, ScreensManager.Instance.uiCamera, out vector2);
-		this.rootUI.localPosition = vector2;
+		Vector3 screenPoint = ScreensManager.Instance.uiCamera.ViewportToScreenPoint(Camera.main.WorldToViewportPoint(this.modelRoot.position));
+		screenPoint.z = 0f;
+		Vector2 localPoint;
+		RectTransformUtility.ScreenPointToLocalPointInRectangle(ScreensManager.Instance.WorkingCanvas.transform as RectTransform, screenPoint, ScreensManager.Instance.uiCamera, out localPoint);
+		this.rootUI.localPosition = localPoint;
 	}
 
 	private void UpdateHealthBar()
 	{
-		float num = (float)this.robotData.Charge / (float)this.robotData.MaxCharge;
-		num = Mathf.Clamp(num, 0f, 1f);
+		float lineScale = (float)this.robotData.Charge / this.robotData.MaxCharge;
+		lineScale = Mathf.Clamp(lineScale, 0f, 1f);
 		Vector3 localScale = this.healthBar.transform.localScale;
-		if (!this.allhealthBar.gameObject.activeSelf && num > 0f && (!BattleController.Instance.CurrentBattleData.IsSwap || this.robotData.TeamId == BattleController.Instance.CurrentBattleData.MyTeamId))
+		if (!this.allhealthBar.gameObject.activeSelf && lineScale > 0f && (!BattleController.Instance.CurrentBattleData.IsSwap || this.robotData.TeamId == BattleController.Instance.CurrentBattleData.MyTeamId))
 		{
 			this.allhealthBar.gameObject.SetActive(true);
 			this.DoUnDeath();
@@ -73,17 +73,17 @@ public class BattleRobot : MonoBehaviour, IPointerClickHandler, IPointerDownHand
 		{
 			this.allhealthBar.gameObject.SetActive(false);
 		}
-		if (localScale.x > num)
+		if (localScale.x > lineScale)
 		{
 			Debug.Log("scale.x > lineScale");
 			this.DoDamage();
-			if (num <= 0f)
+			if (lineScale <= 0f)
 			{
 				this.allhealthBar.gameObject.SetActive(false);
 				this.DoDeath();
 			}
 		}
-		localScale.x = num;
+		localScale.x = lineScale;
 		this.healthBar.transform.localScale = localScale;
 	}
 
@@ -108,10 +108,10 @@ public class BattleRobot : MonoBehaviour, IPointerClickHandler, IPointerDownHand
 	private GameObject CreateModel()
 	{
 		GameObject robotModel = this.robotSettings.GetRobotModel(this.robotData.Element, this.robotData.RobotType);
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(robotModel);
-		gameObject.transform.SetParent(this.modelRoot, false);
-		gameObject.transform.localScale = Vector3.one;
-		return gameObject;
+		GameObject model = UnityEngine.Object.Instantiate<GameObject>(robotModel);
+		model.transform.SetParent(this.modelRoot, false);
+		model.transform.localScale = Vector3.one;
+		return model;
 	}
 
 	public void OnPointerClick(PointerEventData eventData)
@@ -221,9 +221,9 @@ public class BattleRobot : MonoBehaviour, IPointerClickHandler, IPointerDownHand
 			}
 			if (actionBattleData.EffectTypes != null)
 			{
-				foreach (EUpgradeType eupgradeType in actionBattleData.EffectTypes)
+				foreach (EUpgradeType effectType in actionBattleData.EffectTypes)
 				{
-					AnimationBattleController.Instance.PlayEffect(actionBattleData.SkillId, eupgradeType, null, new BattleRobot[]
+					AnimationBattleController.Instance.PlayEffect(actionBattleData.SkillId, effectType, null, new BattleRobot[]
 					{
 						this
 					});
