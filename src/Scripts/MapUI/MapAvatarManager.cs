@@ -141,9 +141,9 @@ public partial class MapAvatarManager : MonoBehaviour
 
     protected virtual T SpawnAvatar<T>(Transform parent) where T : MapAvatar
     {
-        MapAvatar prefab = prefabs.Find(bdm<T>);
+        MapAvatar prefab = prefabs.Find(IsOfType<T>);
         return prefab != null ? Instantiate(prefab, parent) as T : null;
     }
 
-	private static bool bdm<T> (MapAvatar x) where T: MapAvatar {return x.GetType().Equals(typeof(T));}
+	private static bool IsOfType<T> (MapAvatar x) where T: MapAvatar {return x.GetType().Equals(typeof(T));}
 }
