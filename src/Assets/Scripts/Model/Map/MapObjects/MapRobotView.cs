@@ -109,7 +109,7 @@ public class MapRobotView : MapObjectView, IInteractiveObject
         }
 
         int playerRobotSites = 0;
-        int chargedRobots = 0;
+        int drainedRobots = 0;
 
         for (int index = 0; index < robotsList.Count; index++)
         {
@@ -119,16 +119,16 @@ public class MapRobotView : MapObjectView, IInteractiveObject
 
                 if (robotsList[index].Charge == 0)
                 {
-                    chargedRobots++;
+                    drainedRobots++;
                 }
             }
         }
 
-        if (playerRobotSites > 0 && chargedRobots < playerRobotSites)
+        if (playerRobotSites > 0 && drainedRobots < playerRobotSites)
         {
             fightPopup = ScreensManager.ShowTwoButtonsPopup("Fight", "Let's fight!!!", OnClosePopup, ScreensManager.EPopupLayer.Map);
         }
-        else if (playerRobotSites > 0 && chargedRobots == playerRobotSites)
+        else if (playerRobotSites > 0 && drainedRobots == playerRobotSites)
         {
             fightPopup = ScreensManager.ShowOneButtonPopup("Fight", "You are not ready for the battle. Recharge your robots and return for fighting.", null, ScreensManager.EPopupLayer.Map);
         }
