@@ -38,8 +38,7 @@ namespace Talnotor.Responses
                             var objectsOnMap = new List<MapObject>(tileObjects.Count);
                             foreach (var objectData in tileObjects)
                             {
-                                MapObject otherGuy = MapObject.FromGSData(objectData);
-                                objectsOnMap.Add(otherGuy);
+                                objectsOnMap.Add(MapObject.FromGSData(objectData));
                             }
                             Tiles.Add(tileData.GetString("$oid"), objectsOnMap);
                         }
