@@ -24,8 +24,7 @@ namespace Talnotor.Responses.Quests
             base.ParseInner(data);
 
             
-            var data_quests = data.GetGSDataList("data");
-            rawQuests = data_quests ?? rawQuests;
+            rawQuests = data.GetGSDataList("data") ?? rawQuests;
 
             return this;
         }
