@@ -67,9 +67,7 @@ public class RobotConstractionListItem : MonoBehaviour, IPointerClickHandler
 
     public void UpdateByData(EElementType element, ERobotType robotType)
     {
-        GameObject railroadPrefab = robotsSettings.GetRobotModel(element, robotType);
-
-        UpdateByData(element, robotType, railroadPrefab);
+        UpdateByData(element, robotType, robotsSettings.GetRobotModel(element, robotType));
     }
 
     public void UpdateByData(EElementType element, ERobotType robotType, GameObject modelPrefab)
