@@ -141,9 +141,7 @@ public class MapObjectManager : MonoBehaviour
 
         if (objectsOnScene.TryGetValue(tileId, out list))
         {
-            MapObjectView view = list.Find(mov => { return mov.GetObjectId() == objectId; });
-
-            return view;
+            return list.Find(mov => { return mov.GetObjectId() == objectId; });
         }
 
         return null;
@@ -197,8 +195,7 @@ public class MapObjectManager : MonoBehaviour
         }
         else
         {
-            List<HomeBaseData> data = response.Locations;
-            foreach (HomeBaseData bD in data)
+            foreach (HomeBaseData bD in response.Locations)
             {
                 if (bD != null && bD.IsValid)
                 {
