@@ -618,8 +618,8 @@ public class MapObjectManager : MonoBehaviour
                 if (mapResourceView != null)
                 {
                     var key = string.Format("currency.{0}", mapResourceView.Data.ResType.ToString().ToLower());
-                    string prefix = string.Format("{0}: x{1} {2}", LocalizationManager.GetLocalizedString("screen.all.collected"), response.Count, LocalizationManager.GetLocalizedString(key));
-                    ScreensManager.ShowToast(prefix, ScreensManager.EPopupLayer.Map);
+                    string toastText = string.Format("{0}: x{1} {2}", LocalizationManager.GetLocalizedString("screen.all.collected"), response.Count, LocalizationManager.GetLocalizedString(key));
+                    ScreensManager.ShowToast(toastText, ScreensManager.EPopupLayer.Map);
                     objectView.Hide();
                 }
             }
@@ -685,8 +685,8 @@ public class MapObjectManager : MonoBehaviour
                             break;
                     }
 
-                    string prefix = string.Format("{0}: {1}", LocalizationManager.GetLocalizedString("screen.all.collected"), LocalizationManager.GetLocalizedString(key));
-                    ScreensManager.ShowToast(prefix, ScreensManager.EPopupLayer.Map);
+                    string toastText = string.Format("{0}: {1}", LocalizationManager.GetLocalizedString("screen.all.collected"), LocalizationManager.GetLocalizedString(key));
+                    ScreensManager.ShowToast(toastText, ScreensManager.EPopupLayer.Map);
                 }
             }
 
