@@ -114,9 +114,8 @@ public class NavigationHUD : MonoBehaviour
 
 	NavigationSettings.NavigationData GetData(EMapObjectType type, int subType)
 	{
-		NavigationSettings.NavigationData data = settings.TrackingSettings.Find(
+		return settings.TrackingSettings.Find(
 			x => x.ObjectType == type && subType == x.SubType);
-		return data;
 	}
 
 	int GetSubType(MapObject obj)
