@@ -74,8 +74,7 @@ public class LeaveTakeRobotsScreen : IngameScreen
 
     private void OnRobotListItemSelected(RobotsListItem robotItem)
     {
-        LTRobotsListItem newItem = robotItem as LTRobotsListItem;
-        selectedRobotItem = newItem;
+        selectedRobotItem = robotItem as LTRobotsListItem;
 
         if (selectedRobotItem == null)
         {
@@ -264,8 +263,7 @@ public class LeaveTakeRobotsScreen : IngameScreen
     {
         foreach (Robot robot in curRobotsList)
         {
-            Robot.SSite site = robot.Site;
-            if (site.SiteType == ESiteType.Player)
+            if (robot.Site.SiteType == ESiteType.Player)
             {
                 RobotsListItem listItem = robotsListPanel.GetItem(robot);
                 if (listItem.IsEnabled == true)
