@@ -259,8 +259,7 @@ public class RobotsListItem : MonoBehaviour, UnityEngine.EventSystems.IPointerCl
         }
 
 
-        var component = robotModel.GetComponentsInChildren<Animator>(true);
-        foreach (var c in component)
+        foreach (var c in robotModel.GetComponentsInChildren<Animator>(true))
         {
             if (c != null)
             {
