@@ -41,8 +41,7 @@ public class MapAvatar : MonoBehaviour
     {
         get
         {
-            var p = root.transform.position;
-            return new Vector2(p.x, root.transform.position.z);
+            return new Vector2(root.transform.position.x, root.transform.position.z);
         }
     }
     #endregion
