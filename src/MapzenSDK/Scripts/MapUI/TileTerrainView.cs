@@ -69,8 +69,7 @@ public class TileTerrainView : MonoBehaviour
         var terrainCollider = gameObject.AddComponent<TerrainCollider>();
         terrainCollider.terrainData = terrainData;
 
-        var go = gameObject.transform;
-        go.localPosition = new Vector3(mapSizeX, 0f, mapSizeZ) * -.5f ; // offset so center of tile is 0,0
+        gameObject.transform.localPosition = new Vector3(mapSizeX, 0f, mapSizeZ) * -.5f ; // offset so center of tile is 0,0
         TerrainWorkers--;
 
         isBuilding = false;
