@@ -70,8 +70,7 @@ namespace Talnotor.Helpers
                 for (int seg = 0; seg < segmentsCount; seg++)
                 {
                     float time = seg / (float)(segmentsCount - 1);
-                    Vector3 res = CalculateQuadracticBezierPoint(time, points[point0], points[point1], points[point2]);
-                    resultedPoints.Add(res);
+                    resultedPoints.Add(CalculateQuadracticBezierPoint(time, points[point0], points[point1], points[point2]));
                 }
             }
             return resultedPoints;
@@ -91,8 +90,7 @@ namespace Talnotor.Helpers
                 for (int seg = 0; seg < segmentsCount; seg++)
                 {
                     float time = seg / (float)(segmentsCount - 1);
-                    Vector3 res = CalculateCubicBezierPoint(time, points[point0], points[point1], points[point2], points[point3]);
-                    resultedPoints.Add(res);
+                    resultedPoints.Add(CalculateCubicBezierPoint(time, points[point0], points[point1], points[point2], points[point3]));
                 }
             }
             return resultedPoints;
