@@ -230,7 +230,7 @@ namespace Talnotor.DataTemplates
                 {
                     this.Upgrades = new SUpgrades(data.GetGSData("upgrades"));
                 }
-                string rName = ((string)data.GetString("name")) ?? string.Empty;
+                string rName = data.GetString("name") ?? string.Empty;
                 Name = !string.IsNullOrEmpty(rName) ? rName : GetDefaultRobotName();
                 this.Stats = new SStats(data.GetGSData("stats"));
 
