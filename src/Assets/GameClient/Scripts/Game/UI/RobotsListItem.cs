@@ -187,7 +187,7 @@ public class RobotsListItem : MonoBehaviour, UnityEngine.EventSystems.IPointerCl
 
     protected void SetCharge(int curCharge, int maxCharge)
     {
-        chargeImage.fillAmount = (float) curCharge / (float) maxCharge;
+        chargeImage.fillAmount = (float) curCharge / maxCharge;
     }
 
     private void SetLevelText(int level)
