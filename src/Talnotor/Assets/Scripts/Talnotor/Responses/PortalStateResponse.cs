@@ -22,8 +22,8 @@ namespace Talnotor.Responses {
 
 			GSData dataData = data.GetGSData("data");
 			if (dataData!=null) {
-				Activated = (bool)dataData.GetBoolean("active", false);
-				Locked = (bool)dataData.GetBoolean("locked", false);
+				Activated = dataData.GetBoolean("active", false);
+				Locked = dataData.GetBoolean("locked", false);
 				PortalId = dataData.GetString("id");
 			}
 
