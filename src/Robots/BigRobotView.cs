@@ -125,7 +125,7 @@ public class BigRobotView : MonoBehaviour, IDragHandler
 			this.robotModel = null;
 		}
 
-		GameObject model = (GameObject)Instantiate(robotsSettings.GetRobotModel(this.robotData.Element, this.robotData.Type));
+		GameObject model = Instantiate(robotsSettings.GetRobotModel(this.robotData.Element, this.robotData.Type));
 		model.transform.SetParent(this.robotModelRoot.transform, false);
 		model.transform.localPosition = Vector3.zero;
 		model.transform.localScale = Vector3.one;
