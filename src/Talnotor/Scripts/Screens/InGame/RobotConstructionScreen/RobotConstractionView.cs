@@ -89,7 +89,7 @@ public class RobotConstractionView : MonoBehaviour
             robotModel = null;
         }
 
-        GameObject instance = (GameObject)GameObject.Instantiate(robotsSettings.GetRobotModel(elementType, robotType));
+        GameObject instance = GameObject.Instantiate(robotsSettings.GetRobotModel(elementType, robotType));
         instance.transform.SetParent(robotModelRoot.transform, false);
         instance.transform.localPosition = Vector3.zero;
         instance.transform.localScale = Vector3.one;
