@@ -152,7 +152,7 @@ public class RobotConstructionScreen : IngameScreen
 
     private RobotConstructionPartItem AddPartItem()
     {
-        RobotConstructionPartItem listItem = ((GameObject)Instantiate(partItemPrefab, partItemsRoot.transform, false)).GetComponent<RobotConstructionPartItem>();
+        RobotConstructionPartItem listItem = Instantiate(partItemPrefab, partItemsRoot.transform, false).GetComponent<RobotConstructionPartItem>();
         listItem.gameObject.transform.SetParent(partItemsRoot.transform);
         listItem.gameObject.transform.localScale = Vector3.one;
         partItemsList.Add(listItem);
