@@ -101,7 +101,7 @@ public class CurrentUpgradesPanel : RoboticFactoryPanel
 
     private RFCurrentUpgradeItem CreateItem()
     {
-        RFCurrentUpgradeItem listItem = ((GameObject)Instantiate(upgradeItemPrefab, scrollList.content, false)).GetComponent<RFCurrentUpgradeItem>();
+        RFCurrentUpgradeItem listItem = Instantiate(upgradeItemPrefab, scrollList.content, false).GetComponent<RFCurrentUpgradeItem>();
         listItem.gameObject.transform.localScale = Vector3.one;
         listItem.transform.SetParent(scrollList.content);
         return listItem;
