@@ -58,7 +58,7 @@ public class ListUpgradesPanel : RoboticFactoryPanel
 
     private RFUpgradeItem CreateItem(UpgradeData data)
     {
-        RFUpgradeItem listItem = ((GameObject)Instantiate(upgradeItemPrefab, scrollList.content, false)).GetComponent<RFUpgradeItem>();
+        RFUpgradeItem listItem = Instantiate(upgradeItemPrefab, scrollList.content, false).GetComponent<RFUpgradeItem>();
         listItem.gameObject.transform.localScale = Vector3.one;
         listItem.transform.SetParent(scrollList.content);
         listItem.UpdateByData(data);
