@@ -73,7 +73,7 @@ namespace Talnotor.DataTemplates.Skills
 
         public static RobotSkill Create( GSData data )
         {
-            return new RobotSkill().Parse(data ) as RobotSkill;
+            return new RobotSkill().Parse(data );
         }
 
         public virtual RobotSkill Parse( GSData data )
