@@ -457,7 +457,7 @@ public class RoboticFactoryScreen : IngameScreen
 				upgradePanel.InitByCurrentUpgrade(item.GetItemData());
 			break;
 			case ERFUpgradeItemType.Player:
-				upgradePanel.InitByCurrentUpgrade(GameData.MyProfile as PlayerProfile);
+				upgradePanel.InitByCurrentUpgrade(GameData.MyProfile);
 			break;
 		}
 	}
