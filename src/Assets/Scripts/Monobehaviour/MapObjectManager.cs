@@ -141,9 +141,7 @@ public class MapObjectManager : MonoBehaviour
 
         if (objectsOnScene.TryGetValue(tileId, out list))
         {
-            MapObjectView view = list.Find(mov => { return mov.GetObjectId() == objectId; });
-
-            return view;
+            return list.Find(mov => { return mov.GetObjectId() == objectId; });
         }
 
         return null;
@@ -197,8 +195,7 @@ public class MapObjectManager : MonoBehaviour
         }
         else
         {
-            List<HomeBaseData> data = response.Locations;
-            foreach (HomeBaseData bD in data)
+            foreach (HomeBaseData bD in response.Locations)
             {
                 if (bD != null && bD.IsValid)
                 {
@@ -621,8 +618,8 @@ public class MapObjectManager : MonoBehaviour
                 if (mapResourceView != null)
                 {
                     var key = string.Format("currency.{0}", mapResourceView.Data.ResType.ToString().ToLower());
-                    string prefix = string.Format("{0}: x{1} {2}", LocalizationManager.GetLocalizedString("screen.all.collected"), response.Count, LocalizationManager.GetLocalizedString(key));
-                    ScreensManager.ShowToast(prefix, ScreensManager.EPopupLayer.Map);
+                    string toastText = string.Format("{0}: x{1} {2}", LocalizationManager.GetLocalizedString("screen.all.collected"), response.Count, LocalizationManager.GetLocalizedString(key));
+                    ScreensManager.ShowToast(toastText, ScreensManager.EPopupLayer.Map);
                     objectView.Hide();
                 }
             }
@@ -688,8 +685,8 @@ public class MapObjectManager : MonoBehaviour
                             break;
                     }
 
-                    string prefix = string.Format("{0}: {1}", LocalizationManager.GetLocalizedString("screen.all.collected"), LocalizationManager.GetLocalizedString(key));
-                    ScreensManager.ShowToast(prefix, ScreensManager.EPopupLayer.Map);
+                    string toastText = string.Format("{0}: {1}", LocalizationManager.GetLocalizedString("screen.all.collected"), LocalizationManager.GetLocalizedString(key));
+                    ScreensManager.ShowToast(toastText, ScreensManager.EPopupLayer.Map);
                 }
             }
 
