@@ -44,7 +44,7 @@ public class DynamicInventoryListItem : EnhancedScrollerCellView, IPointerClickH
         return listItemData;
     }
 
-    public ItemInfo GetRobotData()
+    public ItemInfo GetItemData()
     {
         return listItemData.ItemData;
     }
