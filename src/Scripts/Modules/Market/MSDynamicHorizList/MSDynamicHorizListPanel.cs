@@ -91,13 +91,13 @@ public class MSDynamicHorizListPanel : MonoBehaviour, IEnhancedScrollerDelegate
 
         foreach(MSDynamicHorizListItemData itemData in fullItemsData)
         {
-            RobotPartMarketItem rtem = itemData.ItemData as RobotPartMarketItem;
-            if (rtem == null)
+            RobotPartMarketItem partItem = itemData.ItemData as RobotPartMarketItem;
+            if (partItem == null)
             {
                 continue;
             }
 
-            if (rtem.ElementType == elementType || elementType == EElementType.Unknown)
+            if (partItem.ElementType == elementType || elementType == EElementType.Unknown)
             {
                 curItemsData.Add(itemData);
             }
