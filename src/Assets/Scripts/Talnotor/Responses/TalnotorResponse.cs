@@ -20,7 +20,7 @@ namespace Talnotor.Responses {
 
                 m.MaintenanceStart = new DateTime(1970, 1, 1).AddMilliseconds((double)data.GetLong("start", 0));
                 m.MaintenanceEnd = new DateTime(1970, 1, 1).AddMilliseconds((double)data.GetLong("end", 0));
-                m.Active = (bool)data.GetBoolean("active", false);
+                m.Active = data.GetBoolean("active", false);
                 m.Message = data.GetGSData("message");
 
                 return m;
