@@ -9,8 +9,7 @@ public class CheatScreen : IngameScreen
 		this.cheatMapScreen.SetActive(!this.cheatMapScreen.activeSelf);
 		if (this.cheatMapScreen.activeSelf)
 		{
-			CheatMap componentInChildren = this.cheatMapScreen.GetComponentInChildren<CheatMap>();
-			componentInChildren.ShowMapByPos(GPSManager.Instance.CurrentLocation);
+			this.cheatMapScreen.GetComponentInChildren<CheatMap>().ShowMapByPos(GPSManager.Instance.CurrentLocation);
 		}
 	}
 
