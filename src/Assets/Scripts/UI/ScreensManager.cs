@@ -105,8 +105,7 @@ public class ScreensManager : MonoBehaviour {
 
         foreach (var p in this.preInitPanels)
         {
-            var panelRef = ShowPanel(p);
-            panelRef.Hide();
+            ShowPanel(p).Hide();
         }
 
         GS.GameSparksAvailable += ChangeAvailableGS;
@@ -635,8 +634,7 @@ public class ScreensManager : MonoBehaviour {
 			
 			if (destroyScreen) {
 				ScreensManager.Instance.InstantiatedScreens.Remove (screen);
-				MonoBehaviour instance = screenRef as MonoBehaviour;
-				Destroy (instance.gameObject);
+				Destroy ((screenRef as MonoBehaviour).gameObject);
 			} else {
 				screenRef.Hide ();
 			}
