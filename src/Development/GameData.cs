@@ -363,9 +363,7 @@ public class GameData
         }
 
         playersProfilesUpdating = true;
-        var id = new List<string>() { UserId };
-
-        GameSparksManager.Instance.GetPlayersInfo(id, OnGetPlayersProfiles);
+        GameSparksManager.Instance.GetPlayersInfo(new List<string>() { UserId }, OnGetPlayersProfiles);
     }
 
     private void OnGetPlayersProfiles(GetPlayersInfoResponse obj)
@@ -397,8 +395,7 @@ public class GameData
             return null;
         }
 
-        var profile =  playersProfilesList.Find(x => x.Id == UserId);
-        return profile;
+        return playersProfilesList.Find(x => x.Id == UserId);
     }
 
 
