@@ -37,8 +37,7 @@ public class DragDropSlot : MonoBehaviour, IDropHandler {
 		
 		if(draggedItem != null && draggedItemData != null && draggedItemData.IsItemDrag)
 		{
-			bool	updResult				= selfDragSlot.UpdateByData(draggedItem.GetData());
-			if (updResult)
+			if (selfDragSlot.UpdateByData(draggedItem.GetData()))
 				draggedItemData.OnDropOutSucces(selfData);
 		}
     }
