@@ -26,8 +26,7 @@ namespace Talnotor.Responses
 
          try
          {
-            var txt = data.GetString("data", string.Empty);
-            ErrorCode = (EServerErrCodes)Enum.Parse(typeof(EServerErrCodes), txt);
+            ErrorCode = (EServerErrCodes)Enum.Parse(typeof(EServerErrCodes), data.GetString("data", string.Empty));
          }
          catch (Exception e)
          {
