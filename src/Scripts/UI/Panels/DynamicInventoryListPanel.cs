@@ -64,8 +64,7 @@ public class DynamicInventoryListPanel : MonoBehaviour, IEnhancedScrollerDelegat
 
     public void SetSelectItem(string itemDataId)
     {
-        DynamicInventoryListItemData itemData = curItemsData.Find(x => x.ItemData.ItemId == itemDataId);
-        OnItemClicked(itemData);
+        OnItemClicked(curItemsData.Find(x => x.ItemData.ItemId == itemDataId));
     }
 
     public void UpdateByData(IDictionary<EItemType, IList<ItemInfo>> newItemsData, EItemType categoryType, EPowerUpType powerUpType, bool selectFirst = true)
