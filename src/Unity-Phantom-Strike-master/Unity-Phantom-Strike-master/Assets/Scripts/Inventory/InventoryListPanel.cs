@@ -84,8 +84,7 @@ public class InventoryListPanel : MonoBehaviour
 
         if (selectFirst)
         {
-            var item = inventoryItemsList.Find(x => x.gameObject.activeSelf == true);
-            OnItemClick(item);
+            OnItemClick(inventoryItemsList.Find(x => x.gameObject.activeSelf == true));
         }
     }
 
