@@ -1058,9 +1058,7 @@ public class SROptions
                 Debug.LogWarning(item.Id);
                 Debug.LogWarning("InProgress");
 
-                var upg = item.Upgrades;
-                
-                foreach (var uitem in upg.InProgress)
+                foreach (var uitem in item.Upgrades.InProgress)
                 {
                     Debug.LogWarning(uitem.Id.ToString() + " " + uitem.Name.ToString() + " ");
                 }
