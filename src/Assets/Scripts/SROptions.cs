@@ -594,7 +594,7 @@ public class SROptions
     {
         var siteData = new Dictionary<string, object>()
         {
-            {"siteType", 0},
+            {"siteType", (int)ESiteType.Player},
             {"siteId", null }
         };
 
