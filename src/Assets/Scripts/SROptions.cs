@@ -708,7 +708,7 @@ public class SROptions
 
     [Category(skillsCategory)]
     [Sort(5)]
-    [NumberRange(1, 6)]
+    [NumberRange(1, Constants.SKL_MAX_SKILL_LEVEL)]
     public int SkillLevel { get; set; }
 
     [Category(skillsCategory)]
