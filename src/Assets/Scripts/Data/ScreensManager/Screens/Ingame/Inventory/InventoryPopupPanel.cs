@@ -2,7 +2,7 @@ using System;
 using Talnotor.DataTemplates;
 using UnityEngine;
 
-// Shell: the equip popup of InventoryUIController, which nothing opens yet.
+// The equip popup of InventoryUIController, which nothing opens.
 public class InventoryPopupPanel : MonoBehaviour
 {
     public class ItemsList
