@@ -594,7 +594,7 @@ public class SROptions
     {
         var siteData = new Dictionary<string, object>()
         {
-            {"siteType", 0},
+            {"siteType", (int)ESiteType.Player},
             {"siteId", null }
         };
 
@@ -708,7 +708,7 @@ public class SROptions
 
     [Category(skillsCategory)]
     [Sort(5)]
-    [NumberRange(1, 6)]
+    [NumberRange(1, Constants.SKL_MAX_SKILL_LEVEL)]
     public int SkillLevel { get; set; }
 
     [Category(skillsCategory)]
@@ -1058,9 +1058,7 @@ public class SROptions
                 Debug.LogWarning(item.Id);
                 Debug.LogWarning("InProgress");
 
-                var upg = item.Upgrades;
-                
-                foreach (var uitem in upg.InProgress)
+                foreach (var uitem in item.Upgrades.InProgress)
                 {
                     Debug.LogWarning(uitem.Id.ToString() + " " + uitem.Name.ToString() + " ");
                 }
